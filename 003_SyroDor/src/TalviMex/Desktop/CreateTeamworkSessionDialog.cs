@@ -1,0 +1,157 @@
+using System;
+using System.Windows.Forms;
+using NuLib;
+
+using TalviMex.Manager;
+
+namespace TalviMex.Desktop
+{
+	public partial class CreateTeamworkSessionDialog : Form
+	{
+        private TeamworkSessionStartType sessionStartType = TeamworkSessionStartType.CreateSession;
+
+        public TeamworkSessionStartType SessionStartType
+        {
+            get { return sessionStartType; }
+            set { sessionStartType = value; }
+        }
+        public Teamwork teamwork;
+
+        private delegate void ReceiveMessageCallback(string type, string value);
+
+		public CreateTeamworkSessionDialog()
+        {
+			InitializeComponent();
+
+            this.tbDomainIp.Text = GlobalParams.SessionHost;
+            this.tbLoginName.Text = GlobalParams.SessionLogin;
+            // Every new dialog starts with an empty password.
+            this.llPasswordDefault_LinkClicked(null, null);
+		}
+
+        private void CreateTeamworkSessionDialog_Load(object sender, EventArgs e)
+        {
+
+            this.lblDomainIp.Text = GlobalParams.StringsGUI[229] + ":";
+            this.lblPassword.Text = GlobalParams.StringsGUI[230] + ":";
+            this.lblLoginName.Text = GlobalParams.StringsGUI[231] + ":";
+            this.btnCancel.Text = GlobalParams.StringsGUI[158];
+            this.llDomainIpDefault.Text = GlobalParams.StringsGUI[232];
+            this.llLoginNameDefault.Text = GlobalParams.StringsGUI[232];
+            this.gbSessionOptions.Text = GlobalParams.StringsGUI[233];
+            this.lblDamainIpHint.Text = GlobalParams.StringsGUI[234];
+            this.lblLoginNameHint.Text = GlobalParams.StringsGUI[235];
+            this.lblPasswordHint.Text = GlobalParams.StringsGUI[236];
+            this.llPasswordDefault.Text = GlobalParams.StringsGUI[232];
+            this.lblSessionId.Text = GlobalParams.StringsGUI[237];
+            this.lblSessionIdHint.Text = GlobalParams.StringsGUI[238];
+            this.llSessionIdDefault.Text = GlobalParams.StringsGUI[232];
+				
+            // SessionStartType is read only here, so set it before showing the form.
+            if (sessionStartType == TeamworkSessionStartType.CreateSession)
+            {
+                this.Text = GlobalParams.StringsGUI[227];
+                this.btnCreateSession.Text = GlobalParams.StringsGUI[239];
+                this.lblSessionId.Enabled = this.lblSessionIdHint.Enabled = this.llSessionIdDefault.Enabled = this.tbSessionId.Enabled = false;
+                this.tbSessionId.Text = GlobalParams.StringsGUI[240];
+            }
+            else if (sessionStartType == TeamworkSessionStartType.JoinSession)
+            {
+                this.Text = GlobalParams.StringsGUI[228];
+                this.btnCreateSession.Text = GlobalParams.StringsGUI[241];
+            }
+            
+			// teamwork must be assigned before the form loads, or this line throws.
+			this.teamwork.onPageStatusChanged += new OnConnectionStatusChanged(this.teamwork_onPageStatusChanged);
+		}
+
+		void teamwork_onPageStatusChanged(string type, string value)
+		{
+            // Invoke runs ReceiveMessage on the thread that owns the form, so it can touch
+            // controls and call Close whatever thread raises the event.
+            this.Invoke(new ReceiveMessageCallback(ReceiveMessage), new object[] { type, value });
+        }
+
+        private void llDomainIpDefault_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            this.tbDomainIp.Text = "teamwork.example";
+        }
+
+        private void llLoginNameDefault_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            this.tbLoginName.Text = Environment.MachineName;
+        }
+
+        private void llPasswordDefault_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            this.tbPassword.Text = "";
+        }
+
+        private void llSessionIdDefault_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            this.tbSessionId.Text = "";
+        }
+
+        private void btnCancel_Click(object sender, EventArgs e)
+        {
+            this.Close();
+        }
+
+        private void btnCreateSession_Click(object sender, EventArgs e)
+        {
+            if (this.teamwork == null)
+                return;
+
+            // Login, password and session ID may not contain '|' or ','. The first offending field
+            // stops the send.
+            if (tbLoginName.Text.IndexOfAny(new[] { '|', ',' } ) != -1)
+			{
+                MessageBox.Show(EvaluationException.GetErrorText(Error.TEAMWORK_LOGIN_SYMBOLS), GlobalParams.Info.Title + " " + GlobalParams.Info.Version);
+                return;
+			}
+
+            if (tbPassword.Text.IndexOfAny(new[] { '|', ',' }) != -1)
+            {
+                MessageBox.Show(EvaluationException.GetErrorText(Error.TEAMWORK_PASSWORD_SYMBOLS), GlobalParams.Info.Title + " " + GlobalParams.Info.Version);
+                return;
+            }
+
+            if (tbSessionId.Text.IndexOfAny(new[] { '|', ',' }) != -1)
+            {
+                MessageBox.Show(EvaluationException.GetErrorText(Error.TEAMWORK_SESSION_ID_SYMBOLS), GlobalParams.Info.Title + " " + GlobalParams.Info.Version);
+                return;
+            }
+
+            // In create mode the session ID box is disabled and holds only display text, so "new"
+            // is sent in its place.
+            teamwork.OpenConnection(tbDomainIp.Text, tbLoginName.Text, tbPassword.Text, tbSessionId.Enabled ? tbSessionId.Text : "new");        
+			
+		}
+ 
+		private void ReceiveMessage(string type, string value)
+		{
+            // Only a "sessionid" or "userlist" message counts as success. Host and login are then
+            // remembered for the next dialog, but the password never is. Any other type shows its
+            // value as an error and leaves the dialog open.
+            if (type == "sessionid" || type == "userlist")
+            {
+                    
+                GlobalParams.SessionHost = tbDomainIp.Text;
+                GlobalParams.SessionLogin = tbLoginName.Text;
+                Close();
+                
+                return;
+            }
+
+            MessageBox.Show(value, GlobalParams.Info.Title + " " + GlobalParams.Info.Version);
+		}
+
+		private void CreateTeamworkSessionDialog_FormClosing(object sender, FormClosingEventArgs e)
+		{
+			// This handler must match the one added in Load. Otherwise teamwork keeps a reference
+			// to the closed form and would Invoke on it.
+			this.teamwork.onPageStatusChanged -= new OnConnectionStatusChanged(this.teamwork_onPageStatusChanged);
+        }
+
+   }
+}

@@ -1,0 +1,20 @@
+using System;
+using System.Windows.Forms;
+
+namespace SMathStudio
+{
+	/// <summary>
+	/// Summary description of Program.
+	/// </summary>
+	static class Program
+	{
+		/// <summary>
+		/// Entry point; command-line arguments are passed on to the main form unchanged.
+		/// </summary>
+		[MTAThread]
+		static void Main(string[]args)
+		{
+			Application.Run(new Form1(args));
+		}
+	}
+}

@@ -1,0 +1,130 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using System.Drawing;
+
+namespace SMathStudio
+{
+	public class Utility
+	{
+		/// <summary>
+		/// Window's flag - SHFullScreen [Start] //
+		/// </summary>
+		[DllImport("coredll.dll", SetLastError = true)]
+		internal static extern IntPtr GetForegroundWindow();
+
+		[DllImport("coredll.dll", SetLastError = true)]
+		internal static extern bool GetWindowRect(IntPtr hWnd, out Rectangle rect);
+
+		[DllImport("aygshell.dll", SetLastError = true)]
+		internal static extern bool SHFullScreen(IntPtr hwndRequester, int dwState);
+
+		private const int SHFS_HIDETASKBAR = 0x0002;
+		private const int SHFS_SHOWTASKBAR = 0x0001;
+
+		[DllImport("coredll.dll", SetLastError = true)]
+		internal static extern bool SetWindowPos(IntPtr hwnd,
+			IntPtr hWndInsertAfter, int X, int Y, int cx, int cy, int uFlags);
+		private const int SWP_NOZORDER = 0x0004;
+
+		/// <summary>
+		/// Window's flag - SHFullScreen [End] //
+		/// </summary>
+		public static int HHTASKBARHEIGHT = 26; // smartphone's taskbar height
+
+		private const int SHFS_HIDESIPBUTTON = 0x0008;
+		private const int SHFS_SHOWSIPBUTTON = 0x0004;
+		private const int SHFS_HIDESTARTICON = 0x0020;
+		private const int SHFS_SHOWSTARTICON = 0x0010;
+
+		public static void SetFullScreen(bool isFullScreen)
+		{
+			Rectangle rcRect;
+			// All helpers act on whichever window is in the foreground, not necessarily this app's
+			// form.
+			IntPtr tHwnd = GetForegroundWindow();
+
+			GetWindowRect(tHwnd, out rcRect);
+			int nWidth = rcRect.Right - rcRect.Left;
+			int nHeight = rcRect.Bottom - rcRect.Top;
+
+			if (isFullScreen)
+			{
+				// Literal 0x02 | 0x08 equals SHFS_HIDETASKBAR | SHFS_HIDESIPBUTTON; keep them in
+				// step if the constants change.
+				SHFullScreen(tHwnd, 0x02 | 0x08);
+				// Moves the window to the top-left corner but keeps its current width and height,
+				// so it does not grow to cover the freed taskbar area.
+				SetWindowPos(tHwnd, IntPtr.Zero, 0, 0, nWidth, nHeight, SWP_NOZORDER);
+			}
+			else
+			{
+				// 0x01 | 0x04 equals SHFS_SHOWTASKBAR | SHFS_SHOWSIPBUTTON.
+				SHFullScreen(tHwnd, 0x01 | 0x04);
+				// Shifts the window down by the taskbar height and shrinks it by the same amount,
+				// e.g. a 320-high window becomes 294 high starting at y = 26.
+				SetWindowPos(tHwnd, IntPtr.Zero,
+					0, HHTASKBARHEIGHT, nWidth, nHeight - HHTASKBARHEIGHT, SWP_NOZORDER);
+			}
+		}
+
+		public static void SetStartIconVisible(bool IsVisible)
+		{
+			IntPtr tHwnd = GetForegroundWindow();
+			if (IsVisible)
+			{
+				SHFullScreen(tHwnd, SHFS_SHOWSTARTICON);
+			}
+			else
+			{
+				SHFullScreen(tHwnd, SHFS_HIDESTARTICON);
+			}
+		}
+
+		public static void SetSIPIconVisible(bool IsVisible)
+		{
+			IntPtr tHwnd = GetForegroundWindow();
+			if (IsVisible)
+			{
+				SHFullScreen(tHwnd, SHFS_SHOWSIPBUTTON);
+			}
+			else
+			{
+				SHFullScreen(tHwnd, SHFS_HIDESIPBUTTON);
+			}
+		}
+
+		public static void ScreenManager(
+			bool IsStartIconShow, bool IsSIPIconShow, bool IsFullScreen)
+		{
+			SetFullScreen(IsFullScreen);
+			SetStartIconVisible(IsStartIconShow);
+			// In full screen the SIP button was already hidden above, so the SIP setting is
+			// applied only in windowed mode.
+			if (!IsFullScreen)
+				SetSIPIconVisible(IsSIPIconShow);
+		}
+
+		const int SW_MINIMIZE = 6;
+
+		[DllImport("CoreDll")]
+		public static extern bool ShowWindow(IntPtr hwnd, int nCmdShow);
+
+		public static void Minimize()
+		{
+			IntPtr tHwnd = GetForegroundWindow();
+			ShowWindow(tHwnd, SW_MINIMIZE);
+		}
+
+		internal static Icon GetIcon(string name)
+		{
+			System.Reflection.Assembly executingAssembly =
+				System.Reflection.Assembly.GetExecutingAssembly();
+			// Resource name is "<assembly name>.img.<name>.ico"; a missing resource yields a null
+			// stream for the Icon constructor.
+			System.IO.Stream iconStream = executingAssembly.GetManifestResourceStream(
+				executingAssembly.GetName().Name + ".img." + name + ".ico");
+			return  new Icon(iconStream);
+		}
+	}
+}

@@ -1,0 +1,190 @@
+using System;
+using torronex;
+
+namespace SyLib
+{
+    public class MPrepare
+    {
+        /// <summary>
+        /// Pushes a sign flip down through sums and differences to the leaves. A unary minus
+        /// cancels with the flip, and a unary plus is unwrapped.
+        /// </summary>
+        private static MItem MultipliedByMinusOne(MItem item)
+        {
+            if (item.Text == "+" || item.Text == "-")
+            {
+                if (item.Items.Count > 1)
+                {
+                    for (int l = 0; l < item.Items.Count; l++)
+                        item[l] = MultipliedByMinusOne(item[l]);
+                }
+                else if (item.Items.Count == 1)
+                {
+                    if (item.Text == "-")
+                    {
+                        item = MultipliedByMinusOne(item[0]);
+                        item.Negative = !item.Negative;
+                    }
+                    else
+                    {
+                        item = MultipliedByMinusOne(item[0]);
+                    }
+                }
+            }
+            else
+            {
+                item.Negative = !item.Negative;
+            }
+            return item;
+        }
+        /// <summary>
+        /// Flips Inverse on the innermost operand, looking through single-child operators.
+        /// </summary>
+        private static MItem MultipliedByInverseOne(MItem item)
+        {
+            if (item.Type == MItemType.Operator && item.Items.Count == 1)
+            {
+                item.Items[0] = MultipliedByInverseOne(item.Items[0]);
+            }
+            else
+            {
+                item.Inverse = !item.Inverse;
+            }
+            return item;
+        }
+        /// <summary>
+        /// Splices nested sums and differences into one flat "+" list. The index does not advance
+        /// after a splice, so the inserted children are checked again. A binary "-" has its
+        /// subtrahends negated first.
+        /// </summary>
+        private static MItem GroupOperatorPlus(MItem item)
+        {
+            for (int i = 0; i < item.Items.Count; )
+            {
+                MItem temp = item.Items[i];
+
+                if (temp.Text == "-")
+                {
+                    if (temp.Items.Count > 1)
+                    {
+                        for (int l = 1; l < temp.Items.Count; l++)
+                            temp[l] = MultipliedByMinusOne(temp[l]);
+                    }
+                    else if (temp.Items.Count == 1)
+                    {
+                        item.Items[i] = MultipliedByMinusOne(temp[0]);
+                        // The unary minus is replaced by its negated operand, and the same slot is
+                        // revisited.
+                        continue;
+                    }
+                }
+
+                if (temp.Text == "+" || temp.Text == "-")
+                {
+                    item.Items.RemoveAt(i);
+                    for (int l = 0; l < temp.Items.Count; l++)
+                        item.Items.InsertInto(i + l, temp[l]);
+                }
+                else
+                {
+                    i++;
+                }
+            }
+            return MItem.Create(item.Items, "+", MItemType.Operator, item.Origin, item.Negative, item.Inverse);
+        }
+        /// <summary>
+        /// Flattens nested "*" and "/" into one "*" list. Divisors become inverses, and the nested
+        /// node's own sign and inverse flag are pushed onto each spliced child.
+        /// </summary>
+        private static MItem GroupOperatorMultiplication(MItem item)
+        {
+            for (int i = 0; i < item.Items.Count;)
+            {
+                MItem temp = item.Items[i];
+                if (temp.Text == "/")
+                {
+                    if (temp.Items.Count > 1)
+                    {
+                        for (int l = 1; l < temp.Items.Count; l++)
+                            temp[l] = MultipliedByInverseOne(temp[l]);
+                    }
+                }
+                if (temp.Text == "*" || temp.Text == "/")
+                {
+                    item.Items.RemoveAt(i);
+                    for (int l = 0; l < temp.Items.Count; l++)
+                    {
+                        item.Items.InsertInto(i + l, temp[l]);
+                        if (temp.Inverse)
+                            item[i + l].Inverse = !item[i + l].Inverse;
+                        // XOR with the parent's sign, so a negative node spreads its negation to
+                        // every factor.
+                        item[i + l].Negative = (item[i + l].Negative == temp.Negative) ? false : true;
+                    }
+                }
+                else
+                {
+                    i++;
+                }
+            }
+            return MItem.Create(item.Items, "*", MItemType.Operator, item.Origin, item.Negative, item.Inverse);
+        }
+        /// <summary>
+        /// Normalizes the top operator first and then recurses into every child, so the whole tree
+        /// is flattened.
+        /// </summary>
+        public static MItem GroupOpertors(MItem item)
+        {
+            {
+                MItem temp = item;
+                if (temp.Type == MItemType.Operator)
+                {
+                    while (true)
+                    {
+                        if (temp.Text == "+" || temp.Text == "-")
+                        {
+                            if (temp.Items.Count > 1)
+                            {
+                                if (temp.Text == "-")
+                                {
+                                    for (int l = 1; l < temp.Items.Count; l++)
+                                        temp[l] = MultipliedByMinusOne(temp[l]);
+                                }
+                                temp = GroupOperatorPlus(temp);
+                            }
+                            else if (temp.Items.Count == 1 && temp.Text == "-")
+                            {
+                                temp = MultipliedByMinusOne(temp[0]);
+                                // A unary minus may uncover another operator, so normalization is
+                                // repeated on the result.
+                                continue;
+                            }
+                        }
+
+                        if (temp.Text == "*" || temp.Text == "/")
+                        {
+                            if (temp.Text == "/")
+                            {
+                                for (int l = 1; l < temp.Items.Count; l++)
+                                    temp[l] = MultipliedByInverseOne(temp[l]);
+                            }
+                            temp = GroupOperatorMultiplication(temp);
+                        }
+                        break;
+                    }
+                }
+                for (int l = 0; l < temp.Items.Count; l++)
+                    temp[l] = GroupOpertors(temp[l]);
+                return temp;
+            }
+        }
+        public static MItem Proceed(MItem item)
+        {
+            // Alle operatoren die in der klammer sind werden zusehmen gefasst.
+            // 3 - 4 + 1 wird (3 + (-4) + 1)
+            item = GroupOpertors(item);
+
+            return item;
+        }
+    }
+}
