@@ -5,7 +5,8 @@ namespace torronex
     /// </summary>
     public enum AnswerType
     {
-        All, Real, Imaginary, Single, Standart
+        All, Real, Imaginary, Single, Standart,
+        Main = Single
     }
 
     /// <summary>
@@ -31,7 +32,8 @@ namespace torronex
     public enum CornerType
     {
         Rad,
-        Deg
+        Deg,
+        Degree = Deg
     }
 
     /// <summary>
@@ -131,12 +133,35 @@ namespace torronex
         /// </summary>
         FillInFileName = 86,
         FileAlreadyExistsContinue = 87,
-        NoElementByIndex = 88 // 88. No element by such index
+        NoElementByIndex = 88, // 88. No element by such index
+        // Names used by the engines. Where the meaning is that of a member above, they are its aliases.
+        Zero_div = DivisionByZero,
+        FileNotFind = CanNotFindFile,
+        NOINVERSE = MatrixNoninvertible,
+        UnFactorial = FactorialNotDefined,
+        NotVector = ArgumentMustBeVector,
+        Ln_input = LogarithmOfZeroIsNotDefined,
+        Log_base1 = LogarithmCanNotBeZeroBase,
+        Log_base2 = LogarithmCanNotBeOneBase,
+        VariableNotDefinedException = NotDefined,
+        ROOTS_NOT_FOUND = NoRealRoots,
+        ARIOP_COM = 100, // 100. Operands of the operation are not compatible.
+        ARIOP_LPA, ARIOP_RAT, FuncRoot, INCORRECT_EQTYPE_INFO, INCORRECT_ITERATION_LIMITS_INFO,
+        INCORRECT_LIMITS_INFO, INCORRECT_SOLVE_VARIABLE_INFO, INCORRECT_VARIABLE_INFO, INDEX_OPT,
+        IncorrectArg, IncorrectArgType, IncorrectInput, IncorrectSize, IncorrectType, IncorrectValue,
+        Inf_with_func, InfinityError, InvalidArgument, MINMIN, NotArray, NotCorrect, NotMatrix,
+        Not_a_number, OUT_MATRIX, Oper_Not_Supportedd, OperandNotDefined, OutDiaposonException,
+        Pol_with_im, Root_not_exist, Round_code, SolvEqu, Sy3, Unk_Oper_arg_dbl, Unk_Unit_impl_op,
+        Unk_Unit_pow, UnknownDataType, WRONG_ON_NUMBER_INTERVAL, Zerowise_negative,
+        // The teamwork dialog: a login, password or session ID holding '|' or ','.
+        TEAMWORK_LOGIN_SYMBOLS, TEAMWORK_PASSWORD_SYMBOLS, TEAMWORK_SESSION_ID_SYMBOLS
     }
 
     public enum FractionType
     {
-        None, Fraction, Auto, Undefined
+        None, Fraction, Auto, Undefined,
+        Mixed = Auto,
+        Rational = Fraction
     }
 	
     /// <summary>
@@ -160,6 +185,7 @@ namespace torronex
     /// </summary>
     public enum SysSettings
     {
-        None, UnRepeatable
+        None, UnRepeatable,
+        Local
     }
 }

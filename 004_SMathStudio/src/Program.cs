@@ -14,7 +14,7 @@ namespace SMathStudio
 		[MTAThread]
 		static void Main(string[]args)
 		{
-			Application.Run(new Form1(args));
+			Application.Run(new SyroDor.Form1(args));
 		}
 	}
 }

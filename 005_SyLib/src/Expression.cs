@@ -86,9 +86,9 @@ namespace SyLib
             return MItem.Create(new MItem[] { item }, LangSelection.Functions[Function.Sqrt], MItemType.Function, MItemOrigin.BuiltIn);
         }
 
-        public static MItem Nthroot(MItem item)
+        public static MItem Nthroot(MItem item, MItem degree)
         {
-            return MItem.Create(new MItem[] { item }, LangSelection.Functions[Function.Nthroot], MItemType.Function, MItemOrigin.BuiltIn);
+            return MItem.Create(new MItem[] { item, degree }, LangSelection.Functions[Function.Nthroot], MItemType.Function, MItemOrigin.BuiltIn);
         }
 
         public static MItem Tan(MItem item)
@@ -309,10 +309,10 @@ namespace SyLib
                     else
                     {
                         result = MItem.Create(new MItem[] { Simplify(item[0]) }, item.Text, MItemType.Function);
-                        // In the symbolic case, the children of the simplified index expressions
-                        // are appended, not the index expressions themselves.
-                        result.Items.AddRange(Simplify(item[1]).Items);
-                        result.Items.AddRange(Simplify(item[2]).Items);
+                        // In the symbolic case the simplified index expressions are appended as
+                        // the second and third arguments.
+                        result.Items.Add(Simplify(item[1]));
+                        result.Items.Add(Simplify(item[2]));
                     }
                 }
                 else if (item.Text == LangSelection.Functions[Function.Minor])
@@ -321,8 +321,8 @@ namespace SyLib
                     else
                     {
                         result = MItem.Create(new MItem[] { Simplify(item[0]) }, item.Text, MItemType.Function);
-                        result.Items.AddRange(Simplify(item[1]).Items);
-                        result.Items.AddRange(Simplify(item[2]).Items);
+                        result.Items.Add(Simplify(item[1]));
+                        result.Items.Add(Simplify(item[2]));
                     }
                 }
                 else if (item.Text == LangSelection.Functions[Function.Alg])
@@ -331,8 +331,8 @@ namespace SyLib
                     else
                     {
                         result = MItem.Create(new MItem[] { Simplify(item[0]) }, item.Text, MItemType.Function);
-                        result.Items.AddRange(Simplify(item[1]).Items);
-                        result.Items.AddRange(Simplify(item[2]).Items);
+                        result.Items.Add(Simplify(item[1]));
+                        result.Items.Add(Simplify(item[2]));
                     }
                 }
                 else if (item.Text == LangSelection.Functions[Function.Matrix])
@@ -381,9 +381,9 @@ namespace SyLib
 
         private static MItem Diff_Log(MItem Item, string Variable)
         {
-            // The base is Item[0] and the argument is Item[1]: d log_b u = u' / (u ln b), with b
+            // The argument is Item[0] and the base is Item[1]: d log_b u = u' / (u ln b), with b
             // treated as a constant.
-            return Differentiate(Item[1], Variable) / (Item[1] * Ln(new MItem(Item[0])));
+            return Differentiate(Item[0], Variable) / (Item[0] * Ln(new MItem(Item[1])));
         }
 
         private static MItem Diff_Abs(MItem Item, string Variable)
@@ -410,7 +410,7 @@ namespace SyLib
         private static MItem Diff_Nthroot(MItem Item, string Variable)
         {
             // The root's degree is Item[1] and is treated as a constant.
-            return Differentiate(Item[0], Variable) / (Item[1] * Nthroot(Item[0] ^ Item[1] - 1));
+            return Differentiate(Item[0], Variable) / (Item[1] * Nthroot(Item[0] ^ Item[1] - 1, Item[1]));
         }
 
         private static MItem Diff_Tan(MItem Item, string Variable)
@@ -517,11 +517,10 @@ namespace SyLib
             // through to the operand branch, which gives 0.
             if (item.Inverse && (item.Type != MItemType.Operand || item.Text == Variable))
             {
-                // temp is the same node as item, so clearing Inverse here also changes item and
-                // the caller's tree before item ^ 2 is built.
-                temp = item;
-                temp.Inverse = false;
-                result = Differentiate(temp, Variable) / (item ^ 2);
+                // d(1/u) = -u' / u^2, with u a copy of item without its inversion, so the
+                // caller's tree is left as it is.
+                temp = item.GetItemWithOptions(false, true);
+                result = -Differentiate(temp, Variable) / (temp ^ 2);
             }
             else
             {
@@ -638,35 +637,35 @@ namespace SyLib
             return result;
         }
 
-        public override void PushOperand(ref string value)
+        protected override void PushOperand(ref string value)
         {
             result.Push(new MItem(value));
         }
 
-        public override void PushOperator(ref string value, int child)
+        protected override void PushOperator(ref string value, int child)
         {
             stack.Push(new MItem(new MItemList(child), value, MItemType.Operator, MItemOrigin.BuiltIn));
         }
 
-        public override void PushFunction(ref string value)
+        protected override void PushFunction(ref string value)
         {
             stack.Push(new MItem(new MItemList(1), value, MItemType.Function));
         }
 
-        public override void PushBracket(ref string value)
+        protected override void PushBracket(ref string value)
         {
             stack.Push(new MItem(new MItemList(1), value, MItemType.Bracket, MItemOrigin.BuiltIn));
         }
 
-        public override void PushFromStack()
+        protected override void PushFromStack()
         {
             MItem top = (MItem)stack.Pop();
             MItem top2 = stack.Count > 0 ? (MItem)stack.Peek() : null;
 
             // A closing bracket directly under a function pads the function's argument list up to
-            // the count popped from stk, so each argument popped below has its own slot.
+            // the count popped from ArgumentCounts, so each argument popped below has its own slot.
             if (top.Type == MItemType.Bracket && stack.Count > 0 && top2.Type == MItemType.Function)
-                top2.Items.AddRange(new MItemList((int)stk.Pop() - top2.Items.Count));
+                top2.Items.AddRange(new MItemList((int)ArgumentCounts.Pop() - top2.Items.Count));
 
             if (top.Type == MItemType.Function || top.Type == MItemType.Operator)
             {

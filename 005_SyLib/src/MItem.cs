@@ -139,7 +139,7 @@ namespace SyLib
         /// <param name="Origin">Происхождение мат елинцы</param>
         /// <param name="Negative">Знак выражения</param>
         /// <param name="Inverse">Факт инвертирования выражения</param>
-        public MItem(MItemList items, string Text, MItemType Type, MItemOrigin Origin, bool Negative, bool Inverse)
+        public MItem(MItemList items, string Text, MItemType Type, MItemOrigin Origin = MItemOrigin.Undefined, bool Negative = false, bool Inverse = false)
         {
             this.items = new MItemList(items.ToArray());
             type = Type;
@@ -253,8 +253,9 @@ namespace SyLib
 
             // ToNumber returns int, and the sum converts back through the implicit int operator,
             // so a negative result comes back as positive text with Negative set. Int addition
-            // outside a checked context wraps on overflow.
-            if (c1.IsNumber() && c2.IsNumber()) return c1.ToNumber() + c2.ToNumber();
+            // outside a checked context wraps on overflow. An inverted number is a fraction and
+            // goes to the cross-multiplication below.
+            if (c1.IsNumber() && c2.IsNumber() && !c1.Inverse && !c2.Inverse) return c1.ToNumber() + c2.ToNumber();
 
             if (c1 is MMatrix && c2 is MMatrix) return (MMatrix)c1 + (MMatrix)c2;
             if (c1 is MMatrix) return (MMatrix)c1 + c2;
@@ -557,8 +558,8 @@ namespace SyLib
             // A negative exponent turns c1^(-n) into 1/(c1^n), using the unsigned exponent.
             if (c2.Negative) return 1 / (MItem)(c1 ^ c2.GetItemWithOptions(true, false));
             // ToNumber carries the sign, so (-2)^3 gives -8 from Math.Pow. The exponent is
-            // non-negative here.
-            if (c1.IsNumber() && c2.IsNumber()) return new MItem(Math.Pow(c1.ToNumber(), c2.ToNumber()).ToString());
+            // non-negative here, and an inverted base or exponent is a fraction that stays a power.
+            if (c1.IsNumber() && c2.IsNumber() && !c1.Inverse && !c2.Inverse) return new MItem(Math.Pow(c1.ToNumber(), c2.ToNumber()).ToString());
 
             if (c1 is MMatrix && !(c2 is MMatrix)) return (MMatrix)c1 ^ c2;
 
@@ -738,7 +739,7 @@ namespace SyLib
         /// <param name="Negative">Знак мат единицы</param>
         /// <param name="Inverse">Ивертированность мат единицы</param>
         /// <returns>Мат единица</returns>
-        public static MItem Create(MItem[] Items, string Text, MItemType Type, MItemOrigin Origin, bool Negative, bool Inverse)
+        public static MItem Create(MItem[] Items, string Text, MItemType Type, MItemOrigin Origin = MItemOrigin.Undefined, bool Negative = false, bool Inverse = false)
         {
             if (Text == torronex.LangSelection.Functions[torronex.Function.matrix]) return new MMatrix(new MItemList(Items), Negative, Inverse);
             else return new MItem(new MItemList(Items), Text, Type, Origin, Negative, Inverse);
@@ -868,12 +869,13 @@ namespace SyLib
 
         private MItemBrackets Recomend(MItem value, MItemBrackets Oper, string args)
         {
-            // None stays None. Otherwise a negative value always keeps the requested bracket kind.
+            // None stays None. Otherwise a negative value, or an inverted one under "^", always
+            // keeps the requested bracket kind, so 4^{1/2} cannot be read as 4^1/2.
             if (Oper == MItemBrackets.None) return MItemBrackets.None;
 
             if (Oper == MItemBrackets.Invisible)
             {
-                if (value.negative) return MItemBrackets.Invisible;
+                if (value.negative || (value.inverse && args == "^")) return MItemBrackets.Invisible;
 
                 // Operands, functions and operators whose torronex.Conversion.Priority is 8 to 10
                 // need no braces, except such operators directly under "^".
@@ -885,7 +887,7 @@ namespace SyLib
 
             if (Oper == MItemBrackets.Visible)
             {
-                if (value.negative) return MItemBrackets.Visible;
+                if (value.negative || (value.inverse && args == "^")) return MItemBrackets.Visible;
 
                 if (value.type == MItemType.Operand || value.type == MItemType.Function ||
                     (torronex.Conversion.Priority(value.Text) >= 8 && torronex.Conversion.Priority(value.Text) <= 10)) return MItemBrackets.None;

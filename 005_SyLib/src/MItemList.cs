@@ -8,10 +8,13 @@ namespace SyLib
             : base()
         {
         }
+        /// <summary>
+        /// A list of capacity empty slots, filled by index.
+        /// </summary>
         public MItemList(int capacity)
             : base(capacity)
         {
-
+            this._Count = capacity;
         }
         /// <summary>
         /// Adopts the given array as storage without copying it.
@@ -69,7 +72,7 @@ namespace SyLib
             MItem[] Items = new MItem[_Count];
             for (int i = 0; i < this._Count; i++)
             {
-                if (items[i] != null)
+                if ((object)items[i] != null)
                 {
                     if (items[i] is MMatrix)
                         Items[i] = new MMatrix(items[i]);

@@ -9,7 +9,7 @@ namespace SyLib {
 			if (c1.Text == "^" && c2.Text == "^" && c1[1] == c2[1] && c1[1].IsNumber() && c1[1].GetItemWithOptions(true, false).ToNumber() >= 2) {
 				MItem a, b; bool S; int n, val2; MItem i2; bool ng;
 				// S is true when exactly one term is negative, i.e. a difference; a is then always
-				// the positive base.
+				// the positive base. When both are negative the sum factor a + b takes the sign.
 				if (!c1.Negative && c2.Negative) { a = new MItem(c1[0]); b = new MItem(c2[0]); S = true; }
 				else if (c1.Negative && !c2.Negative) { b = new MItem(c1[0]); a = new MItem(c2[0]); S = true; }
 				else { a = new MItem(c1[0]); b = new MItem(c2[0]); S = false; }
@@ -27,7 +27,7 @@ namespace SyLib {
 					a ^= (MItem)val2;
 					b ^= (MItem)val2;
 					if (S) ret = (a - b) * ((a ^ (MItem)2) + (a * b) + (b ^ (MItem)2));
-					else ret = (a + b) * ((a ^ (MItem)2) - (a * b) + (b ^ (MItem)2));
+					else ret = (c1.Negative ? -(a + b) : a + b) * ((a ^ (MItem)2) - (a * b) + (b ^ (MItem)2));
 				}
 				else if (n % 2 != 0) {
 					// For an odd n the cofactor is the sum of a^(n-i) * b^(i-1) for i = 1..n,
@@ -40,7 +40,7 @@ namespace SyLib {
 						// y)(x^2 - xy + y^2); for a difference every term stays positive.
 						if (!S) { i2[i - 1].Negative = ng; ng = !ng; }
 					}
-					ret = ((S) ? a - b : a + b) * i2;
+					ret = ((S) ? a - b : c1.Negative ? -(a + b) : a + b) * i2;
 				}
 				else {
 					ret = MItem.Create( new MItem[] { c1, c2 }, "+", MItemType.Operator, MItemOrigin.BuiltIn, false, false);

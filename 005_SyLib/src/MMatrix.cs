@@ -74,12 +74,12 @@ namespace SyLib
                 else if (!c2.Negative)
                 {
                     for (int i = c1.Items.Count - (2 + 1); i >= 0; i--)
-                        re[i] = c1[i] - c2[i];
+                        re[i] = c2[i] - c1[i];
                 }
                 else if (!c1.Negative)
                 {
                     for (int i = c1.Items.Count - (2 + 1); i >= 0; i--)
-                        re[i] = c2[i] - c1[i];
+                        re[i] = c1[i] - c2[i];
                 }
                 return re;
             }
@@ -93,17 +93,17 @@ namespace SyLib
             if (c1.Negative == c2.Negative)
             {
                 for (int i = c2.Items.Count - (2 + 1); i >= 0; i--)
-                    re[i] = c1 + c2[i];
+                    re[i] = c1.GetItemWithOptions(true, false) + c2[i];
             }
             else if (!c2.Negative)
             {
                 for (int i = c2.Items.Count - (2 + 1); i >= 0; i--)
-                    re[i] = c1 - c2[i];
+                    re[i] = c2[i] - c1.GetItemWithOptions(true, false);
             }
             else if (!c1.Negative)
             {
                 for (int i = c2.Items.Count - (2 + 1); i >= 0; i--)
-                    re[i] = c2[i] - c1;
+                    re[i] = c1 - c2[i];
             }
             return re;
         }
@@ -119,12 +119,12 @@ namespace SyLib
             else if (!c2.Negative)
             {
                 for (int i = c1.Items.Count - (2 + 1); i >= 0; i--)
-                    re[i] = c1[i] - c2.GetItemWithOptions(true, false);
+                    re[i] = c2 - c1[i];
             }
             else if (!c1.Negative)
             {
                 for (int i = c1.Items.Count - (2 + 1); i >= 0; i--)
-                    re[i] = c2 - c1[i];
+                    re[i] = c1[i] - c2.GetItemWithOptions(true, false);
             }
             return re;
         }
@@ -162,7 +162,7 @@ namespace SyLib
             MMatrix re = new MMatrix((!c1.Negative == c2.Negative), false, c2.Rows, c2.Cols);
             for (int col1 = 0; col1 < re.Cols; col1++)
                 for (int row = 0; row < re.Rows; row++)
-                    re[row, col1] = c1 * c2[row, col1];
+                    re[row, col1] = c1.GetItemWithOptions(true, false) * c2[row, col1];
             return re;
         }
         public static MItem operator *(MMatrix c1, MItem c2)
@@ -183,10 +183,12 @@ namespace SyLib
         }
         public static MItem operator /(MMatrix c1, MItem c2)
         {
+            // MItem's * hands the divisor over inverted, and its sign goes on the result, so each
+            // cell is divided by the plain divisor.
             MMatrix re = new MMatrix((!c1.Negative == c2.Negative), false, c1.Rows, c1.Cols);
             for (int col1 = 0; col1 < re.Cols; col1++)
                 for (int row = 0; row < re.Rows; row++)
-                    re[row, col1] = c1[row, col1] / c2;
+                    re[row, col1] = c1[row, col1] / c2.GetItemWithOptions(true, true);
             return re;
         }
         public static MItem operator /(MItem c1, MMatrix c2)
@@ -255,9 +257,9 @@ namespace SyLib
             // more rows than columns.
             if (Rows > Cols)
             {
-                Transpose().Make(Function.Rank,0,0);
-                // Make stores its result in the rank field of the matrix it runs on.
-                return rank;
+                // Make stores its result in the rank field of the matrix it runs on, here the
+                // transposed copy.
+                return Transpose().Rank();
             }
             else
             {

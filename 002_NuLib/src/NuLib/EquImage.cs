@@ -11,6 +11,7 @@ namespace NuLib
 			this.Type = Type;
 			this.ChildCount = ChildCount;
 		}
+		public EquImage(string Text,EquType Type) : this(Text,Type,0) {}
 		public EquImage(EquImage value)
 		{
 			this.Text = value.Text;
@@ -114,7 +115,7 @@ namespace NuLib
 			EquImage val = (EquImage)stack.Pop();
 			EquImage val2 = (stack.Count > 0) ? (EquImage)stack.Peek() : null;
 			if(stack.Count > 0 && val2.Type == EquType.Function && val.Type == EquType.Bracket) 
-				val2.ChildCount = (int)stk.Pop();	
+				val2.ChildCount = (int)ArgumentCounts.Pop();	
 			// "{" groups only; it is dropped from the postfix output so it leaves no token.
 			if(val.Text != "{")
 				result.Push(val);

@@ -123,11 +123,11 @@ namespace NuLib
 						if(((TComplex)((TMatrix)tmp.matrix[t1]).unit[0,0]).Im.ToDouble()==0)
 							res.Push(((TComplex)((TMatrix)tmp.matrix[t1]).unit[0,0]).Re);
 					}
-					// TDrob -> TSystem
+					// TInfinity -> TSystem
 					tmp			= new TSystem(new TNumber[res.Count]);
 					// Popping fills the array from the end, so the results keep the order of t.
 					for(int p=tmp.matrix.Length-1; p>=0; p--)
-						tmp.matrix[p]	= (TNumber)(TDrob)res.Pop();
+						tmp.matrix[p]	= (TNumber)(TInfinity)res.Pop();
 				}
 				// мнимые
 				else
@@ -139,10 +139,10 @@ namespace NuLib
 						if(((TComplex)((TMatrix)tmp.matrix[t1]).unit[0,0]).Im.ToDouble()!=0)
 							res.Push(((TComplex)((TMatrix)tmp.matrix[t1]).unit[0,0]).Im);
 					}
-					// TDrob -> TSystem
+					// TInfinity -> TSystem
 					tmp			= new TSystem(new TNumber[res.Count]);
 					for(int p=tmp.matrix.Length-1; p>=0; p--)
-						tmp.matrix[p]	= (TNumber)(TDrob)res.Pop();
+						tmp.matrix[p]	= (TNumber)(TInfinity)res.Pop();
 				}
 				// Reached only when All or Imaginary mode filtered out every root.
 				if(tmp.matrix.Length==0)
@@ -215,7 +215,7 @@ namespace NuLib
 				temp		= temp*Constants.cp;
 			TComplex temp1 = (TComplex)Constants.ei.Power((TNumber)(temp));
 			// With t as above, tan is (t^2-1)/(i*(t^2+1)).
-			return (temp1*temp1-1)/(new TComplex(0,1)*((temp1*temp1)+1));
+			return (temp1*temp1-1)/(new TComplex(0,1)*(TComplex)((temp1*temp1)+1));
 		}
 		// Котангенс
 		public TNumber Cot()
@@ -227,7 +227,7 @@ namespace NuLib
 				temp		= temp*Constants.cp;
 			TComplex temp1 = (TComplex)Constants.ei.Power((TNumber)(temp));
 			// With t as above, cot is i*(1 + 2/(t^2-1)).
-			return new TComplex(0,1)*(1+2/((temp1*temp1)-1));
+			return new TComplex(0,1)*(TComplex)(1+2/((temp1*temp1)-1));
 		}
 		// Арксинус (=-iln(i*x+sqrt(1-x^2)))
 		public TNumber ASin()
@@ -236,26 +236,27 @@ namespace NuLib
 			// inverse functions below do the same.
 			TComplex temp=(TComplex)(new TComplex(0,1)*this+new TComplex(1-this*this).Power((TNumber)new TDrob(1,2)));
 			TComplex temp1 = LangSelection.corner_ISO != CornerType.Degree ? new TComplex(1,0) : Constants.cpr;
-			return new TComplex(0,-1)*temp.Ln()*temp1;
+			return new TComplex(0,-1)*temp.Ln()*(TNumber)temp1;
 		}
 		// Арккосинус (=-iln(x+i*sqrt(1-x^2)))
 		public TNumber ACos()
 		{
-			TComplex temp=(TComplex)(this+new TComplex(0,1)*new TComplex(1-this*this).Power((TNumber)new TDrob(1,2)));
+			TComplex temp=(TComplex)(this+(TComplex)(new TComplex(0,1)*(TComplex)new TComplex(1-this*this).Power((TNumber)new TDrob(1,2))));
 			TComplex temp1 = LangSelection.corner_ISO != CornerType.Degree ? new TComplex(1,0) : Constants.cpr;
-			return new TComplex(0,-1)*temp.Ln()*temp1;
+			return new TComplex(0,-1)*temp.Ln()*(TNumber)temp1;
 		} 
 		// Арктангенс (=-(i/2)*ln((1+i*x)/(1-i*x))) 
 		public TNumber ATan()
 		{
 			TComplex temp=(TComplex)((1+new TComplex(0,1)*this)/(1-new TComplex(0,1)*this));
 			TComplex temp1 = LangSelection.corner_ISO != CornerType.Degree ? (TComplex)1 : Constants.cpr;
-			return new TComplex((TDrob)0,new TDrob(-1,2))*temp.Ln()*temp1;
+			return new TComplex((TDrob)0,new TDrob(-1,2))*temp.Ln()*(TNumber)temp1;
 		}
 		// Арккотангенс (=Pi/2-arctg(x))
 		public TNumber ACot()
 		{
-			return (TNumber)(Math.PI/2)-ATan();
+			// ATan already gives degrees in degree mode, so the right angle is 90 there.
+			return (TNumber)(LangSelection.corner_ISO != CornerType.Degree ? Math.PI/2 : 90)-ATan();
 		}
 
         // Гиперболические функции
@@ -299,13 +300,13 @@ namespace NuLib
         // Обратные гиперболические функции
 		public TNumber ASinH()
 		{
-			TComplex temp=  (TComplex)(this+new TComplex((TComplex)(this*this+1)).Power((TNumber)new TDrob(1,2)));
+			TComplex temp=  (TComplex)(this+(TComplex)new TComplex((TComplex)(this*this+1)).Power((TNumber)new TDrob(1,2)));
 			TComplex temp1 = LangSelection.corner_ISO != CornerType.Degree ? (TComplex)1 : Constants.cpr;
 			return temp.Ln()*temp1;
 		}
 		public TNumber ACosH()
 		{
-			TComplex temp=  (TComplex)(this-new TComplex((TComplex)(this*this-1)).Power((TNumber)new TDrob(1,2)));
+			TComplex temp=  (TComplex)(this+(TComplex)new TComplex((TComplex)(this*this-1)).Power((TNumber)new TDrob(1,2)));
 			TComplex temp1 = LangSelection.corner_ISO != CornerType.Degree ? (TComplex)1 : Constants.cpr;
 			return temp.Ln()*temp1;
 		}
@@ -313,13 +314,13 @@ namespace NuLib
 		{
 			TComplex temp=(TComplex)(((TComplex)1+this)/((TComplex)1-this));
 			TComplex temp1 = LangSelection.corner_ISO != CornerType.Degree ? (TComplex)1 : Constants.cpr;
-			return (TNumber)new TDrob(1,2)*temp.Ln()*temp1;
+			return (TNumber)new TDrob(1,2)*(TNumber)(temp.Ln()*temp1);
 		}
 		public TNumber ACotH()
 		{
 			TComplex temp=  (TComplex)((this+(TComplex)1)/(this-(TComplex)1));
 			TComplex temp1 = LangSelection.corner_ISO != CornerType.Degree ? (TComplex)1 : Constants.cpr;
-			return (TNumber)new TDrob(1,2)*temp.Ln()*temp1;
+			return (TNumber)new TDrob(1,2)*(TNumber)(temp.Ln()*temp1);
 		}
         // Модуль комплексного числа
 		public TDrob Abs()

@@ -158,8 +158,8 @@ namespace NuLib
 		// Округляет в меньшую сторону
 		public TDouble Trunc()
 		{
-			// This is Math.Floor, so -2.5 becomes -3, not -2.
-			return (TDouble)Math.Floor(D);
+			// The fraction is dropped towards zero, so -2.5 becomes -2.
+			return (TDouble)Math.Truncate(D);
 		}
 		// Переводим TDouble в double
 		public double ToDouble()

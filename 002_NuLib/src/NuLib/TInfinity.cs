@@ -830,12 +830,12 @@ namespace NuLib
         }
 
         /// <summary>
-        /// All three fields must match. num and den are compared with TDouble's ==, and for two
-        /// infinities of the same kind both sides are null.
+        /// The kinds must match, and for finite values num and den too, compared with TDouble's ==.
+        /// Two infinities of the same kind are equal.
         /// </summary>
         static bool IsEqueal(TInfinity c1, TInfinity c2)
         {
-            if (c1.num == c2.num && c1.den == c2.den && c1.inf == c2.inf)
+            if (c1.inf == c2.inf && (c1.inf != InfType.val || (c1.num == c2.num && c1.den == c2.den)))
             {
                 return true;
             }

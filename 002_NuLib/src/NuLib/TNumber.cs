@@ -366,7 +366,7 @@ public class TNumber {
                     TComplex q = (TComplex)new TComplex((TComplex)(3 * (4 * obj.unit[0, 0] * obj.unit[2, 0] * obj.unit[2, 0] * obj.unit[2, 0] - obj.unit[1, 0] * obj.unit[1, 0] * obj.unit[2, 0] * obj.unit[2, 0] + obj.unit[0, 0] * obj.unit[3, 0] * (27 * obj.unit[0, 0] * obj.unit[3, 0] - 18 * obj.unit[1, 0] * obj.unit[2, 0]) + 4 * obj.unit[3, 0] * obj.unit[1, 0] * obj.unit[1, 0] * obj.unit[1, 0]))).Power((TNumber)new TDrob(1, 2));
                     // p is the complex cube root of 12a(3bc - 9ad + q) - 8b³. For x³ - 1 this is
                     // cbrt(12 · 18) = cbrt(216) = 6.
-                    TComplex p = (TComplex)new TComplex((TComplex)(12 * obj.unit[0, 0] * (3 * obj.unit[1, 0] * obj.unit[2, 0] - 9 * obj.unit[0, 0] * obj.unit[3, 0] + q) - 8 * obj.unit[1, 0] * obj.unit[1, 0] * obj.unit[1, 0])).Power((TNumber)new TDrob(1, 3));
+                    TComplex p = (TComplex)new TComplex((TComplex)(12 * obj.unit[0, 0] * (3 * obj.unit[1, 0] * obj.unit[2, 0] - 9 * obj.unit[0, 0] * obj.unit[3, 0] + (TNumber)q) - 8 * obj.unit[1, 0] * obj.unit[1, 0] * obj.unit[1, 0])).Power((TNumber)new TDrob(1, 3));
                     // Despite the name, d here is the first root, not the constant coefficient. It
                     // equals (p/2 - 2(3ac - b²)/p - b) / (3a), and the formula divides by p. For
                     // x³ - 1 it is (6/2 - 0 - 0) / 3 = 1.
@@ -410,17 +410,17 @@ public class TNumber {
                     // not used as U.
                     TComplex v0 = (TComplex)((TNumber)0 - R1 / (TComplex)2);
                     for (int i = 0; i < 3; i++) {
-                        if (((TComplex)A0.unit[i, 0]).Re.num.D != v0.Re.num.D && ((TComplex)A0.unit[i, 0]).Re.den.D != v0.Re.den.D && ((TComplex)A0.unit[i, 0]).Im.num.D != v0.Im.num.D && ((TComplex)A0.unit[i, 0]).Im.den.D != v0.Im.den.D) {
+                        if (((TComplex)A0.unit[i, 0]).Re.num.D != v0.Re.num.D || ((TComplex)A0.unit[i, 0]).Re.den.D != v0.Re.den.D || ((TComplex)A0.unit[i, 0]).Im.num.D != v0.Im.num.D || ((TComplex)A0.unit[i, 0]).Im.den.D != v0.Im.den.D) {
                             U = (TComplex)A0.unit[i, 0];
                             break;
                         }
                     }
                     // If none of the three resolvent roots was accepted, the quartic is reported
                     // as unsolvable with SolvEqu.
-                    if (U == (TComplex)null) throw new SSException(Error.SolvEqu);
+                    if ((object)U == null) throw new SSException(Error.SolvEqu);
                     // s = sqrt(R1 + 2U), which equals sqrt(2U - P), so that (y² + U)² = (s y -
                     // Q/(2s))².
-                    TComplex s = (TComplex)new TNumber((TDouble)((TNumber)R1 + 2 * (TNumber)U)).Power(new TNumber(new TDrob(1, 2)));
+                    TComplex s = (TComplex)((TNumber)R1 + 2 * (TNumber)U).Power(new TNumber(new TDrob(1, 2)));
                     // The two quadratics here are written in -y rather than y. A1's column [1, -s,
                     // U + R2/(2s)] has as roots the negatives of the y roots of y² + s y + U +
                     // Q/(2s) = 0 (using R2 = -Q). Negating the sum with p1/4 therefore gives x = y
@@ -2104,6 +2104,8 @@ public class TNumber {
                 return (TDouble)c1.obj > (TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
                 return (TDrob)(TDouble)c1.obj > (TDrob)c2.obj;
+            } else if (c2.obj is TInfinity) {
+                return (TInfinity)(TDouble)c1.obj > (TInfinity)c2.obj;
             }
         } else if (c1.obj is TDrob) {
             if (c2.obj is TDouble) {

@@ -141,16 +141,15 @@ namespace NuLib
         #region Matrix Functions
 
         /// <summary>
-        /// Each element goes through the TDouble conversion and then gets the function. The result
-        /// keeps the set's length and order. The single-argument functions below follow the same
-        /// pattern.
+        /// Each element gets the function. The result keeps the set's length and order. The
+        /// single-argument functions below follow the same pattern.
         /// </summary>
         public TNumber Sign()
         {
             TSystem result = new TSystem(new TNumber[matrix.Length]);
             for (int i = 0; i < matrix.Length; i++)
             {
-                result.matrix[i] = new TNumber((TDouble)matrix[i]).Sign();
+                result.matrix[i] = matrix[i].Sign();
             }
             return new TNumber(result);
         }
@@ -160,7 +159,7 @@ namespace NuLib
             TSystem result = new TSystem(new TNumber[matrix.Length]);
             for (int i = 0; i < matrix.Length; i++)
             {
-                result.matrix[i] = new TNumber((TDouble)matrix[i]).Factorial();
+                result.matrix[i] = matrix[i].Factorial();
             }
             return new TNumber(result);
         }
@@ -170,7 +169,7 @@ namespace NuLib
             TSystem result = new TSystem(new TNumber[matrix.Length]);
             for (int i = 0; i < matrix.Length; i++)
             {
-                result.matrix[i] = new TNumber((TDouble)matrix[i]).Transpose();
+                result.matrix[i] = matrix[i].Transpose();
             }
             return new TNumber(result);
         }
@@ -180,7 +179,7 @@ namespace NuLib
             TSystem result = new TSystem(new TNumber[matrix.Length]);
             for (int i = 0; i < matrix.Length; i++)
             {
-                result.matrix[i] = new TNumber((TDouble)matrix[i]).Trace();
+                result.matrix[i] = matrix[i].Trace();
             }
             return new TNumber(result);
         }
@@ -190,7 +189,7 @@ namespace NuLib
             TSystem result = new TSystem(new TNumber[matrix.Length]);
             for (int i = 0; i < matrix.Length; i++)
             {
-                result.matrix[i] = new TNumber((TDouble)matrix[i]).Rank();
+                result.matrix[i] = matrix[i].Rank();
             }
             return new TNumber(result);
         }
@@ -200,7 +199,7 @@ namespace NuLib
             TSystem result = new TSystem(new TNumber[matrix.Length]);
             for (int i = 0; i < matrix.Length; i++)
             {
-                result.matrix[i] = new TNumber((TDouble)matrix[i]).Determinant();
+                result.matrix[i] = matrix[i].Determinant();
             }
             return new TNumber(result);
         }
@@ -210,7 +209,7 @@ namespace NuLib
             TSystem result = new TSystem(new TNumber[matrix.Length]);
             for (int i = 0; i < matrix.Length; i++)
             {
-                result.matrix[i] = new TNumber((TDouble)matrix[i]).Arg();
+                result.matrix[i] = matrix[i].Arg();
             }
             return new TNumber(result);
         }
@@ -220,7 +219,7 @@ namespace NuLib
             TSystem result = new TSystem(new TNumber[matrix.Length]);
             for (int i = 0; i < matrix.Length; i++)
             {
-                result.matrix[i] = new TNumber((TDouble)matrix[i]).Abs();
+                result.matrix[i] = matrix[i].Abs();
             }
             return new TNumber(result);
         }
@@ -230,7 +229,7 @@ namespace NuLib
             TSystem result = new TSystem(new TNumber[matrix.Length]);
             for (int i = 0; i < matrix.Length; i++)
             {
-                result.matrix[i] = new TNumber((TDouble)matrix[i]).Re();
+                result.matrix[i] = matrix[i].Re();
             }
             return new TNumber(result);
         }
@@ -240,7 +239,7 @@ namespace NuLib
             TSystem result = new TSystem(new TNumber[matrix.Length]);
             for (int i = 0; i < matrix.Length; i++)
             {
-                result.matrix[i] = new TNumber((TDouble)matrix[i]).Im();
+                result.matrix[i] = matrix[i].Im();
             }
             return new TNumber(result);
         }
@@ -250,7 +249,7 @@ namespace NuLib
             TSystem result = new TSystem(new TNumber[matrix.Length]);
             for (int i = 0; i < matrix.Length; i++)
             {
-                result.matrix[i] = new TNumber((TDouble)matrix[i]).Max();
+                result.matrix[i] = matrix[i].Max();
             }
             return new TNumber(result);
         }
@@ -260,7 +259,7 @@ namespace NuLib
             TSystem result = new TSystem(new TNumber[matrix.Length]);
             for (int i = 0; i < matrix.Length; i++)
             {
-                result.matrix[i] = new TNumber((TDouble)matrix[i]).Min();
+                result.matrix[i] = matrix[i].Min();
             }
             return new TNumber(result);
         }
@@ -274,7 +273,7 @@ namespace NuLib
             TSystem result = new TSystem(new TNumber[matrix.Length]);
             for (int i = 0; i < matrix.Length; i++)
             {
-                result.matrix[i] = new TNumber((TDouble)matrix[i]).Sin();
+                result.matrix[i] = matrix[i].Sin();
             }
             return new TNumber(result);
         }
@@ -284,7 +283,7 @@ namespace NuLib
             TSystem result = new TSystem(new TNumber[matrix.Length]);
             for (int i = 0; i < matrix.Length; i++)
             {
-                result.matrix[i] = new TNumber((TDouble)matrix[i]).Cos();
+                result.matrix[i] = matrix[i].Cos();
             }
             return new TNumber(result);
         }
@@ -294,7 +293,7 @@ namespace NuLib
             TSystem result = new TSystem(new TNumber[matrix.Length]);
             for (int i = 0; i < matrix.Length; i++)
             {
-                result.matrix[i] = new TNumber((TDouble)matrix[i]).Tan();
+                result.matrix[i] = matrix[i].Tan();
             }
             return new TNumber(result);
         }
@@ -304,7 +303,7 @@ namespace NuLib
             TSystem result = new TSystem(new TNumber[matrix.Length]);
             for (int i = 0; i < matrix.Length; i++)
             {
-                result.matrix[i] = new TNumber((TDouble)matrix[i]).Cot();
+                result.matrix[i] = matrix[i].Cot();
             }
             return new TNumber(result);
         }
@@ -314,7 +313,7 @@ namespace NuLib
             TSystem result = new TSystem(new TNumber[matrix.Length]);
             for (int i = 0; i < matrix.Length; i++)
             {
-                result.matrix[i] = new TNumber((TDouble)matrix[i]).ASin();
+                result.matrix[i] = matrix[i].ASin();
             }
             return new TNumber(result);
         }
@@ -324,7 +323,7 @@ namespace NuLib
             TSystem result = new TSystem(new TNumber[matrix.Length]);
             for (int i = 0; i < matrix.Length; i++)
             {
-                result.matrix[i] = new TNumber((TDouble)matrix[i]).ACos();
+                result.matrix[i] = matrix[i].ACos();
             }
             return new TNumber(result);
         }
@@ -334,7 +333,7 @@ namespace NuLib
             TSystem result = new TSystem(new TNumber[matrix.Length]);
             for (int i = 0; i < matrix.Length; i++)
             {
-                result.matrix[i] = new TNumber((TDouble)matrix[i]).ATan();
+                result.matrix[i] = matrix[i].ATan();
             }
             return new TNumber(result);
         }
@@ -344,7 +343,7 @@ namespace NuLib
             TSystem result = new TSystem(new TNumber[matrix.Length]);
             for (int i = 0; i < matrix.Length; i++)
             {
-                result.matrix[i] = new TNumber((TDouble)matrix[i]).ACot();
+                result.matrix[i] = matrix[i].ACot();
             }
             return new TNumber(result);
         }
@@ -354,7 +353,7 @@ namespace NuLib
             TSystem result = new TSystem(new TNumber[matrix.Length]);
             for (int i = 0; i < matrix.Length; i++)
             {
-                result.matrix[i] = new TNumber((TDouble)matrix[i]).ASinH();
+                result.matrix[i] = matrix[i].ASinH();
             }
             return new TNumber(result);
         }
@@ -364,7 +363,7 @@ namespace NuLib
             TSystem result = new TSystem(new TNumber[matrix.Length]);
             for (int i = 0; i < matrix.Length; i++)
             {
-                result.matrix[i] = new TNumber((TDouble)matrix[i]).ACosH();
+                result.matrix[i] = matrix[i].ACosH();
             }
             return new TNumber(result);
         }
@@ -374,7 +373,7 @@ namespace NuLib
             TSystem result = new TSystem(new TNumber[matrix.Length]);
             for (int i = 0; i < matrix.Length; i++)
             {
-                result.matrix[i] = new TNumber((TDouble)matrix[i]).ATanH();
+                result.matrix[i] = matrix[i].ATanH();
             }
             return new TNumber(result);
         }
@@ -384,7 +383,7 @@ namespace NuLib
             TSystem result = new TSystem(new TNumber[matrix.Length]);
             for (int i = 0; i < matrix.Length; i++)
             {
-                result.matrix[i] = new TNumber((TDouble)matrix[i]).ACotH();
+                result.matrix[i] = matrix[i].ACotH();
             }
             return new TNumber(result);
         }
@@ -394,7 +393,7 @@ namespace NuLib
             TSystem result = new TSystem(new TNumber[matrix.Length]);
             for (int i = 0; i < matrix.Length; i++)
             {
-                result.matrix[i] = new TNumber((TDouble)matrix[i]).SinH();
+                result.matrix[i] = matrix[i].SinH();
             }
             return new TNumber(result);
         }
@@ -404,7 +403,7 @@ namespace NuLib
             TSystem result = new TSystem(new TNumber[matrix.Length]);
             for (int i = 0; i < matrix.Length; i++)
             {
-                result.matrix[i] = new TNumber((TDouble)matrix[i]).CosH();
+                result.matrix[i] = matrix[i].CosH();
             }
             return new TNumber(result);
         }
@@ -414,7 +413,7 @@ namespace NuLib
             TSystem result = new TSystem(new TNumber[matrix.Length]);
             for (int i = 0; i < matrix.Length; i++)
             {
-                result.matrix[i] = new TNumber((TDouble)matrix[i]).TanH();
+                result.matrix[i] = matrix[i].TanH();
             }
             return new TNumber(result);
         }
@@ -424,7 +423,7 @@ namespace NuLib
             TSystem result = new TSystem(new TNumber[matrix.Length]);
             for (int i = 0; i < matrix.Length; i++)
             {
-                result.matrix[i] = new TNumber((TDouble)matrix[i]).CotH();
+                result.matrix[i] = matrix[i].CotH();
             }
             return new TNumber(result);
         }
@@ -438,7 +437,7 @@ namespace NuLib
             TSystem result = new TSystem(new TNumber[matrix.Length]);
             for (int i = 0; i < matrix.Length; i++)
             {
-                result.matrix[i] = new TNumber((TDouble)matrix[i]).Ln();
+                result.matrix[i] = matrix[i].Ln();
             }
             return new TNumber(result);
         }
@@ -458,7 +457,7 @@ namespace NuLib
             {
                 for (int j = 0; j < matrix.Length; j++)
                 {
-                    result.matrix[k++] = new TNumber((TDouble)matrix[j]).Log(_base.matrix[i]);
+                    result.matrix[k++] = matrix[j].Log(_base.matrix[i]);
                 }
             }
             return new TNumber(result);

@@ -7,6 +7,7 @@ using Microsoft.Win32;
 using System.IO;
 using torronex;
 using NuLib;
+using TalviMex.Desktop;
 
 namespace SyroDor
 {
@@ -293,7 +294,7 @@ namespace SyroDor
 
         private void Form1_ButtonPushed(object sender, EventArgs e)
         {
-            Insert(((MathButton)sender).Action);
+            Insert(((TalviMex.Desktop.MathButton)sender).Action);
         }
 
         /// <summary>
@@ -985,7 +986,7 @@ namespace SyroDor
                 string[] name = fileName.Split(System.IO.Path.DirectorySeparatorChar);
                 pages[currentPage].canvasControl1.title[0] = name[name.Length - 1];
                 pages[currentPage].canvasControl1.title[1] = fileName;
-                menuPage[currentPage].Text = Convert.ToString(menuPage.Length) + " " + pages[currentPage].canvasControl1.title[0];
+                menuPage[currentPage].Text = Convert.ToString(currentPage + 1) + " " + pages[currentPage].canvasControl1.title[0];
                 pages[currentPage].Text = pages[currentPage].canvasControl1.title[0];
             }
             else
@@ -1032,7 +1033,7 @@ namespace SyroDor
                 string[] name = fileName.Split(System.IO.Path.DirectorySeparatorChar);
                 pages[currentPage].canvasControl1.title[0] = name[name.Length - 1];
                 pages[currentPage].canvasControl1.title[1] = fileName;
-                menuPage[currentPage].Text = Convert.ToString(menuPage.Length) + " " + 
+                menuPage[currentPage].Text = Convert.ToString(currentPage + 1) + " " + 
                     pages[currentPage].canvasControl1.title[0] + 
                     ((pages[currentPage].canvasControl1.Edited)? "*" : "");
                 pages[currentPage].Text = pages[currentPage].canvasControl1.title[0] + 
@@ -1596,7 +1597,7 @@ namespace SyroDor
                 e.Graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
                 e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 
-                int temp = i, tempposition = 0;
+                int temp = i, tempposition = 0, first = i;
                 while (temp < pages[currentPage].canvasControl1.CanvasControls.Count)
                 {
                     SMathDecision.CommonControl ctrl = pages[currentPage].canvasControl1.CanvasControls[temp];
@@ -1608,7 +1609,10 @@ namespace SyroDor
                     // shift then applies to every later control on the page.
                     if (position < 0 && tempposition == 0)
                         tempposition = -position;
-                    if ((position + ctrl.Size.Height + tempposition) >= e.MarginBounds.Height)
+                    // A region taller than the page is printed alone on the page where it starts,
+                    // cut at the bottom; any other region that does not fit starts the next page.
+                    if ((position + ctrl.Size.Height + tempposition) >= e.MarginBounds.Height &&
+                        !(temp == first && ctrl.Size.Height >= e.MarginBounds.Height && position < e.MarginBounds.Height))
                     {
                         e.HasMorePages = true;
                         break;
@@ -1638,12 +1642,13 @@ namespace SyroDor
 
                 pageCount++;
                 // The page number is drawn as "-n-", centred in the margin width just below the
-                // bottom margin. For example, a width of 800 and a text width of 20 give x = 390.
+                // bottom margin. For example, a left margin of 100, a width of 800 and a text width
+                // of 20 give x = 490.
                 string pageNumberString = "-" + pageCount.ToString() + "-";
                 Font printFont = new Font(this.Font, FontStyle.Regular);
 
                 int lenPageNumber = (int)e.Graphics.MeasureString(pageNumberString, printFont).Width;
-                e.Graphics.DrawString(pageNumberString, printFont, Brushes.DarkGray, (e.MarginBounds.Width - lenPageNumber) / 2, e.MarginBounds.Bottom + 3);
+                e.Graphics.DrawString(pageNumberString, printFont, Brushes.DarkGray, e.MarginBounds.Left + (e.MarginBounds.Width - lenPageNumber) / 2, e.MarginBounds.Bottom + 3);
 
                 if (printPreviewDialog1 != null)
                 {

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using NuLib;
 
-using TalviMex.Manager;
+using torronex;
 
 namespace TalviMex.Desktop
 {
@@ -23,8 +23,8 @@ namespace TalviMex.Desktop
         {
 			InitializeComponent();
 
-            this.tbDomainIp.Text = GlobalParams.SessionHost;
-            this.tbLoginName.Text = GlobalParams.SessionLogin;
+            this.tbDomainIp.Text = LangSelection.SessionHost;
+            this.tbLoginName.Text = LangSelection.SessionLogin;
             // Every new dialog starts with an empty password.
             this.llPasswordDefault_LinkClicked(null, null);
 		}
@@ -32,33 +32,33 @@ namespace TalviMex.Desktop
         private void CreateTeamworkSessionDialog_Load(object sender, EventArgs e)
         {
 
-            this.lblDomainIp.Text = GlobalParams.StringsGUI[229] + ":";
-            this.lblPassword.Text = GlobalParams.StringsGUI[230] + ":";
-            this.lblLoginName.Text = GlobalParams.StringsGUI[231] + ":";
-            this.btnCancel.Text = GlobalParams.StringsGUI[158];
-            this.llDomainIpDefault.Text = GlobalParams.StringsGUI[232];
-            this.llLoginNameDefault.Text = GlobalParams.StringsGUI[232];
-            this.gbSessionOptions.Text = GlobalParams.StringsGUI[233];
-            this.lblDamainIpHint.Text = GlobalParams.StringsGUI[234];
-            this.lblLoginNameHint.Text = GlobalParams.StringsGUI[235];
-            this.lblPasswordHint.Text = GlobalParams.StringsGUI[236];
-            this.llPasswordDefault.Text = GlobalParams.StringsGUI[232];
-            this.lblSessionId.Text = GlobalParams.StringsGUI[237];
-            this.lblSessionIdHint.Text = GlobalParams.StringsGUI[238];
-            this.llSessionIdDefault.Text = GlobalParams.StringsGUI[232];
+            this.lblDomainIp.Text = LangSelection.LanguageForm[229] + ":";
+            this.lblPassword.Text = LangSelection.LanguageForm[230] + ":";
+            this.lblLoginName.Text = LangSelection.LanguageForm[231] + ":";
+            this.btnCancel.Text = LangSelection.LanguageForm[158];
+            this.llDomainIpDefault.Text = LangSelection.LanguageForm[232];
+            this.llLoginNameDefault.Text = LangSelection.LanguageForm[232];
+            this.gbSessionOptions.Text = LangSelection.LanguageForm[233];
+            this.lblDamainIpHint.Text = LangSelection.LanguageForm[234];
+            this.lblLoginNameHint.Text = LangSelection.LanguageForm[235];
+            this.lblPasswordHint.Text = LangSelection.LanguageForm[236];
+            this.llPasswordDefault.Text = LangSelection.LanguageForm[232];
+            this.lblSessionId.Text = LangSelection.LanguageForm[237];
+            this.lblSessionIdHint.Text = LangSelection.LanguageForm[238];
+            this.llSessionIdDefault.Text = LangSelection.LanguageForm[232];
 				
             // SessionStartType is read only here, so set it before showing the form.
             if (sessionStartType == TeamworkSessionStartType.CreateSession)
             {
-                this.Text = GlobalParams.StringsGUI[227];
-                this.btnCreateSession.Text = GlobalParams.StringsGUI[239];
+                this.Text = LangSelection.LanguageForm[227];
+                this.btnCreateSession.Text = LangSelection.LanguageForm[239];
                 this.lblSessionId.Enabled = this.lblSessionIdHint.Enabled = this.llSessionIdDefault.Enabled = this.tbSessionId.Enabled = false;
-                this.tbSessionId.Text = GlobalParams.StringsGUI[240];
+                this.tbSessionId.Text = LangSelection.LanguageForm[240];
             }
             else if (sessionStartType == TeamworkSessionStartType.JoinSession)
             {
-                this.Text = GlobalParams.StringsGUI[228];
-                this.btnCreateSession.Text = GlobalParams.StringsGUI[241];
+                this.Text = LangSelection.LanguageForm[228];
+                this.btnCreateSession.Text = LangSelection.LanguageForm[241];
             }
             
 			// teamwork must be assigned before the form loads, or this line throws.
@@ -106,19 +106,19 @@ namespace TalviMex.Desktop
             // stops the send.
             if (tbLoginName.Text.IndexOfAny(new[] { '|', ',' } ) != -1)
 			{
-                MessageBox.Show(EvaluationException.GetErrorText(Error.TEAMWORK_LOGIN_SYMBOLS), GlobalParams.Info.Title + " " + GlobalParams.Info.Version);
+                MessageBox.Show(SSException.GetErrorText(Error.TEAMWORK_LOGIN_SYMBOLS), LangSelection.FTitle + " " + LangSelection.FVersion);
                 return;
 			}
 
             if (tbPassword.Text.IndexOfAny(new[] { '|', ',' }) != -1)
             {
-                MessageBox.Show(EvaluationException.GetErrorText(Error.TEAMWORK_PASSWORD_SYMBOLS), GlobalParams.Info.Title + " " + GlobalParams.Info.Version);
+                MessageBox.Show(SSException.GetErrorText(Error.TEAMWORK_PASSWORD_SYMBOLS), LangSelection.FTitle + " " + LangSelection.FVersion);
                 return;
             }
 
             if (tbSessionId.Text.IndexOfAny(new[] { '|', ',' }) != -1)
             {
-                MessageBox.Show(EvaluationException.GetErrorText(Error.TEAMWORK_SESSION_ID_SYMBOLS), GlobalParams.Info.Title + " " + GlobalParams.Info.Version);
+                MessageBox.Show(SSException.GetErrorText(Error.TEAMWORK_SESSION_ID_SYMBOLS), LangSelection.FTitle + " " + LangSelection.FVersion);
                 return;
             }
 
@@ -136,14 +136,14 @@ namespace TalviMex.Desktop
             if (type == "sessionid" || type == "userlist")
             {
                     
-                GlobalParams.SessionHost = tbDomainIp.Text;
-                GlobalParams.SessionLogin = tbLoginName.Text;
+                LangSelection.SessionHost = tbDomainIp.Text;
+                LangSelection.SessionLogin = tbLoginName.Text;
                 Close();
                 
                 return;
             }
 
-            MessageBox.Show(value, GlobalParams.Info.Title + " " + GlobalParams.Info.Version);
+            MessageBox.Show(value, LangSelection.FTitle + " " + LangSelection.FVersion);
 		}
 
 		private void CreateTeamworkSessionDialog_FormClosing(object sender, FormClosingEventArgs e)

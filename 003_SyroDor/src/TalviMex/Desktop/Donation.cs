@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using SMath.Manager;
+using torronex;
 
 namespace TalviMex.Desktop
 {
@@ -18,18 +18,18 @@ namespace TalviMex.Desktop
         public Donation()
         {
             this.InitializeComponent();
-            this.label20.Text = GlobalParams.StringsGUI[121];
+            this.label20.Text = LangSelection.LanguageForm[121];
             // The resource text holds literal backslash-n pairs; they are turned into real line
             // breaks for the label.
-            this.label21.Text = GlobalParams.StringsGUI[122].Replace(@"\n", "\n");
+            this.label21.Text = LangSelection.LanguageForm[122].Replace(@"\n", "\n");
             this.comboBox13.Items.Clear();
             this.comboBox13.Items.Add((object)"WebMoney");
             this.comboBox13.Items.Add((object)"Яndex-деньги");
             // The handler is already wired by InitializeComponent, so this assignment fills the
             // text box before the dialog is shown.
             this.comboBox13.SelectedIndex = 0;
-            this.Text = GlobalParams.StringsGUI[103];
-            this.button1.Text = GlobalParams.StringsGUI[6];
+            this.Text = LangSelection.LanguageForm[103];
+            this.button1.Text = LangSelection.LanguageForm[6];
         }
 
         private void comboBox13_SelectedIndexChanged(object sender, EventArgs e)

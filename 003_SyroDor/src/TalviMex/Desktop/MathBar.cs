@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
-using SMath.Manager;
+using torronex;
 
 namespace TalviMex.Desktop {
     /// <summary>
