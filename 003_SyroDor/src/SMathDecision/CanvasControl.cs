@@ -86,6 +86,11 @@ namespace SMathDecision
         public bool Edited
         {
             get { return edited; }
+            set
+            {
+                edited = value;
+                SendStatus();
+            }
         }
 
         /// <summary>

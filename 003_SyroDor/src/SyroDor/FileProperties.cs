@@ -68,7 +68,8 @@ namespace SyroDor
 
         private void buttonOK_Click(object sender, EventArgs e)
         {
-            currentFile.canvasInfo[LangSelection.CurLang3Letter] = new CanvasInfo(boxes[0].Text, boxes[1].Text, boxes[2].Text, boxes[3].Text, String.Empty);
+            CanvasInfo info = (CanvasInfo)currentFile.canvasInfo[LangSelection.CurLang3Letter];
+            currentFile.canvasInfo[LangSelection.CurLang3Letter] = new CanvasInfo(boxes[0].Text, boxes[1].Text, boxes[2].Text, boxes[3].Text, info == null ? String.Empty : info.Keywords);
             currentFile.Edited = true;
         }
     }

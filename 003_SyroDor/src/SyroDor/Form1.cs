@@ -298,6 +298,81 @@ namespace SyroDor
         }
 
         /// <summary>
+        /// Builds the eight bars of the math toolbar in the order LangSel names them. Each
+        /// button's action is the text it inserts; a function's button inserts its name in the
+        /// current style and "(".
+        /// </summary>
+        private void CreateMathToolbar()
+        {
+            string sep = LangSelection.sep.ToString(), fun = LangSelection.fun.ToString();
+            string[][] bars = {
+                // Arithmetic: a six-column keypad.
+                new string[] { "π", "e", "∞", "/", "^", Function.Sqrt + "(",
+                    "7", "8", "9", "*", Function.Nthroot + "(", Function.Abs + "(",
+                    "4", "5", "6", "-", "!", "i",
+                    "1", "2", "3", "+", "±", "(",
+                    sep, "0", fun, "=", ":", "—" },
+                // Matrices.
+                new string[] { Function.Mat + "(", Function.Det + "(", Function.Transpose + "(", Function.Invert + "(", Function.Minor + "(", "†" },
+                // Boolean.
+                new string[] { "≡", "≠", "|", "¤", "&", "<", ">", "≤", "≥", "~" },
+                // Functions.
+                new string[] { Function.Sin + "(", Function.Cos + "(", Function.Tg + "(", Function.Ctg + "(", Function.Sec + "(", Function.Cosec + "(",
+                    Function.Arcsin + "(", Function.Arccos + "(", Function.Arctg + "(", Function.Arcctg + "(", Function.Arcsec + "(", Function.Arccosec + "(",
+                    Function.Sh + "(", Function.Ch + "(", Function.Th + "(", Function.Ln + "(", Function.Lg + "(", Function.Log + "(" },
+                // Calculus.
+                new string[] { "diff(", "integral(", "sum(", "product(", "solve(", Function.Polyroots + "(" },
+                // Programming.
+                new string[] { "if(", "for(", "while(", "line(" },
+                // Greek letters, lowercase and uppercase.
+                Letters('α', 'ω'),
+                Letters('Α', 'Ω') };
+            for (int i = 0; i < bars.Length; i++)
+            {
+                TalviMex.Desktop.MathBar bar = new TalviMex.Desktop.MathBar();
+                // A row holds six symbols, three short names or two long ones; the buttons of one
+                // bar are equally wide, as the bar's wrapping needs.
+                bar.Size = new Size(138, bar.Size.Height);
+                bar.Collapsed = (waTab[i] == 2);
+                int longest = 0;
+                foreach (string action in bars[i])
+                    longest = Math.Max(longest, Caption(action).Length);
+                foreach (string action in bars[i])
+                {
+                    TalviMex.Desktop.MathButton button = new TalviMex.Desktop.MathButton(Caption(action), action);
+                    button.Size = new Size(longest > 5 ? 69 : longest > 3 ? 46 : 20, 20);
+                    bar.AddButton(button);
+                }
+                bar.ButtonPushed += new EventHandler(Form1_ButtonPushed);
+                mathToolbar1.AddBar(bar);
+            }
+        }
+
+        /// <summary>
+        /// A button's text: its action without the bracket, the keypad's roots and absolute value
+        /// as signs.
+        /// </summary>
+        private static string Caption(string action)
+        {
+            if (action == Function.Sqrt + "(") return "√";
+            if (action == Function.Nthroot + "(") return "ⁿ√";
+            if (action == Function.Abs + "(") return "|x|";
+            return action.Length > 1 ? action.TrimEnd('(') : action;
+        }
+
+        /// <summary>
+        /// The letters from first to last, without the final sigma that lies between them.
+        /// </summary>
+        private static string[] Letters(char first, char last)
+        {
+            List<string> letters = new List<string>();
+            for (char c = first; c <= last; c++)
+                if (c != 'ς' && c != '\u03a2')
+                    letters.Add(c.ToString());
+            return letters.ToArray();
+        }
+
+        /// <summary>
         /// Applies the current language's strings to every menu, button and toolbar tooltip, then
         /// to each open sheet. The string indices are positions in the language tables and must
         /// match them.

@@ -90,7 +90,7 @@ namespace TalviMex.Desktop {
                         if (i == 0) height += buttons[i].Size.Height;
                         width += buttons[i].Size.Width;
                     } else {
-                        width = 0;
+                        width = buttons[i].Size.Width;
                         height += buttons[i].Size.Height;
                     }
                     // One extra pixel below the last row.
