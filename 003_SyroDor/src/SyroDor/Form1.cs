@@ -168,6 +168,10 @@ namespace SyroDor
                             LangSelection.smoothGraphics = Convert.ToBoolean(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("AutoReCalc"))
                             LangSelection.autoReCalc = Convert.ToBoolean(textlines[i].Split('=')[1]);
+                        else if (textlines[i].StartsWith("SessionHost"))
+                            LangSelection.SessionHost = textlines[i].Split('=')[1];
+                        else if (textlines[i].StartsWith("SessionLogin"))
+                            LangSelection.SessionLogin = textlines[i].Split('=')[1];
                         else if (textlines[i].StartsWith("Language"))
                             lang = textlines[i].Split('=')[1];
                         else if (textlines[i].StartsWith("Style") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
@@ -1427,6 +1431,8 @@ namespace SyroDor
                     streamwriter.WriteLine("ShowMathbar=" + toolStripButton11.Checked.ToString());
                     streamwriter.WriteLine("EnhancedGraphics=" + LangSelection.smoothGraphics.ToString());
                     streamwriter.WriteLine("AutoReCalc=" + LangSelection.autoReCalc.ToString());
+                    streamwriter.WriteLine("SessionHost=" + LangSelection.SessionHost);
+                    streamwriter.WriteLine("SessionLogin=" + LangSelection.SessionLogin);
 
                     string recent;
                     if (recentFiles != null)

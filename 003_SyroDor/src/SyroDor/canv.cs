@@ -119,6 +119,8 @@ namespace SyroDor
                 case "ALIGNH": canvasControl1.AlignHorizontal(); break;
                 default: canvasControl1.InsertText(value); break;
             }
+            // A toolbar button or a dialog took the keys: typing goes on in the sheet.
+            canvasControl1.Focus();
         }
 
         public void SetColor(Color color, int inc)
