@@ -331,6 +331,11 @@ namespace SyroDor
                 // Greek letters, lowercase and uppercase.
                 Letters('α', 'ω'),
                 Letters('Α', 'Ω') };
+            // A second call, after the function style changed, builds the bars anew and keeps
+            // which of them are collapsed.
+            for (int i = 0; i < mathToolbar1.Bars.Count; i++)
+                waTab[i] = mathToolbar1.Bars[i].Collapsed ? 2 : 1;
+            mathToolbar1.Bars.Clear();
             for (int i = 0; i < bars.Length; i++)
             {
                 TalviMex.Desktop.MathBar bar = new TalviMex.Desktop.MathBar();
@@ -538,7 +543,7 @@ namespace SyroDor
 
         /// <summary>
         /// Reloads only the function names for the current style, with 0 and 1 selecting the two
-        /// sets. Any other style leaves the set unchanged.
+        /// sets, and the math toolbar that inserts them. Any other style leaves the set unchanged.
         /// </summary>
         public void OnlyLangSel()
         {
@@ -552,6 +557,9 @@ namespace SyroDor
                     LangSelection.FunctionsChooser("w");
                     break;
             }
+            CreateMathToolbar();
+            LangSel();
+            mathToolbar1.Invalidate();
         }
 
         /// <summary>
@@ -1233,6 +1241,9 @@ namespace SyroDor
                 clrIndex[2] = l.comboBox7.SelectedIndex;
                 clrIndex[3] = l.comboBox8.SelectedIndex;
 
+                // The function names change before the sheets are evaluated in them.
+                if (language != torronex.LangSelection.lang_ISO || type != torronex.LangSelection.Type_ISO)
+                    OnlyLangSel();
                 if (pages != null)
                     for (int i = 0; i < pages.Length; i++)
                     {
@@ -1241,8 +1252,6 @@ namespace SyroDor
                     }
                 if (language != torronex.LangSelection.lang_ISO)
                     LangSel();
-                if (language != torronex.LangSelection.lang_ISO || type != torronex.LangSelection.Type_ISO)
-                    OnlyLangSel();
             }
             l.Dispose();
         }
@@ -1760,9 +1769,17 @@ namespace SyroDor
                 l.UseEXDialog = true;
                 if (l.ShowDialog() == DialogResult.OK)
                 {
-                    l.PrinterSettings.DefaultPageSettings.Margins = pd.DefaultPageSettings.Margins;
-                    pd.PrinterSettings = l.PrinterSettings;
-                    pd.Print();
+                    // Without a printer the settings and the print throw: the user is told so.
+                    try
+                    {
+                        l.PrinterSettings.DefaultPageSettings.Margins = pd.DefaultPageSettings.Margins;
+                        pd.PrinterSettings = l.PrinterSettings;
+                        pd.Print();
+                    }
+                    catch (InvalidPrinterException ex)
+                    {
+                        MessageBox.Show(ex.Message, LangSelection.FTitle);
+                    }
                 }
             }
         }

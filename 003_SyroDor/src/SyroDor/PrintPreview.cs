@@ -40,7 +40,15 @@ namespace SyroDor
 
         private void printButton_Click(object sender, EventArgs e)
         {
-            this.Document.Print();
+            // Without a printer the print throws: the user is told so.
+            try
+            {
+                this.Document.Print();
+            }
+            catch (InvalidPrinterException ex)
+            {
+                MessageBox.Show(ex.Message, LangSelection.FTitle);
+            }
             // Setting DialogResult closes the form when it is shown modally.
             this.DialogResult = DialogResult.OK;
         }
