@@ -424,17 +424,22 @@ namespace Tests
         }
 
         [Fact]
-        public void PageSetupPrintPreviewAndPrintKeepTheProgramRunning()
+        public void PageSetupPrintPreviewAndPrintGoToThePrinter()
         {
             Start();
             Type("1+1=");
             WaitForAnswers();
-            // Without a printer Mono says so, and the print itself is refused with that message.
-            Modal(Menu("File", "Page setup").PerformClick, Answer(DialogResult.Cancel), Answer(DialogResult.Cancel));
-            Modal(Menu("File", "Print preview").PerformClick, Answer(DialogResult.OK),
-                dialog => Get<Button>(dialog, "printButton").PerformClick(), Answer(DialogResult.OK));
-            Modal(Menu("File", "Print").PerformClick, Accept, Answer(DialogResult.OK));
-            Assert.False(form.IsDisposed);
+            // CI's printer is a PDF printer of CUPS, which writes each job to $HOME/PDF.
+            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "PDF");
+            Func<int> printed = () => Directory.Exists(folder) ? Directory.GetFiles(folder, "*.pdf").Length : 0;
+            int before = printed();
+            Assert.Equal(1, Modal(Menu("File", "Page setup").PerformClick, Answer(DialogResult.Cancel)));
+            Assert.Equal(1, Modal(Menu("File", "Print preview").PerformClick, dialog => Get<Button>(dialog, "printButton").PerformClick()));
+            Assert.Equal(1, Modal(Menu("File", "Print").PerformClick, Accept));
+            Stopwatch watch = Stopwatch.StartNew();
+            while (printed() < before + 2 && watch.ElapsedMilliseconds < 30000)
+                System.Threading.Thread.Sleep(200);
+            Assert.Equal(before + 2, printed());
             // The page the print draws: the region and the page number.
             using (Bitmap page = new Bitmap(850, 1100))
             using (Graphics g = Graphics.FromImage(page))

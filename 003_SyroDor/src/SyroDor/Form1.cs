@@ -1769,17 +1769,11 @@ namespace SyroDor
                 l.UseEXDialog = true;
                 if (l.ShowDialog() == DialogResult.OK)
                 {
-                    // Without a printer the settings and the print throw: the user is told so.
-                    try
-                    {
-                        l.PrinterSettings.DefaultPageSettings.Margins = pd.DefaultPageSettings.Margins;
-                        pd.PrinterSettings = l.PrinterSettings;
-                        pd.Print();
-                    }
-                    catch (InvalidPrinterException ex)
-                    {
-                        MessageBox.Show(ex.Message, LangSelection.FTitle);
-                    }
+                    l.PrinterSettings.DefaultPageSettings.Margins = pd.DefaultPageSettings.Margins;
+                    pd.PrinterSettings = l.PrinterSettings;
+                    // A preview shown before leaves its own controller on the document.
+                    pd.PrintController = new StandardPrintController();
+                    pd.Print();
                 }
             }
         }

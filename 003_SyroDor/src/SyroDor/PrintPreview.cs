@@ -40,15 +40,9 @@ namespace SyroDor
 
         private void printButton_Click(object sender, EventArgs e)
         {
-            // Without a printer the print throws: the user is told so.
-            try
-            {
-                this.Document.Print();
-            }
-            catch (InvalidPrinterException ex)
-            {
-                MessageBox.Show(ex.Message, LangSelection.FTitle);
-            }
+            // The preview has put its own controller on the document: print to the printer.
+            this.Document.PrintController = new StandardPrintController();
+            this.Document.Print();
             // Setting DialogResult closes the form when it is shown modally.
             this.DialogResult = DialogResult.OK;
         }
