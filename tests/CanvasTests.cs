@@ -231,13 +231,21 @@ namespace Tests
             Assert.Equal(Shown(sheet), Shown(opened));
             Assert.Equal("Title", ((CanvasInfo)opened.canvasInfo["ENG"]).Title);
 
-            // What has no .xmcd form is left out, and the rest is still written or read.
+            // What has no .xmcd form is left out, the rest is still written or read, and the
+            // user is told.
             sheet.Write(new Point(20, 220), "1±2=");
-            SSException saved = Assert.Throws<SSException>(() => sheet.SaveToXMCD(file));
-            Assert.Equal(Error.XMCDFileCanNotBeFullySaved, saved.Code);
+            List<string> told = new List<string>();
+            Action<Form> read = dialog =>
+            {
+                told.Add(MainWindowTests.Get<string>(dialog, "msgbox_text"));
+                dialog.DialogResult = DialogResult.OK;
+            };
+            bool saved = false, loaded = false;
+            Assert.Equal(1, MainWindowTests.Modal(() => saved = sheet.SaveToXMCD(file), read));
             File.WriteAllText(file, File.ReadAllText(file).Replace("<ml:plus", "<ml:plusminus").Replace("</ml:plus", "</ml:plusminus"));
-            SSException read = Assert.Throws<SSException>(() => opened.OpenXMCD(file));
-            Assert.Equal(Error.XMCDFileCanNotBeFullyParsed, read.Code);
+            Assert.Equal(1, MainWindowTests.Modal(() => loaded = opened.OpenXMCD(file), read));
+            Assert.True(saved && loaded);
+            Assert.Equal(new[] { SSException.GetErrorText(Error.XMCDFileCanNotBeFullySaved), SSException.GetErrorText(Error.XMCDFileCanNotBeFullyParsed) }, told);
             Assert.Equal(3, opened.CanvasControls.Count);
         }
 

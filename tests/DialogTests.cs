@@ -107,6 +107,18 @@ namespace Tests
                     Assert.EndsWith(served, newest.Text);
                     Assert.Equal(served != LangSelection.FVersion, raised);
                 }
+                // A check that fails after a newer version was found leaves nothing to update.
+                server.Version = "99.0.0.0";
+                CheckUpdate failing = new CheckUpdate();
+                Label label = (Label)failing.Controls["labelNewest"];
+                Button update = failing.Controls.OfType<Button>().First(b => b.Text == LangSelection.LanguageForm[247]);
+                failing.CheckForUpdates();
+                PumpUntil(() => update.Enabled);
+                server.Stop();
+                failing.CheckForUpdates();
+                PumpUntil(() => label.Text.EndsWith("?"));
+                Assert.EndsWith("?", label.Text);
+                Assert.False(update.Enabled);
             }
             finally
             {

@@ -55,7 +55,7 @@ namespace Tests
             Directory.Delete(folder, true);
         }
 
-        static T Get<T>(object owner, string name)
+        internal static T Get<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, Any).GetValue(owner);
         }
@@ -77,7 +77,7 @@ namespace Tests
         /// Runs open while a timer hands each modal window that comes up, in turn, to the next
         /// answer, which closes it. Returns how many came up.
         /// </summary>
-        static int Modal(Action open, params Action<Form>[] answers)
+        internal static int Modal(Action open, params Action<Form>[] answers)
         {
             int next = 0;
             Form last = null;
@@ -231,6 +231,33 @@ namespace Tests
         }
 
         [Fact]
+        public void ExitAsksAboutEachSheetByItsOwnNameAndCancelKeepsTheRest()
+        {
+            Start();
+            Type("1=");
+            Menu("File", "New sheet").PerformClick();
+            Type("2=");
+            Menu("File", "New sheet").PerformClick();
+            Type("3=");
+            canv[] sheets = Get<canv[]>(form, "pages");
+            List<string> asked = new List<string>();
+            Func<DialogResult, Action<Form>> answer = result => dialog =>
+            {
+                asked.Add(Get<string>(dialog, "msgbox_text"));
+                dialog.DialogResult = result;
+            };
+            Assert.Equal(2, Modal(Menu("File", "Exit").PerformClick, answer(DialogResult.No), answer(DialogResult.Cancel)));
+            canv[] open = Get<canv[]>(form, "pages");
+            canv closed = sheets.Except(open).Single();
+            Assert.EndsWith(closed.canvasControl1.title[0] + "?", asked[0]);
+            Assert.True(closed.IsDisposed);
+            Assert.Contains(open, s => asked[1].EndsWith(s.canvasControl1.title[0] + "?"));
+            Assert.All(open, s => Assert.True(s.Visible));
+            Assert.Equal(open.Select((s, i) => (i + 1) + " " + s.canvasControl1.title[0] + "*"),
+                Menu("Sheets", "New sheet").Owner.Items.OfType<ToolStripMenuItem>().Skip(2).Select(m => m.Text));
+        }
+
+        [Fact]
         public void TypingToolbarAndInsertFunctionPutExpressionsIn()
         {
             Start();
@@ -372,6 +399,10 @@ namespace Tests
             Use(Menu("Edit", "Select all"));
             ((ToolStripComboBox)Button("10")).Text = "20";
             Assert.Equal(20, Region(1).FontHeight);
+            // A size that no font takes is dropped, and the sheet still draws.
+            ((ToolStripComboBox)Button("20")).Text = "0";
+            Assert.Equal(20, Region(1).FontHeight);
+            Canvas.Refresh();
             ColorDialog colors = Get<ColorDialog>(form, "colorDialog1");
             colors.Color = Color.Red;
             Assert.Equal(1, Modal(Button("Text color").PerformClick, Accept));

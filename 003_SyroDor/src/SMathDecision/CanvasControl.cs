@@ -402,8 +402,13 @@ namespace SMathDecision
             EndEdit();
         }
 
+        /// <summary>
+        /// Sizes the selected regions (or the focused one); a size that no font takes throws
+        /// before anything is changed.
+        /// </summary>
         public void SetFontSize(int size)
         {
+            new Font(FontFamily.GenericSansSerif, size, FontStyle.Regular, GraphicsUnit.Point).Dispose();
             List<MathControl> selected = SelectedRegions();
             if (selected.Count == 0)
                 return;

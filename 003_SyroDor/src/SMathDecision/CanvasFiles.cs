@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
+using System.Windows.Forms;
 using System.Xml;
 using NuLib;
 using torronex;
@@ -209,7 +210,7 @@ namespace SMathDecision
 
         /// <summary>
         /// Reads an .xmcd file into a new sheet. Regions it cannot read are left out, and then
-        /// Error.XMCDFileCanNotBeFullyParsed is thrown after the rest is loaded.
+        /// the text of Error.XMCDFileCanNotBeFullyParsed is shown after the rest is loaded.
         /// </summary>
         public bool OpenXMCD(string file)
         {
@@ -239,13 +240,14 @@ namespace SMathDecision
                 ReadInfo(doc);
             }, true);
             if (partly)
-                throw new SSException(Error.XMCDFileCanNotBeFullyParsed);
+                MessageBox.Show(SSException.GetErrorText(Error.XMCDFileCanNotBeFullyParsed));
             return result;
         }
 
         /// <summary>
         /// Writes the sheet to an .xmcd file. A region whose expression has no .xmcd form is left
-        /// out, and then Error.XMCDFileCanNotBeFullySaved is thrown after the rest is written.
+        /// out, and then the text of Error.XMCDFileCanNotBeFullySaved is shown after the rest is
+        /// written.
         /// </summary>
         public bool SaveToXMCD(string file)
         {
@@ -284,7 +286,7 @@ namespace SMathDecision
                 edited = false;
             }, false);
             if (partly)
-                throw new SSException(Error.XMCDFileCanNotBeFullySaved);
+                MessageBox.Show(SSException.GetErrorText(Error.XMCDFileCanNotBeFullySaved));
             return result;
         }
 

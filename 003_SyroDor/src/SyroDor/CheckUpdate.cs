@@ -97,6 +97,7 @@ namespace SyroDor
             if (e.Error != null || !Version.TryParse(e.Result.Trim(), out newest))
             {
                 labelNewest.Text = LangSelection.LanguageForm[245] + ": ?";
+                buttonOK.Enabled = false;
                 return;
             }
             labelNewest.Text = LangSelection.LanguageForm[245] + ": " + newest;

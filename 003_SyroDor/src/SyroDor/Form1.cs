@@ -1377,13 +1377,18 @@ namespace SyroDor
         }
 
         /// <summary>
-        /// Cancels the close when DeleteHelper returns false, that is, when the user cancels or the
-        /// save fails.
+        /// Asks about the sheet that is closing, and cancels the close when DeleteHelper returns
+        /// false, that is, when the user cancels or the save fails. When the main window closes,
+        /// a sheet after one that cancelled is not asked about.
         /// </summary>
         private void canv_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            if (!del && !DeleteHelper())
-                e.Cancel = true;
+            if (!del && !e.Cancel)
+            {
+                currentPage = Array.IndexOf(pages, sender);
+                if (!DeleteHelper())
+                    e.Cancel = true;
+            }
         }
 
         /// <summary>
@@ -1402,6 +1407,10 @@ namespace SyroDor
                     pages[i].Close();
                 }
             }
+            // A sheet answered No before another cancelled is closed all the same.
+            foreach (Form sheet in MdiChildren)
+                if (Array.IndexOf(pages, sheet) < 0)
+                    sheet.Dispose();
             SaveSettings();
         }
 
