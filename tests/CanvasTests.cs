@@ -235,15 +235,10 @@ namespace Tests
             // user is told.
             sheet.Write(new Point(20, 220), "1±2=");
             List<string> told = new List<string>();
-            Action<Form> read = dialog =>
-            {
-                told.Add(MainWindowTests.Get<string>(dialog, "msgbox_text"));
-                dialog.DialogResult = DialogResult.OK;
-            };
             bool saved = false, loaded = false;
-            Assert.Equal(1, MainWindowTests.Modal(() => saved = sheet.SaveToXMCD(file), read));
+            Assert.Equal(1, MainWindowTests.Modal(() => saved = sheet.SaveToXMCD(file), MainWindowTests.Told(told, DialogResult.OK)));
             File.WriteAllText(file, File.ReadAllText(file).Replace("<ml:plus", "<ml:plusminus").Replace("</ml:plus", "</ml:plusminus"));
-            Assert.Equal(1, MainWindowTests.Modal(() => loaded = opened.OpenXMCD(file), read));
+            Assert.Equal(1, MainWindowTests.Modal(() => loaded = opened.OpenXMCD(file), MainWindowTests.Told(told, DialogResult.OK)));
             Assert.True(saved && loaded);
             Assert.Equal(new[] { SSException.GetErrorText(Error.XMCDFileCanNotBeFullySaved), SSException.GetErrorText(Error.XMCDFileCanNotBeFullyParsed) }, told);
             Assert.Equal(3, opened.CanvasControls.Count);

@@ -55,7 +55,7 @@ namespace Tests
             Directory.Delete(folder, true);
         }
 
-        internal static T Get<T>(object owner, string name)
+        static T Get<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, Any).GetValue(owner);
         }
@@ -118,6 +118,18 @@ namespace Tests
         static Action<Form> Answer(DialogResult result)
         {
             return dialog => dialog.DialogResult = result;
+        }
+
+        /// <summary>
+        /// Answers a message box with result, keeping its text in told.
+        /// </summary>
+        internal static Action<Form> Told(List<string> told, DialogResult result)
+        {
+            return dialog =>
+            {
+                told.Add(Get<string>(dialog, "msgbox_text"));
+                dialog.DialogResult = result;
+            };
         }
 
         static Action<Form> Accept = dialog => ((dialog.AcceptButton as Button) ?? All(dialog).OfType<Button>().First(b => b.Text == "OK")).PerformClick();
@@ -241,12 +253,7 @@ namespace Tests
             Type("3=");
             canv[] sheets = Get<canv[]>(form, "pages");
             List<string> asked = new List<string>();
-            Func<DialogResult, Action<Form>> answer = result => dialog =>
-            {
-                asked.Add(Get<string>(dialog, "msgbox_text"));
-                dialog.DialogResult = result;
-            };
-            Assert.Equal(2, Modal(Menu("File", "Exit").PerformClick, answer(DialogResult.No), answer(DialogResult.Cancel)));
+            Assert.Equal(2, Modal(Menu("File", "Exit").PerformClick, Told(asked, DialogResult.No), Told(asked, DialogResult.Cancel)));
             canv[] open = Get<canv[]>(form, "pages");
             canv closed = sheets.Except(open).Single();
             Assert.EndsWith(closed.canvasControl1.title[0] + "?", asked[0]);

@@ -408,7 +408,7 @@ namespace SMathDecision
         /// </summary>
         public void SetFontSize(int size)
         {
-            new Font(FontFamily.GenericSansSerif, size, FontStyle.Regular, GraphicsUnit.Point).Dispose();
+            CommonControl.CreateFont(size).Dispose();
             List<MathControl> selected = SelectedRegions();
             if (selected.Count == 0)
                 return;

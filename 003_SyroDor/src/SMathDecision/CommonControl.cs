@@ -74,7 +74,15 @@ namespace SMathDecision
 
         protected Font CreateFont()
         {
-            return new Font(FontFamily.GenericSansSerif, fontHeight, FontStyle.Regular, GraphicsUnit.Point);
+            return CreateFont(fontHeight);
+        }
+
+        /// <summary>
+        /// The font of a region of the given size; a size that no font takes throws.
+        /// </summary>
+        internal static Font CreateFont(int height)
+        {
+            return new Font(FontFamily.GenericSansSerif, height, FontStyle.Regular, GraphicsUnit.Point);
         }
 
         /// <summary>
