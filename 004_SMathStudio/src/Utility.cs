@@ -14,7 +14,11 @@ namespace SMathStudio
 		internal static extern IntPtr GetForegroundWindow();
 
 		[DllImport("coredll.dll", SetLastError = true)]
-		internal static extern bool GetWindowRect(IntPtr hWnd, out Rectangle rect);
+		internal static extern bool GetWindowRect(IntPtr hWnd, out RECT rect);
+
+		// The native record holds edges, not a size.
+		[StructLayout(LayoutKind.Sequential)]
+		internal struct RECT { public int Left, Top, Right, Bottom; }
 
 		[DllImport("aygshell.dll", SetLastError = true)]
 		internal static extern bool SHFullScreen(IntPtr hwndRequester, int dwState);
@@ -39,30 +43,30 @@ namespace SMathStudio
 
 		public static void SetFullScreen(bool isFullScreen)
 		{
-			Rectangle rcRect;
+			RECT rcRect;
 			// All helpers act on whichever window is in the foreground, not necessarily this app's
 			// form.
 			IntPtr tHwnd = GetForegroundWindow();
 
 			GetWindowRect(tHwnd, out rcRect);
 			int nWidth = rcRect.Right - rcRect.Left;
-			int nHeight = rcRect.Bottom - rcRect.Top;
+			int nHeight = Screen.PrimaryScreen.Bounds.Height;
 
 			if (isFullScreen)
 			{
 				// Literal 0x02 | 0x08 equals SHFS_HIDETASKBAR | SHFS_HIDESIPBUTTON; keep them in
 				// step if the constants change.
 				SHFullScreen(tHwnd, 0x02 | 0x08);
-				// Moves the window to the top-left corner but keeps its current width and height,
-				// so it does not grow to cover the freed taskbar area.
+				// Moves the window to the top-left corner and gives it the screen's height, so it
+				// covers the freed taskbar area.
 				SetWindowPos(tHwnd, IntPtr.Zero, 0, 0, nWidth, nHeight, SWP_NOZORDER);
 			}
 			else
 			{
 				// 0x01 | 0x04 equals SHFS_SHOWTASKBAR | SHFS_SHOWSIPBUTTON.
 				SHFullScreen(tHwnd, 0x01 | 0x04);
-				// Shifts the window down by the taskbar height and shrinks it by the same amount,
-				// e.g. a 320-high window becomes 294 high starting at y = 26.
+				// Starts the window below the taskbar and fits it to the rest of the screen, e.g. on
+				// a 320-high screen it is 294 high starting at y = 26.
 				SetWindowPos(tHwnd, IntPtr.Zero,
 					0, HHTASKBARHEIGHT, nWidth, nHeight - HHTASKBARHEIGHT, SWP_NOZORDER);
 			}
