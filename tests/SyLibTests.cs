@@ -35,6 +35,17 @@ namespace Tests
             Assert.Equal("{a-b}*{a+b}", Simplify("a^2-b^2"));
             Assert.Equal("5*x", Simplify("2*x+3*x"));
             Assert.Equal("x*{a+b}", Simplify("a*x+b*x"));
+            Assert.Equal("x+a+b", Simplify("x-(-(a+b))"));
+        }
+
+        [Fact]
+        public void ProductsKeepTheirSignAndOperands()
+        {
+            // Proceed runs again on results (as on derivatives): a negated product keeps its sign.
+            Assert.Equal("-a*b*c", MPrepare.Proceed(MPrepare.Proceed(Expression.Parse("a*(-(b*c))"))).ToString());
+            MItem p = MPrepare.Proceed(Expression.Parse("-(a*b)"));
+            Assert.Equal("a^2*b^2", (p ^ 2).ToString());
+            Assert.Equal("-a*b", p.ToString());
         }
 
         [Fact]
@@ -64,6 +75,8 @@ namespace Tests
             Assert.Equal("-" + mat + "(c+1;c+2;c+3;c+4;2;2)", Simplify("-c-" + a));
             Assert.Equal("-" + mat + "(2;4;6;8;2;2)", Simplify("(-2)*" + a));
             Assert.Equal(mat + "(19;22;43;50;2;2)", Simplify(a + "*" + b));
+            Assert.Equal(mat + "(8;1;1)", Simplify(mat + "(2;1;1)^3"));
+            Assert.Equal(mat + "(11/2;-5/2;-15/4;7/4;2;2)", ((MMatrix)Expression.Simplify(MPrepare.Proceed(Expression.Parse("-" + a))) ^ -2).ToString());
             // A function divisor keeps its place after the matrix, so matrix division is used.
             Assert.Equal(mat + "(1/" + sin + "(x);2/" + sin + "(x);3/" + sin + "(x);4/" + sin + "(x);2;2)",
                 Simplify(a + "/" + sin + "(x)"));
@@ -77,6 +90,8 @@ namespace Tests
             Assert.Equal("2", Simplify(Function.Rank + "(" + mat + "(1;2;3;4;5;6;3;2))"));
             Assert.Equal("1", Simplify(Function.Rank + "(" + mat + "(1;2;2;4;3;6;3;2))"));
             Assert.Equal("-3", Simplify(Function.Alg + "(" + mat + "(1;2;3;4;2;2);1;2)"));
+            Assert.Equal("3", Simplify(Function.Alg + "(-" + mat + "(1;2;3;4;2;2);1;2)"));
+            Assert.Equal("3", Simplify(Function.Det + "(-" + mat + "(1;2;3;4;5;6;7;8;10;3;3))"));
             Assert.Equal(Function.Vminor + "(A;1;2)", Simplify(Function.Vminor + "(A;1;2)"));
             Assert.Equal(Function.Minor + "(A;2;1)", Simplify(Function.Minor + "(A;2;1)"));
             Assert.Equal(Function.Alg + "(A;2;2)", Simplify(Function.Alg + "(A;1+1;2)"));
@@ -87,6 +102,8 @@ namespace Tests
         {
             Assert.Equal(LangSelection.Errors[Error.ARIOP_COM], Assert.Throws<Exception>(
                 () => Simplify(mat + "(1;2;3;4;2;2)+" + mat + "(1;2;3;1;3)")).Message);
+            Assert.Equal(LangSelection.Errors[Error.ARIOP_COM], Assert.Throws<Exception>(
+                () => Simplify(mat + "(1;2;3;4;5;6;2;3)+" + mat + "(1;2;3;4;5;6;3;2)")).Message);
             Assert.Equal(LangSelection.Errors[Error.OUT_MATRIX], Assert.Throws<Exception>(
                 () => Simplify(Function.Det + "(" + mat + "(1;2;3;4;5;6;2;3))")).Message);
         }

@@ -573,16 +573,16 @@ namespace SyLib
             else if (c1.text == "*")
             {
                 // Each factor of a product is raised separately. A negative product first moves
-                // its sign onto the first factor: (-(a*b))^2 becomes (-a)^2 * b^2, and the case
-                // below turns that into a^2 * b^2.
+                // its sign onto the first factor of the copy m, so c1 is left as it is:
+                // (-(a*b))^2 becomes (-a)^2 * b^2, and the case below turns that into a^2 * b^2.
                 MItem m = new MItem(c1);
                 if (c1.Negative)
                 {
                     m.Negative = false;
-                    c1[0].Negative = !c1[0].Negative;
+                    m[0].Negative = !m[0].Negative;
                 }
 
-                for (int i = 0; i < c1.Items.Count; i++) m[i] = c1[i] ^ c2; // (a*b)^c = (a^c)*(b^c)
+                for (int i = 0; i < m.Items.Count; i++) m[i] = m[i] ^ c2; // (a*b)^c = (a^c)*(b^c)
 
                 return m;
             }

@@ -40,6 +40,7 @@ namespace SyLib
                 return;
             if (items == null)
             {
+                items = new MItem[Items.Count];
                 for (int l = 0, Count = Items.Count; l < Count; l++)
                     items[l] = Items[l];
             }

@@ -103,12 +103,12 @@ namespace SyLib {
 							for (ca = 0; ca < oldf.Count; ca++) {
 								if (ret[cc].Text == "*") {
 									for (cd = 0; cd < ret[cc].Items.Count; cd++) {
-										if (ret[cc][cd].GetItemWithOptions(true, false) == oldf[ca]) ret[cc].Items.RemoveAt(cd);
+										if (ret[cc][cd].GetItemWithOptions(true, false) == oldf[ca]) { ret[cc].Items.RemoveAt(cd); break; }
 									}
-									// A product left with no factors becomes 1, and one left with
-									// a single factor becomes that factor, keeping the product's
-									// sign.
-									if (ret[cc].Items.Count == 0) ret[cc] = (MItem)1;
+									// Each common factor removes one occurrence. A product left with
+									// no factors becomes 1, and one left with a single factor becomes
+									// that factor, both keeping the product's sign.
+									if (ret[cc].Items.Count == 0) ret[cc] = (MItem)(ret[cc].Negative ? -1 : 1);
 									else if (ret[cc].Items.Count == 1) {
 										bool n = ret[cc].Negative;
 										ret[cc] = ret[cc][0];
@@ -209,7 +209,10 @@ namespace SyLib {
 			MItem ret;
 			if (item1.Items.Count == 0 && item2.Items.Count == 0) ret = 1;
 			else {
-				if (item2.Items.Count == 0) ret = item1.Items.Count == 1 ? item1[0] : item1;
+				if (item2.Items.Count == 0) {
+					ret = item1.Items.Count == 1 ? item1[0] : item1;
+					ret.Inverse = item.Inverse ? !ret.Inverse : ret.Inverse;
+				}
 				else if (item1.Items.Count == 0) { 
 					if(item2.Items.Count == 1) {
 						item2[0].Inverse = true;

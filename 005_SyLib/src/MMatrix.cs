@@ -58,7 +58,7 @@ namespace SyLib
         }
         public static MItem operator +(MMatrix c1, MMatrix c2)
         {
-            if (c1.Items.Count == c2.Items.Count)
+            if (c1.Rows == c2.Rows && c1.Cols == c2.Cols)
             {
                 // The result is marked negative only when both operands are; a single negative
                 // operand is folded into the element sums by subtracting instead.
@@ -176,7 +176,7 @@ namespace SyLib
 
         public static MItem operator /(MMatrix c1, MMatrix c2)
         {
-            if (c1.Rows == c2.Rows && c1.Cols == c2.Cols)
+            if (c2.Rows == c2.Cols && c1.Cols == c2.Rows)
                 return c1 * c2.Make(Function.Inverse, 0, 0);
             else
                 throw new Exception(LangSelection.Errors[Error.ARIOP_RAT]);
@@ -218,14 +218,16 @@ namespace SyLib
             }
             MMatrix rev;
             // Negative powers start from the inverse and then multiply by it |n| - 1 more times,
-            // so n = -2 gives inverse * inverse.
+            // so n = -2 gives inverse * inverse. Both start unsigned, like the base copy.
             if (n < 0)
-                rev = c1.Make(Function.Inverse,0,0);
+                rev = ((MMatrix)c1.GetItemWithOptions(true, false)).Make(Function.Inverse,0,0);
             else rev = new MMatrix(c1.items, false, false);
             MMatrix rev2 = new MMatrix(rev.items, false, false);
             for (int k = 1; k < Math.Abs(n); k++)
             {
-                rev2 = (MMatrix)(rev2 * rev);
+                // A 1x1 product comes back as a plain item and is made a 1x1 matrix again.
+                MItem p = rev2 * rev;
+                rev2 = p as MMatrix ?? new MMatrix(new MItemList(new MItem[] { p, 1, 1 }), false, false);
             }
             // Only odd powers carry the base sign over; even powers leave the result positive.
             if (n % 2 != 0)
@@ -429,6 +431,10 @@ namespace SyLib
             // Each Gauss step scales its row by the pivot, and detrev accumulates those scales
             // together with the sign flips from swaps, so dividing by it undoes them.
             det /= detrev;
+            // The cells are read without the matrix sign, so a negated matrix of odd size (or
+            // whose minor is of odd size) has the opposite determinant.
+            if (negative && Rows % 2 != 0)
+                det = -det;
 
             if (action == Function.Determinant)
             {

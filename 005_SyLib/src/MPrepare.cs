@@ -81,9 +81,10 @@ namespace SyLib
 
                 if (temp.Text == "+" || temp.Text == "-")
                 {
+                    // A negative nested sum hands its sign to each spliced term.
                     item.Items.RemoveAt(i);
                     for (int l = 0; l < temp.Items.Count; l++)
-                        item.Items.InsertInto(i + l, temp[l]);
+                        item.Items.InsertInto(i + l, temp.Negative ? MultipliedByMinusOne(temp[l]) : temp[l]);
                 }
                 else
                 {
@@ -93,8 +94,8 @@ namespace SyLib
             return MItem.Create(item.Items, "+", MItemType.Operator, item.Origin, item.Negative, item.Inverse);
         }
         /// <summary>
-        /// Flattens nested "*" and "/" into one "*" list. Divisors become inverses, and the nested
-        /// node's own sign and inverse flag are pushed onto each spliced child.
+        /// Flattens nested "*" and "/" into one "*" list. Divisors become inverses, the nested
+        /// node's inverse flag is pushed onto each spliced child and its sign onto the product.
         /// </summary>
         private static MItem GroupOperatorMultiplication(MItem item)
         {
@@ -112,14 +113,15 @@ namespace SyLib
                 if (temp.Text == "*" || temp.Text == "/")
                 {
                     item.Items.RemoveAt(i);
+                    // A negative node's sign goes once onto the parent product, not onto every
+                    // factor, where an even count of factors would cancel it.
+                    if (temp.Negative)
+                        item.Negative = !item.Negative;
                     for (int l = 0; l < temp.Items.Count; l++)
                     {
                         item.Items.InsertInto(i + l, temp[l]);
                         if (temp.Inverse)
                             item[i + l].Inverse = !item[i + l].Inverse;
-                        // XOR with the parent's sign, so a negative node spreads its negation to
-                        // every factor.
-                        item[i + l].Negative = (item[i + l].Negative == temp.Negative) ? false : true;
                     }
                 }
                 else
