@@ -291,6 +291,24 @@ namespace Tests
             Assert.Equal(Function.Abs + "(-3)=", Region(2).Text);
             Assert.Equal("3", Region(2).Answer);
             Assert.Equal("Sheet1*", Sheet.Text);
+
+            // A narrow bar takes in all its rows: a wide button alone on the first, then seven in
+            // rows of three, so the last one is pushed at y 86 inside the 16 + 4 * 20 + 1 height.
+            var bar = new TalviMex.Desktop.MathBar { Size = new Size(70, 50) };
+            object pushed = null;
+            bar.ButtonPushed += (s, e) => pushed = s;
+            bar.InvalidateMe += (s, e) => { };
+            bar.AddButton(new TalviMex.Desktop.MathButton("wide", "w") { Size = new Size(40, 20) });
+            for (int i = 0; i < 7; i++) bar.AddButton(new TalviMex.Desktop.MathButton("" + i, "" + i));
+            bar.OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, 10, 86, 0));
+            bar.OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, 10, 86, 0));
+            Assert.Same(bar.Buttons[7], pushed);
+            Assert.Equal(97, bar.Size.Height);
+            // A button made with an image paints the text that takes the image's place.
+            var button = new TalviMex.Desktop.MathButton(new Bitmap(16, 16), "x") { Image = null, Text = "x" };
+            using (Bitmap image = new Bitmap(20, 20))
+            using (Graphics g = Graphics.FromImage(image))
+                button.OnPaint(new PaintEventArgs(g, new Rectangle(0, 0, 20, 20)));
         }
 
         [Fact]

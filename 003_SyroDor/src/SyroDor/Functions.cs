@@ -283,6 +283,8 @@ namespace SyroDor
                     break;
                 }
             }
+            // The preview shown so far is disposed once the next one has taken its place.
+            Image shown = this.exampleImage.Image;
             try
             {
                 // Rows of examples line up with FunctionName by index, so row i belongs to
@@ -314,6 +316,7 @@ namespace SyroDor
                 // user, and the description text stays as already set.
                 this.exampleImage.Image = null;
             }
+            if (shown != null) shown.Dispose();
         }
 
         /// <summary>

@@ -74,8 +74,7 @@ namespace SyroDor
         }
 
         /// <summary>
-        /// This setter only invalidates and does not recompute Size; OnMouseUp does that itself
-        /// when it toggles the bar.
+        /// Recomputes Size and raises SizeChanged, as OnMouseUp does when it toggles the bar.
         /// </summary>
         public bool Collapsed
         {
@@ -87,6 +86,9 @@ namespace SyroDor
 
                 if (invalidate)
                 {
+                    Size = SizeToPerform();
+                    if (SizeChanged != null)
+                        SizeChanged(this, null);
                     if (InvalidateMe != null)
                         InvalidateMe(this, null);
                 }
@@ -107,7 +109,9 @@ namespace SyroDor
             {
                 for (int i = 0, l = buttons.Count; i < l; i++)
                 {
-                    if (Size.Width - xOff >= buttons[i].Size.Width)
+                    // the wrap rule of OnPaint and GetButtonIndex: a button joins the row when
+                    // the room left is at least the previous button's width
+                    if (i == 0 || Size.Width - xOff >= buttons[i - 1].Size.Width)
                     {
                         if (i == 0)
                             yOff += buttons[i].Size.Height;
@@ -115,7 +119,7 @@ namespace SyroDor
                     }
                     else
                     {
-                        xOff = 0;
+                        xOff = buttons[i].Size.Width;
                         yOff += buttons[i].Size.Height;
                     } // if
 
@@ -184,7 +188,7 @@ namespace SyroDor
             Size = SizeToPerform();
 
             if (SizeChanged != null)
-                SizeChanged(SizeChanged, null);
+                SizeChanged(this, null);
         } // buttons_ItemsChanged
 
         /// <summary>
@@ -225,11 +229,13 @@ namespace SyroDor
                 Size = SizeToPerform();
 
                 if (SizeChanged != null)
-                    SizeChanged(SizeChanged, null);
+                    SizeChanged(this, null);
 
             }
             else // else - click on button
             {
+                // a release anywhere else ends the title press too
+                titlePressed = false;
                 int buttonHandled = GetButtonIndex(e.Location, false);
                 // A push fires only if the button under the pointer at release was marked Clicked
                 // by the mouse-down.
@@ -266,11 +272,12 @@ namespace SyroDor
             // draw title border
             e.Graphics.FillRectangle(linGrBrush, e.ClipRectangle.X, e.ClipRectangle.Y,
                 Size.Width, titleHeight);
+            linGrBrush.Dispose();
             // draw title string
             e.Graphics.DrawString(text, font, Brushes.Black,
                 e.ClipRectangle.X + 1, e.ClipRectangle.Y + 1);
             // draw base rect
-            e.Graphics.FillRectangle(new SolidBrush(SystemColors.Control),
+            e.Graphics.FillRectangle(SystemBrushes.Control,
                 e.ClipRectangle.X, e.ClipRectangle.Y + titleHeight,
                 Size.Width, Size.Height - titleHeight);
 
@@ -336,7 +343,8 @@ namespace SyroDor
 
         void  button_InvalidateMe(object sender, EventArgs e)
         {
-            InvalidateMe(this, null);
+            if (InvalidateMe != null)
+                InvalidateMe(this, null);
         }
 
         public override string ToString()
@@ -441,7 +449,7 @@ namespace SyroDor
                 offsetMaybe = 1;
             // if mouse over then fill with light color
             if (hovered)
-                e.Graphics.FillRectangle(new SolidBrush(SystemColors.ControlLight),
+                e.Graphics.FillRectangle(SystemBrushes.ControlLight,
                         e.ClipRectangle.X, e.ClipRectangle.Y,
                         Size.Width, Size.Height);
             // if this has an image

@@ -56,6 +56,11 @@ namespace TalviMex.Desktop {
             set {
                 bool fire = (collapsed != value);
                 collapsed = value;
+                // The height follows the state, as a click on the title does.
+                if (fire) {
+                    Size = SizeToPerform();
+                    if (SizeChanged != null) SizeChanged(this, null);
+                }
                 if (fire && InvalidateMe != null) InvalidateMe(this, null);
             }
         }
@@ -85,7 +90,9 @@ namespace TalviMex.Desktop {
 
             if (!collapsed) {
                 for (int i = 0, count = buttons.Count; i < count; i++) {
-                    if (Size.Width - width >= buttons[i].Size.Width) {
+                    // A button joins the row when the room left is at least the previous button's
+                    // width: the wrap rule of OnPaint and GetButtonIndex.
+                    if (i == 0 || Size.Width - width >= buttons[i - 1].Size.Width) {
                         // The first row starts without a wrap, so its height is added here.
                         if (i == 0) height += buttons[i].Size.Height;
                         width += buttons[i].Size.Width;
@@ -145,7 +152,7 @@ namespace TalviMex.Desktop {
         /// </summary>
         void buttons_ItemsChanged(object sender, EventArgs e) {
             Size = SizeToPerform();
-            if (SizeChanged != null) SizeChanged(SizeChanged, null);
+            if (SizeChanged != null) SizeChanged(this, null);
         }
         public void OnMouseDown(MouseEventArgs e) {
             // A press in the title only arms the collapse toggle. The toggle itself happens on
@@ -169,9 +176,11 @@ namespace TalviMex.Desktop {
                 collapsed = !collapsed;
                 titlePressed = false;
                 Size = SizeToPerform();
-                if (SizeChanged != null) SizeChanged(SizeChanged, null);
+                if (SizeChanged != null) SizeChanged(this, null);
                 return;
             }
+            // A release anywhere else ends the title press too.
+            titlePressed = false;
             int index = GetButtonIndex(e.Location, false);
             // Fires only if the release lands on a button that was pressed, so dragging off a
             // button cancels it.
@@ -198,8 +207,9 @@ namespace TalviMex.Desktop {
                 (hovered) ? Color.FromArgb(189, 211, 239) : Color.FromArgb(232, 240, 255));
 
             e.Graphics.FillRectangle(lgb, e.ClipRectangle.X, e.ClipRectangle.Y, Size.Width, titleHeight);
+            lgb.Dispose();
             e.Graphics.DrawString(text, font, Brushes.Black, e.ClipRectangle.X + 1, e.ClipRectangle.Y + 1);
-            e.Graphics.FillRectangle(new SolidBrush(SystemColors.Control), e.ClipRectangle.X, e.ClipRectangle.Y + titleHeight, Size.Width, Size.Height - titleHeight);
+            e.Graphics.FillRectangle(SystemBrushes.Control, e.ClipRectangle.X, e.ClipRectangle.Y + titleHeight, Size.Width, Size.Height - titleHeight);
 
             // White box with a horizontal stroke at the right of the title. When collapsed, the
             // vertical stroke drawn below turns it into a plus.
@@ -259,7 +269,7 @@ namespace TalviMex.Desktop {
         }
         void button_InvalidateMe(object sender, EventArgs e) {
             // Re-raises a button's redraw request as the bar's own.
-            InvalidateMe(this, null);
+            if (InvalidateMe != null) InvalidateMe(this, null);
         }
 
         public override string ToString() {

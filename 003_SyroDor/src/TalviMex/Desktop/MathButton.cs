@@ -81,6 +81,7 @@ namespace TalviMex.Desktop {
             this.text = null;
             this.action = action;
             this.image = image;
+            font = new Font(FontFamily.GenericSerif, 10);
             Size = new Size(20, 20);
         }
 
@@ -95,7 +96,7 @@ namespace TalviMex.Desktop {
                 y++;
             }
 
-            if (hovered) e.Graphics.FillRectangle(new SolidBrush(SystemColors.ControlLight), e.ClipRectangle.X, e.ClipRectangle.Y, Size.Width, Size.Height);
+            if (hovered) e.Graphics.FillRectangle(SystemBrushes.ControlLight, e.ClipRectangle.X, e.ClipRectangle.Y, Size.Width, Size.Height);
             // The image takes priority over the text. Centring uses Size, so an image larger than
             // the button starts at a negative offset and spills past it.
             if (image != null) e.Graphics.DrawImage(image, x + e.ClipRectangle.X + (Size.Width - image.Width) / 2, y + e.ClipRectangle.Y + (Size.Height - image.Height) / 2);

@@ -104,6 +104,11 @@ namespace TalviMex.Desktop
             // The off-screen buffer is reused while the control keeps its size.
             if (this._bmp == null || this._bmp.Width != this.Width || this._bmp.Height != this.Height)
             {
+                if (this._bmp != null)
+                {
+                    this._graphics.Dispose();
+                    this._bmp.Dispose();
+                }
                 this._bmp = new Bitmap(this.Width, this.Height);
                 this._graphics = Graphics.FromImage((Image)this._bmp);
             }
