@@ -240,6 +240,9 @@ namespace Tests
             // An unedited sheet closes without a question; the rest are numbered anew.
             Assert.Equal(0, Modal(Menu("File", "Close sheet").PerformClick, Answer(DialogResult.Cancel)));
             Assert.Equal(new[] { "1 Sheet2", "2 Sheet3" }, Menu("Sheets", "New sheet").Owner.Items.OfType<ToolStripMenuItem>().Skip(2).Select(m => m.Text));
+            // Closed from outside (the sheets not asked first), the main window closes every sheet.
+            Call(form, "Form1_FormClosing", form, new FormClosingEventArgs(CloseReason.ApplicationExitCall, false));
+            Assert.Empty(Get<canv[]>(form, "pages"));
         }
 
         [Fact]
@@ -370,6 +373,11 @@ namespace Tests
             Assert.False(Menu("File", "Save").Enabled);
             Button("New sheet").PerformClick();
             Type("2=");
+            // Yes with the HTML type only exports: the edited sheet stays open.
+            string htm = Path.Combine(folder, "b.htm");
+            Assert.Equal(2, Modal(Menu("File", "Close sheet").PerformClick, Answer(DialogResult.Yes), FileName(htm)));
+            Assert.True(File.Exists(htm));
+            Assert.True(Canvas.Edited);
             Assert.Equal(1, Modal(Menu("File", "Close sheet").PerformClick, Answer(DialogResult.No)));
             Assert.Empty(Get<canv[]>(form, "pages"));
         }
@@ -491,6 +499,11 @@ namespace Tests
                 Assert.True(inked(new Rectangle(39 + 20, 39 + 20, 60, 20)));
                 Assert.True(inked(new Rectangle(39, 1061, 772, 20)));
                 Assert.False(inked(new Rectangle(39, 200, 772, 800)));
+                // A region taller than the page prints on one page, cut, and no page follows.
+                Call(form, "pd_BeginPrint", form, new PrintEventArgs());
+                for (int asked = 0; asked == 0 || e.HasMorePages && asked < 10; asked++)
+                    Call(form, "pd_PrintPage", form, e = new PrintPageEventArgs(g, new Rectangle(39, 39, 772, 10), new Rectangle(0, 0, 850, 1100), new PageSettings()));
+                Assert.False(e.HasMorePages);
             }
         }
 

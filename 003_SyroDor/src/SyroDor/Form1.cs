@@ -1156,7 +1156,8 @@ namespace SyroDor
         }
         /// <summary>
         /// The suggested name drops the title's last extension, so "calc.sm" is offered as "calc".
-        /// ".htm" is an HTML export and is not added to the recent files.
+        /// ".htm" is an HTML export: it is not added to the recent files, and like a save it returns
+        /// true only when the sheet is left unedited.
         /// </summary>
         public bool ShowSaveFileDialog()
         {
@@ -1180,7 +1181,7 @@ namespace SyroDor
                 else if (l.FileName.ToLower().EndsWith(".htm"))
                 {
                     pages[currentPage].canvasControl1.ExportHTML(l.FileName);
-                    flag = true;
+                    flag = !pages[currentPage].canvasControl1.Edited;
                 }
                 return flag;
             }
@@ -1392,8 +1393,8 @@ namespace SyroDor
         }
 
         /// <summary>
-        /// Closes the sheets one by one, each able to ask about saving. The first Cancel stops the
-        /// loop, and settings are saved either way.
+        /// Closes the sheets open at the start one by one (each close shortens pages), each able to
+        /// ask about saving. The first Cancel stops the loop, and settings are saved either way.
         /// </summary>
         private void Form1_FormClosing(object sender, FormClosingEventArgs e)
         {
@@ -1401,10 +1402,11 @@ namespace SyroDor
                 e.Cancel = false;
             else
             {
-                for (int i = 0; i < pages.Length; i++)
+                canv[] open = pages;
+                for (int i = 0; i < open.Length; i++)
                 {
                     if (dr == System.Windows.Forms.DialogResult.Cancel) break;
-                    pages[i].Close();
+                    open[i].Close();
                 }
             }
             // A sheet answered No before another cancelled is closed all the same.
@@ -1748,6 +1750,7 @@ namespace SyroDor
 
                 int lenPageNumber = (int)e.Graphics.MeasureString(pageNumberString, printFont).Width;
                 e.Graphics.DrawString(pageNumberString, printFont, Brushes.DarkGray, e.MarginBounds.Left + (e.MarginBounds.Width - lenPageNumber) / 2, e.MarginBounds.Bottom + 3);
+                printFont.Dispose();
 
                 if (printPreviewDialog1 != null)
                 {
@@ -1817,8 +1820,9 @@ namespace SyroDor
             if (l.ShowDialog() == DialogResult.OK && l.FileToOpen != string.Empty)
             {
                 CanvasAdd(null, null);
+                canv example = pages[currentPage];
                 OpenHelp(l.FileToOpen);
-                pages[currentPage].canvasControl1.title[1] = "";
+                example.canvasControl1.title[1] = "";
             }
         }
 
