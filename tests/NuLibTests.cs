@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using NuLib;
 using torronex;
 using Xunit;
@@ -154,6 +155,10 @@ namespace Tests
             Assert.Equal(new[] { -2.0, -1, 1, 2 }, Reals(Calc(polyroots2 + Mat("1;0;-5;0;4;5;1") + ")")));
             Assert.True(Calc(Function.Polyroots + "(" + Mat("1;-15;85;-225;274;-120;6;1") + ")") == Calc(Mat("1;5;4;3;2;5;1")));
             Assert.True(Calc(Function.Polyroots + "(" + Mat("1;0;1;3;1") + ")") == Calc(Mat("-i;i;2;1")));
+            // Triple roots, and cubics whose cube-root term would be zero with the other sign.
+            Assert.Equal(new[] { 1.0, 1, 1 }, Reals(Calc(polyroots2 + Mat("1;-3;3;-1;4;1") + ")")));
+            Assert.Equal(new[] { 0.0, 0, 0 }, Reals(Calc(polyroots2 + Mat("1;0;0;0;4;1") + ")")));
+            Assert.Equal(new[] { 0.5, 0.5, -1 }, Reals(Calc(polyroots2 + Mat("1;0;0;1;4;1") + ")")));
         }
 
         [Fact]
@@ -165,6 +170,18 @@ namespace Tests
             a = Args("f(x^2≡4;x)");
             TMatrix roots = (TMatrix)approximations.NumericSolve(a[0].arr, a[1].arr);
             Assert.Equal(new[] { -2.0, 2 }, new[] { Math.Min(roots.unit[0, 0].ToDouble(), roots.unit[1, 0].ToDouble()), Math.Max(roots.unit[0, 0].ToDouble(), roots.unit[1, 0].ToDouble()) });
+            int rootA = LangSelection.rootA_ISO, rootB = LangSelection.rootB_ISO;
+            try
+            {
+                LangSelection.rootA_ISO = -300;
+                LangSelection.rootB_ISO = 300;
+                Assert.Equal(2, ((TMatrix)approximations.NumericSolve(a[0].arr, a[1].arr)).unit.Length);
+            }
+            finally
+            {
+                LangSelection.rootA_ISO = rootA;
+                LangSelection.rootB_ISO = rootB;
+            }
             a = Args("f(n^2;n;1;4)");
             Assert.Equal("30", new Equation().Calculate(approximations.SymbolIteration(a[0].arr, a[1].arr, a[2].arr, a[3].arr, true)).ToString());
             Assert.Equal("576", new Equation().Calculate(approximations.SymbolIteration(a[0].arr, a[1].arr, a[2].arr, a[3].arr, false)).ToString());
@@ -182,6 +199,20 @@ namespace Tests
             Assert.Equal("0", Calc("∞≡-∞").ToString());
             Assert.Equal("0", Calc("2>∞").ToString());
             Assert.Equal("1", Calc("∞>2").ToString());
+            Assert.Equal("-∞", new Equation().Calculate(new[] { new EquImage("-∞", EquType.Operand) }).ToString());
+            Assert.Equal("0", Calc("0.5^∞".Replace('.', LangSelection.sep)).ToString());
+            Assert.Equal("∞", Calc("0.5^(-∞)".Replace('.', LangSelection.sep)).ToString());
+            Assert.Equal("∞", Calc("(-∞)^2").ToString());
+            Assert.Equal("-∞", Calc("(-∞)^3").ToString());
+        }
+
+        [Fact]
+        public async Task FactorialOfHugeNumberFailsAtOnce()
+        {
+            Assert.Equal("120", Calc("5!").ToString());
+            Task<SSException> huge = Task.Run(() => Assert.Throws<SSException>(() => Calc("(10^12)!")));
+            Assert.Same(huge, await Task.WhenAny(huge, Task.Delay(10000)));
+            Assert.Equal(Error.Not_a_number, (await huge).Code);
         }
 
         [Fact]

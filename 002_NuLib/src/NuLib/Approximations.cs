@@ -126,8 +126,8 @@ namespace NuLib {
             int lastRoot = LangSelection.rootB_ISO;
             // The samples are spaced 1/deovider apart. For a range of -10 to 10, deovider = 200/20
             // = 10, which gives 200 samples 0.1 apart. Integer division requires the two bounds to
-            // differ.
-            int deovider = 200 / (lastRoot - firstRoot);
+            // differ; a range wider than 200 is sampled 1 apart.
+            int deovider = Math.Max(1, 200 / (lastRoot - firstRoot));
             int count = (lastRoot - firstRoot) * deovider;
             bool positive = false;
             bool negative = false;
@@ -183,8 +183,8 @@ namespace NuLib {
                                 if (double.IsNaN(newX) || Math.Abs(newX - oldX) < e) break;
                             }
                             // The result is discarded when it is NaN or has not moved from its
-                            // start point.
-                            if (double.IsNaN(newX) || newX == startRoot - 1 / (double)deovider) continue;
+                            // start point; this sample's sign is still kept for the next one.
+                            if (double.IsNaN(newX) || newX == startRoot - 1 / (double)deovider) { negative = positive; continue; }
                             bool result2 = true;
                             // Only exact duplicates are skipped.
                             for (int m = 0; m < stack.ToArray().Length; m++) {

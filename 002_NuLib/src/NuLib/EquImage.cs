@@ -721,12 +721,12 @@ namespace NuLib
 				if(image[i].Type == EquType.Operand)
 				{
 					string value2;
-					// A leading "-" is removed and applied after parsing, so "-π" and "-i" work as
-					// well.
+					// A leading "-" is removed and applied after parsing, so "-π", "-i" and "-∞"
+					// work as well.
 					bool minus = image[i].Text[0] == "-"[0];
 					value2 = image[i].Text.TrimStart(new char[]{'-'});
 					if(value2 == "∞")
-						finish[finishNum] = new TNumber(InfType.inf);
+						finish[finishNum] = new TNumber((minus)?InfType._inf:InfType.inf);
 					else
 					{
 						if(value2 == "e") value2 = Math.E.ToString();

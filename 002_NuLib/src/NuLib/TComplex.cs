@@ -474,19 +474,29 @@ namespace NuLib
 		public static TNumber operator *(TComplex c1, TComplex c2)
 		{
 			// TInfinity.multiZero is switched on only while the component products are formed, and
-			// reset before returning.
+			// reset before returning or throwing.
 			TInfinity.multiZero = true;
-			TNumber tmp =  new TNumber((TNumber)c1.Re*(TNumber)c2.Re-(TNumber)c1.Im*(TNumber)c2.Im,(TNumber)c1.Re*(TNumber)c2.Im+(TNumber)c2.Re*(TNumber)c1.Im);
-			TInfinity.multiZero = false;
-			return tmp;
+			try
+			{
+				return new TNumber((TNumber)c1.Re*(TNumber)c2.Re-(TNumber)c1.Im*(TNumber)c2.Im,(TNumber)c1.Re*(TNumber)c2.Im+(TNumber)c2.Re*(TNumber)c1.Im);
+			}
+			finally
+			{
+				TInfinity.multiZero = false;
+			}
 		}
 		public static TNumber operator /(TComplex c1, TComplex c2)
 		{
 			TInfinity.multiZero = true;
 			// Uses (a+bi)/(c+di) = ((ac+bd) + (cb-ad)i)/(c^2+d^2).
-			TNumber tmp =  new TNumber(((TNumber)c1.Re*(TNumber)c2.Re+(TNumber)c1.Im*(TNumber)c2.Im)/((TNumber)c2.Re*(TNumber)c2.Re+(TNumber)c2.Im*(TNumber)c2.Im),((TNumber)c2.Re*(TNumber)c1.Im-(TNumber)c1.Re*(TNumber)c2.Im)/((TNumber)c2.Re*(TNumber)c2.Re+(TNumber)c2.Im*(TNumber)c2.Im));
-			TInfinity.multiZero = false;
-			return tmp;
+			try
+			{
+				return new TNumber(((TNumber)c1.Re*(TNumber)c2.Re+(TNumber)c1.Im*(TNumber)c2.Im)/((TNumber)c2.Re*(TNumber)c2.Re+(TNumber)c2.Im*(TNumber)c2.Im),((TNumber)c2.Re*(TNumber)c1.Im-(TNumber)c1.Re*(TNumber)c2.Im)/((TNumber)c2.Re*(TNumber)c2.Re+(TNumber)c2.Im*(TNumber)c2.Im));
+			}
+			finally
+			{
+				TInfinity.multiZero = false;
+			}
 		}
 		// Операторы сравнения
 		public static bool operator ==(TComplex c1, TComplex c2)

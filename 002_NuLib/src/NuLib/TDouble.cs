@@ -124,11 +124,11 @@ namespace NuLib
 		public TDouble Factorial()
 		{
 			// Only whole numbers from 0 up are accepted, and 0! is 1. From 171! the product
-			// exceeds double range, so new TDouble throws Not_a_number.
+			// exceeds double range: the loop stops there and new TDouble throws Not_a_number.
 			if(Math.Round(this.D)==this.D && this.D>=0)
 			{
 				double tmp	= 1;
-				for(double t=1; t<=this.D; t++)
+				for(double t=1; t<=this.D && !Double.IsInfinity(tmp); t++)
 					tmp		*= t;
 				return new TDouble(tmp);
 			}

@@ -93,11 +93,12 @@ namespace NuLib
 		/// Функции
 		public override bool Equals(object obj)					// переопределяем
 		{
-			return base.Equals (obj);
+			// Compares by value, as == does.
+			return obj is TDrob && this == (TDrob)obj;
 		}
 		public override int GetHashCode()			     		// переопределяем
 		{
-			return base.GetHashCode ();
+			return num.D.GetHashCode () ^ den.D.GetHashCode ();
 		}
 		// дробь в степень
 		public TNumber Power(TDrob value)

@@ -121,9 +121,10 @@ namespace NuLib
                         {
                             return (TNumber)1;
                         }
+                        // An even whole exponent gives +∞, any other positive one -∞.
                         if (value2.num.D > 0)
                         {
-                            return new TNumber(InfType._inf);
+                            return new TNumber((value2.num.D / value2.den.D) % 2 == 0 ? InfType.inf : InfType._inf);
                         }
                         return new TNumber((TDouble)0.0);
                     }
@@ -132,26 +133,30 @@ namespace NuLib
                 {
                     if (value2.inf == InfType.inf)
                     {
-                        // Only num is tested, so 0/1 and 0/5 both count as zero.
-                        if (num.D == 0)
+                        // A base x with |x| < 1 gives 0 and x > 1 gives +∞. 1^∞ is indeterminate
+                        // and bases of -1 or below have no limit: both fall through to the
+                        // InfinityError throw.
+                        if (Math.Abs(num.D) < Math.Abs(den.D))
                         {
                             return new TNumber((TDouble)0.0);
                         }
-                        // A base stored as 1/1 falls through to the InfinityError throw, since 1^∞
-                        // is indeterminate.
-                        if (num.D != 1 || den.D != 1)
+                        if (num.D / den.D > 1)
                         {
                             return new TNumber(InfType.inf);
                         }
                     }
                     else if (value2.inf == InfType._inf)
                     {
-                        // 0 to the power -∞ gives +∞.
-                        if (num.D == 0)
+                        // 0 and bases between 0 and 1 give +∞, and |x| > 1 gives 0. 1, -1 and
+                        // bases between -1 and 0 have no limit and fall through to the throw.
+                        if (num.D == 0 || (num.D / den.D > 0 && num.D / den.D < 1))
                         {
                             return new TNumber(InfType.inf);
                         }
-                        return new TNumber((TDouble)0);
+                        if (Math.Abs(num.D) > Math.Abs(den.D))
+                        {
+                            return new TNumber((TDouble)0);
+                        }
                     }
                     else if (value2.inf == InfType.val)
                     {

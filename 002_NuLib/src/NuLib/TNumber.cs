@@ -364,24 +364,30 @@ public class TNumber {
                     // square root of three times that bracket. For x³ - 1 (a = 1, d = -1) the
                     // bracket is 27, and q = sqrt(81) = 9.
                     TComplex q = (TComplex)new TComplex((TComplex)(3 * (4 * obj.unit[0, 0] * obj.unit[2, 0] * obj.unit[2, 0] * obj.unit[2, 0] - obj.unit[1, 0] * obj.unit[1, 0] * obj.unit[2, 0] * obj.unit[2, 0] + obj.unit[0, 0] * obj.unit[3, 0] * (27 * obj.unit[0, 0] * obj.unit[3, 0] - 18 * obj.unit[1, 0] * obj.unit[2, 0]) + 4 * obj.unit[3, 0] * obj.unit[1, 0] * obj.unit[1, 0] * obj.unit[1, 0]))).Power((TNumber)new TDrob(1, 2));
+                    // q takes the sign that keeps 12a(3bc - 9ad + q) - 8b³ away from zero: with +q
+                    // it is (nearly) zero for x³ + 1 or x³ + 8, and d below divides by its root p.
+                    TComplex k = (TComplex)(12 * obj.unit[0, 0] * (3 * obj.unit[1, 0] * obj.unit[2, 0] - 9 * obj.unit[0, 0] * obj.unit[3, 0]) - 8 * obj.unit[1, 0] * obj.unit[1, 0] * obj.unit[1, 0]);
+                    if (((TComplex)((TNumber)k + 12 * obj.unit[0, 0] * (TNumber)q)).Abs() < ((TComplex)((TNumber)k - 12 * obj.unit[0, 0] * (TNumber)q)).Abs()) q = (TComplex)((TNumber)0 - (TNumber)q);
                     // p is the complex cube root of 12a(3bc - 9ad + q) - 8b³. For x³ - 1 this is
                     // cbrt(12 · 18) = cbrt(216) = 6.
                     TComplex p = (TComplex)new TComplex((TComplex)(12 * obj.unit[0, 0] * (3 * obj.unit[1, 0] * obj.unit[2, 0] - 9 * obj.unit[0, 0] * obj.unit[3, 0] + (TNumber)q) - 8 * obj.unit[1, 0] * obj.unit[1, 0] * obj.unit[1, 0])).Power((TNumber)new TDrob(1, 3));
                     // Despite the name, d here is the first root, not the constant coefficient. It
-                    // equals (p/2 - 2(3ac - b²)/p - b) / (3a), and the formula divides by p. For
-                    // x³ - 1 it is (6/2 - 0 - 0) / 3 = 1.
-                    TComplex d = (TComplex)((p / (TComplex)2 - 2 * (3 * obj.unit[2, 0] * obj.unit[0, 0] - obj.unit[1, 0] * obj.unit[1, 0]) / ((TNumber)p) - obj.unit[1, 0]) / (3 * obj.unit[0, 0]));
-                    // Dividing the cubic by (x - r) leaves a x² + t x - d/r, where r is the first
-                    // root. t = b + a·r is that quadratic's middle coefficient; for x³ - 1, t = 1.
+                    // equals (p/2 - 2(3ac - b²)/p - b) / (3a). p is zero only for a triple root,
+                    // where 3ac - b² is zero too and the root is -b/(3a). For x³ - 1 it is (6/2 -
+                    // 0 - 0) / 3 = 1.
+                    TComplex d = (TComplex)((p / (TComplex)2 - (p.Re.num.D == 0 && p.Im.num.D == 0 ? (TNumber)0 : 2 * (3 * obj.unit[2, 0] * obj.unit[0, 0] - obj.unit[1, 0] * obj.unit[1, 0]) / ((TNumber)p)) - obj.unit[1, 0]) / (3 * obj.unit[0, 0]));
+                    // Dividing the cubic by (x - r) leaves a x² + t x + (c + t·r), where r is the
+                    // first root. t = b + a·r is that quadratic's middle coefficient; for x³ - 1,
+                    // t = 1.
                     TComplex t = (TComplex)(obj.unit[1, 0] + obj.unit[0, 0] * (TNumber)d);
-                    // z is the square root of the remaining quadratic's discriminant, t² -
-                    // 4a(-d/r) = t² + 4ad/r, so this step divides by the first root. For x³ - 1 it
-                    // is sqrt(1 - 4) = sqrt(-3).
-                    TComplex z = (TComplex)new TComplex((TComplex)(t * t + 4 * obj.unit[0, 0] * obj.unit[3, 0] / ((TNumber)d))).Power((TNumber)new TDrob(1, 2));
+                    // z is the square root of the remaining quadratic's discriminant, t² - 4a(c +
+                    // t·r), which needs no division, so a root r of 0 (as for x³) is fine. For
+                    // x³ - 1 it is sqrt(1 - 4) = sqrt(-3).
+                    TComplex z = (TComplex)new TComplex((TComplex)(t * t - 4 * obj.unit[0, 0] * (obj.unit[2, 0] + (TNumber)t * (TNumber)d))).Power((TNumber)new TDrob(1, 2));
                     Z.unit[0, 0] = ((TNumber)d);
-                    // The other two roots come from the quadratic formula on a x² + t x - d/r. For
-                    // x³ - 1 they are (-1 ± i√3) / 2, completing 1 and the two complex cube roots
-                    // of unity.
+                    // The other two roots come from the quadratic formula on a x² + t x + (c + t·r).
+                    // For x³ - 1 they are (-1 ± i√3) / 2, completing 1 and the two complex cube
+                    // roots of unity.
                     Z.unit[1, 0] = ((TNumber)0-(TNumber)t + (TNumber)z) / ((TNumber)2 * obj.unit[0, 0]);
                     Z.unit[2, 0] = ((TNumber)0-(TNumber)t - (TNumber)z) / ((TNumber)2 * obj.unit[0, 0]);
                     return (TNumber)Z;
@@ -1594,9 +1600,9 @@ public class TNumber {
         throw new SSException(Error.IncorrectArg);
     }
     /// <summary>
-    /// Returns a two-row column holding the numerator and then the denominator. A TDouble or
-    /// TComplex counts as over 1, so 3/4 gives [3; 4] and 5 gives [5; 1]. Matrices and systems
-    /// throw IncorrectArgType.
+    /// Returns a two-row column holding the numerator and then the denominator. A TDouble,
+    /// TComplex or infinity counts as over 1, so 3/4 gives [3; 4] and 5 gives [5; 1]. Matrices
+    /// and systems throw IncorrectArgType.
     /// </summary>
     public TNumber Numden() {
         TMatrix vec = new TMatrix(new TNumber[2, 1]);
@@ -1608,6 +1614,9 @@ public class TNumber {
             vec.unit[1, 0] = (TDouble)1;
         } else if (obj is TComplex) {
             vec.unit[0, 0] = (TComplex)obj;
+            vec.unit[1, 0] = (TDouble)1;
+        } else if (obj is TInfinity) {
+            vec.unit[0, 0] = new TNumber((TInfinity)obj);
             vec.unit[1, 0] = (TDouble)1;
         } else if (obj is TMatrix || obj is TSystem) {
             throw new SSException(Error.IncorrectArgType);

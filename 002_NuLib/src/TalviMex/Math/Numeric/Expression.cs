@@ -511,13 +511,12 @@ namespace TalviMex.Math.Numeric {
 				if (!calculate) {
 					switch (value[num].Type) {
 						case TermType.Operand:
-							// All leading minus signs are stripped. The sign is reapplied only to
-							// parsed numbers and to i; constants and text take the remaining
-							// branches.
+							// All leading minus signs are stripped. The sign is reapplied to ∞, to
+							// parsed numbers (e and π included) and to i; text does not take it.
 							bool negative = value[num].Text[0] == '-';
 							t = value[num].Text.TrimStart('-');
 							if (t == "∞") {
-								temp[count] = new TNumber(InfType.inf);
+								temp[count] = new TNumber(negative ? InfType._inf : InfType.inf);
 							} else {
 								// The named constants e and π are turned into decimal text so that
 								// they go through the same numeric parse as a literal.

@@ -316,20 +316,24 @@ namespace TalviMex.Math.Numeric
 					{	if (d.num.D == 0)
 							c = 1.0;
 						else if (d.num.D > 0)
-							c = new TNumber(InfType._inf);
+							c = new TNumber((d.num.D / d.den.D) % 2 == 0 ? InfType.inf : InfType._inf);
 						else
 							c = new TNumber((TFraction)0.0);
 					}
 				}
 				else if (inf == InfType.val)
-				{	if (d.inf == InfType.inf)
-					{	if (num.D == 0)  c = new TNumber((TFraction)0.0);
-						else if (num.D == 1 && den.D == 1) throw new EvaluationException(Error.INDEFINITE_RESULT); 
-						else c = new TNumber(InfType.inf);
+				{	// A base x with |x| < 1 tends to 0 under +inf and x > 1 to +inf, and the other way
+					// round under -inf. 1, -1, and bases of -1 or below (under +inf) or between -1
+					// and 0 (under -inf) have no limit.
+					if (d.inf == InfType.inf)
+					{	if (System.Math.Abs(num.D) < System.Math.Abs(den.D))  c = new TNumber((TFraction)0.0);
+						else if (num.D / den.D > 1) c = new TNumber(InfType.inf);
+						else throw new EvaluationException(Error.INDEFINITE_RESULT);
 					}
 					else if (d.inf == InfType._inf)
-					{	if (num.D == 0) c = new TNumber(InfType.inf);
-						else c = new TNumber((TFraction)0.0);
+					{	if (num.D == 0 || (num.D / den.D > 0 && num.D / den.D < 1)) c = new TNumber(InfType.inf);
+						else if (System.Math.Abs(num.D) > System.Math.Abs(den.D)) c = new TNumber((TFraction)0.0);
+						else throw new EvaluationException(Error.INDEFINITE_RESULT);
 					}
 					else if (d.inf == InfType.val)
 					{	c = new TNumber(new TFraction(num, den)).Power(new TFraction(d.num, d.den));}
@@ -404,7 +408,7 @@ namespace TalviMex.Math.Numeric
 		public TNumber ACot()
 		{	if (inf == InfType._inf) return (TNumber)new TDouble(System.Math.PI);
 				else if (inf == InfType.inf) return (TNumber)new TDouble(0);
-			else return new TNumber(this).ATan(); }
+			else return new TNumber(this).ACot(); }
 		/// <summary>
 		/// ln(-inf) is given as the complex value inf + iπ.
 		/// </summary>

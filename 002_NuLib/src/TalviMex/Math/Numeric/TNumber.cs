@@ -143,6 +143,8 @@ namespace TalviMex.Math.Numeric
 					return (TDouble)c1.obj > (TDouble)c2.obj;
 				if (c2.obj is TFraction)
 					return (TFraction)(TDouble)c1.obj > (TFraction)c2.obj;
+				if (c2.obj is TInfinity)
+					return (TInfinity)(TDouble)c1.obj > (TInfinity)c2.obj;
 			}
 			if (c1.obj is TFraction)
 			{
@@ -394,17 +396,23 @@ namespace TalviMex.Math.Numeric
 						// id is the discriminant term taken under the square root. For x^3 - 1
 						// (a=1, b=0, c=0, d=-1), id = 3*(27) = 81.
 						TComplex id = new TComplex ((TComplex)(3 * (4 * m.unit [0, 0] * m.unit [2, 0] * m.unit [2, 0] * m.unit [2, 0] - m.unit [1, 0] * m.unit [1, 0] * m.unit [2, 0] * m.unit [2, 0] + m.unit [0, 0] * m.unit [3, 0] * (27 * m.unit [0, 0] * m.unit [3, 0] - 18 * m.unit [1, 0] * m.unit [2, 0]) + 4 * m.unit [3, 0] * m.unit [1, 0] * m.unit [1, 0] * m.unit [1, 0])));
+						// The root of id takes the sign that keeps the cube root sq away from zero:
+						// with + it is zero for x^3 + 1 or x^3 + 8, and s below divides by sq.
+						TComplex rd = (TComplex)id.Power (new TFraction (new TDouble (1),new TDouble (2)));
+						TComplex k = (TComplex)(12 * m.unit [0, 0] * (3 * m.unit [1, 0] * m.unit [2, 0] - 9 * m.unit [0, 0] * m.unit [3, 0]) - 8 * m.unit [1, 0] * m.unit [1, 0] * m.unit [1, 0]);
+						if (((TComplex)(k + 12 * m.unit [0, 0] * rd)).Abs () < ((TComplex)(k - 12 * m.unit [0, 0] * rd)).Abs ()) rd = (TComplex)(0 - rd);
 						// For x^3 - 1: sq = cbrt(12*(0 + 9 + 9)) = cbrt(216) = 6, and then s = (3
-						// - 0 - 0)/3 = 1.
-						TComplex sq = (TComplex) new TComplex ((TComplex)(12 * m.unit [0, 0] * (3 * m.unit [1, 0] * m.unit [2, 0] - 9 * m.unit [0, 0] * m.unit [3, 0] + id.Power (new TFraction (new TDouble (1),new TDouble (2)))) - 8 * m.unit [1, 0] * m.unit [1, 0] * m.unit [1, 0])).Power (new TFraction (new TDouble (1),new TDouble (3)));
-						TComplex s = (TComplex)((sq / 2 - 2 * (3 * m.unit [2, 0] * m.unit [0, 0] - m.unit [1, 0] * m.unit [1, 0]) / sq - m.unit [1, 0]) / (3 * m.unit [0, 0]));
-						// The quotient after removing root s is a x^2 + (b + a s) x + k. The
-						// product of the three roots is -d/a, so k = -d/s, which gives the
-						// discriminant xk^2 + 4ad/s used next.
+						// - 0 - 0)/3 = 1. sq is zero only for a triple root, where 3ac - b^2 is
+						// zero too and s = -b/(3a).
+						TComplex sq = (TComplex) new TComplex ((TComplex)(12 * m.unit [0, 0] * (3 * m.unit [1, 0] * m.unit [2, 0] - 9 * m.unit [0, 0] * m.unit [3, 0] + (TNumber)rd) - 8 * m.unit [1, 0] * m.unit [1, 0] * m.unit [1, 0])).Power (new TFraction (new TDouble (1),new TDouble (3)));
+						TComplex s = (TComplex)((sq / 2 - (sq.Re.num.D == 0 && sq.Im.num.D == 0 ? (TNumber)0 : 2 * (3 * m.unit [2, 0] * m.unit [0, 0] - m.unit [1, 0] * m.unit [1, 0]) / sq) - m.unit [1, 0]) / (3 * m.unit [0, 0]));
+						// The quotient after removing root s is a x^2 + (b + a s) x + k, with k =
+						// c + (b + a s) s, which gives the discriminant xk^2 - 4a(c + xk s) used
+						// next without dividing by s (a root of 0, as for x^3, is fine).
 						TComplex xk = (TComplex)(m.unit [1, 0] + m.unit [0, 0] * s);
 						// For x^3 - 1 with s = 1: xk = 1 and xq = sqrt(1 - 4) = sqrt(-3). The
 						// other roots are therefore (-1 ± i*sqrt(3))/2.
-						TComplex xq = (TComplex) new TComplex ((TComplex)(xk * xk + 4 * m.unit [0, 0] * m.unit [3, 0] / s)).Power (new TFraction (new TDouble (1),new TDouble (2)));
+						TComplex xq = (TComplex) new TComplex ((TComplex)(xk * xk - 4 * m.unit [0, 0] * (m.unit [2, 0] + (TNumber)xk * s))).Power (new TFraction (new TDouble (1),new TDouble (2)));
 						// The result order is always the Cardano root first, then the two
 						// quadratic roots.
 						xk1.unit [0, 0] = s;
@@ -438,9 +446,9 @@ namespace TalviMex.Math.Numeric
 						TComplex rp = (TComplex)(0 - p / 2);
 						for (int i = 0; i < 3; i ++)
 						{
-							if (((TComplex)rc.unit [i, 0]).Re.num.D != rp.Re.num.D &&
-								((TComplex)rc.unit [i, 0]).Re.den.D != rp.Re.den.D &&
-								((TComplex)rc.unit [i, 0]).Im.num.D != rp.Im.num.D &&
+							if (((TComplex)rc.unit [i, 0]).Re.num.D != rp.Re.num.D ||
+								((TComplex)rc.unit [i, 0]).Re.den.D != rp.Re.den.D ||
+								((TComplex)rc.unit [i, 0]).Im.num.D != rp.Im.num.D ||
 								((TComplex)rc.unit [i, 0]).Im.den.D != rp.Im.den.D)
 							{
 								q3 = (TComplex)rc.unit [i, 0];
@@ -2125,8 +2133,8 @@ namespace TalviMex.Math.Numeric
 		}
 
 		/// <summary>
-		/// Returns a 2-row column of numerator and denominator. A TDouble or TComplex is its own
-		/// numerator over 1, while a matrix or system throws NotNumberType.
+		/// Returns a 2-row column of numerator and denominator. A TDouble, TComplex or infinity is
+		/// its own numerator over 1, while a matrix or system throws NotNumberType.
 		/// </summary>
 		public TNumber Numden ()
 		{
@@ -2146,6 +2154,12 @@ namespace TalviMex.Math.Numeric
 			if (obj is TComplex)
 			{
 				m.unit[0, 0] = (TComplex)obj;
+				m.unit[1, 0] = new TDouble (1);
+			}
+			else
+			if (obj is TInfinity)
+			{
+				m.unit[0, 0] = new TNumber ((TInfinity)obj);
 				m.unit[1, 0] = new TDouble (1);
 			}
 			else

@@ -362,14 +362,14 @@ namespace TalviMex.Math.Numeric
 
 		/// <summary>
 		/// Accepts only non-negative whole numbers; 0! gives 1 because the loop does not run. A
-		/// large D yields infinity, which the TDouble constructor rejects.
+		/// large D yields infinity, where the loop stops and the TDouble constructor rejects it.
 		/// </summary>
 		public TDouble Factorial()
 		{
 			if (System.Math.Round(D) == D && D >= 0)
 			{
 				double n = 1;
-				for (double i = 1; i <= D; i++)
+				for (double i = 1; i <= D && !double.IsInfinity(n); i++)
 				{
 					n *= i;
 				}

@@ -429,8 +429,9 @@ namespace TalviMex.Math.Numeric
 		#endregion
 
 		/// <summary>
-		/// Arguments above 1e18 in size are refused. Exactly ±pi returns 0 to avoid the tiny
-		/// residue Math.Sin would give. In degree mode the value is multiplied by Constants.cp.
+		/// Arguments above 1e18 in size are refused. Exactly ±pi returns 0 in radian mode to avoid
+		/// the tiny residue Math.Sin would give. In degree mode the value is multiplied by
+		/// Constants.cp.
 		/// </summary>
 		public TNumber Sin()
 		{
@@ -438,7 +439,7 @@ namespace TalviMex.Math.Numeric
 			if (System.Math.Abs(val) > 1e+18)
 				throw new EvaluationException(Error.TooBigValue);
 			else
-				if (System.Math.Abs(val) == System.Math.PI)
+				if (System.Math.Abs(val) == System.Math.PI && GlobalParams.AnglesTypeMath != AnglesType.Degree)
 					return (TNumber)0.0;
 			return (TNumber)(double)System.Math.Sin(GlobalParams.AnglesTypeMath == AnglesType.Degree ? val * Constants.cp.ToDouble() : val);
 		}
@@ -452,7 +453,7 @@ namespace TalviMex.Math.Numeric
 			if (System.Math.Abs(val) > 1e+18)
 				throw new EvaluationException(Error.TooBigValue);
 			else
-				if (System.Math.Abs(val) == System.Math.PI / 2)
+				if (System.Math.Abs(val) == System.Math.PI / 2 && GlobalParams.AnglesTypeMath != AnglesType.Degree)
 					return (TNumber)0.0;
 			return (TNumber)(double)System.Math.Cos(GlobalParams.AnglesTypeMath == AnglesType.Degree ? val * Constants.cp.ToDouble() : val);
 		}
@@ -463,7 +464,7 @@ namespace TalviMex.Math.Numeric
 			if (System.Math.Abs(val) > 1e+18)
 				throw new EvaluationException(Error.TooBigValue);
 			else
-				if (System.Math.Abs(val) == System.Math.PI)
+				if (System.Math.Abs(val) == System.Math.PI && GlobalParams.AnglesTypeMath != AnglesType.Degree)
 					return (TNumber)0.0;
 			return (TNumber)(double)System.Math.Tan(GlobalParams.AnglesTypeMath == AnglesType.Degree ? val * Constants.cp.ToDouble() : val);
 		}
@@ -477,7 +478,7 @@ namespace TalviMex.Math.Numeric
 			if (System.Math.Abs(val) > 1e+18)
 				throw new EvaluationException(Error.TooBigValue);
 			else
-				if (System.Math.Abs(val) == System.Math.PI / 2)
+				if (System.Math.Abs(val) == System.Math.PI / 2 && GlobalParams.AnglesTypeMath != AnglesType.Degree)
 					return (TNumber)0.0;
 			return (TNumber)(double)(1 / System.Math.Tan(GlobalParams.AnglesTypeMath == AnglesType.Degree ? val * Constants.cp.ToDouble() : val));
 		}
