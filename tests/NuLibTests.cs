@@ -47,6 +47,8 @@ namespace Tests
             Assert.Equal("20", Calc("(2+3)*4").ToString());
             Assert.Equal("4", Calc("7-2-1").ToString());
             Assert.Equal("-4", Calc("-2^2").ToString());
+            // A closing bracket takes an "=" inside it out with everything else it holds.
+            Assert.Equal("(a=b)+c", new ArrayOfEquImage2String().Convert(new String2ArrayOfEquImage().Convert("(a=b)+c")));
         }
 
         [Fact]

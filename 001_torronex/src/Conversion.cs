@@ -66,7 +66,7 @@ namespace torronex
                 case Bracket.RightInvisible:
                     return 0;
                 // The lowest real operators rank 1, so a closing bracket, which pops while prior
-                // is above 1, empties them together with everything stronger.
+                // is above 0, empties them together with everything stronger.
                 case "=":
                 case "—":
                     return 1;
@@ -197,7 +197,7 @@ namespace torronex
                             // This relies on PushFromStack lowering prior as it pops. It stops at
                             // the bracket's rank 0, and the extra call then removes the bracket
                             // itself.
-                            while (prior > 1)
+                            while (prior > 0)
                                 PushFromStack();
                             PushFromStack();
                         }
