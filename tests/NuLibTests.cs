@@ -209,12 +209,13 @@ namespace Tests
         }
 
         [Fact]
-        public async Task FactorialOfHugeNumberFailsAtOnce()
+        public void FactorialOfHugeNumberFailsAtOnce()
         {
             Assert.Equal("120", Calc("5!").ToString());
+            // Waited for on the test's own thread, which the windows of later tests need.
             Task<SSException> huge = Task.Run(() => Assert.Throws<SSException>(() => Calc("(10^12)!")));
-            Assert.Same(huge, await Task.WhenAny(huge, Task.Delay(10000)));
-            Assert.Equal(Error.Not_a_number, (await huge).Code);
+            Assert.True(huge.Wait(10000));
+            Assert.Equal(Error.Not_a_number, huge.Result.Code);
         }
 
         [Fact]
