@@ -368,9 +368,9 @@ public class TNumber {
                     // it is (nearly) zero for x³ + 1 or x³ + 8, and d below divides by its root p.
                     TComplex k = (TComplex)(12 * obj.unit[0, 0] * (3 * obj.unit[1, 0] * obj.unit[2, 0] - 9 * obj.unit[0, 0] * obj.unit[3, 0]) - 8 * obj.unit[1, 0] * obj.unit[1, 0] * obj.unit[1, 0]);
                     if (((TComplex)((TNumber)k + 12 * obj.unit[0, 0] * (TNumber)q)).Abs() < ((TComplex)((TNumber)k - 12 * obj.unit[0, 0] * (TNumber)q)).Abs()) q = (TComplex)((TNumber)0 - (TNumber)q);
-                    // p is the complex cube root of 12a(3bc - 9ad + q) - 8b³. For x³ - 1 this is
-                    // cbrt(12 · 18) = cbrt(216) = 6.
-                    TComplex p = (TComplex)new TComplex((TComplex)(12 * obj.unit[0, 0] * (3 * obj.unit[1, 0] * obj.unit[2, 0] - 9 * obj.unit[0, 0] * obj.unit[3, 0] + (TNumber)q) - 8 * obj.unit[1, 0] * obj.unit[1, 0] * obj.unit[1, 0])).Power((TNumber)new TDrob(1, 3));
+                    // p is the complex cube root of 12a(3bc - 9ad + q) - 8b³ = k + 12aq. For x³ - 1
+                    // this is cbrt(12 · 18) = cbrt(216) = 6.
+                    TComplex p = (TComplex)new TComplex((TComplex)((TNumber)k + 12 * obj.unit[0, 0] * (TNumber)q)).Power((TNumber)new TDrob(1, 3));
                     // Despite the name, d here is the first root, not the constant coefficient. It
                     // equals (p/2 - 2(3ac - b²)/p - b) / (3a). p is zero only for a triple root,
                     // where 3ac - b² is zero too and the root is -b/(3a). For x³ - 1 it is (6/2 -

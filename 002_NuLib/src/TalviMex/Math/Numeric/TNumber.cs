@@ -404,7 +404,7 @@ namespace TalviMex.Math.Numeric
 						// For x^3 - 1: sq = cbrt(12*(0 + 9 + 9)) = cbrt(216) = 6, and then s = (3
 						// - 0 - 0)/3 = 1. sq is zero only for a triple root, where 3ac - b^2 is
 						// zero too and s = -b/(3a).
-						TComplex sq = (TComplex) new TComplex ((TComplex)(12 * m.unit [0, 0] * (3 * m.unit [1, 0] * m.unit [2, 0] - 9 * m.unit [0, 0] * m.unit [3, 0] + (TNumber)rd) - 8 * m.unit [1, 0] * m.unit [1, 0] * m.unit [1, 0])).Power (new TFraction (new TDouble (1),new TDouble (3)));
+						TComplex sq = (TComplex) new TComplex ((TComplex)(k + 12 * m.unit [0, 0] * rd)).Power (new TFraction (new TDouble (1),new TDouble (3)));
 						TComplex s = (TComplex)((sq / 2 - (sq.Re.num.D == 0 && sq.Im.num.D == 0 ? (TNumber)0 : 2 * (3 * m.unit [2, 0] * m.unit [0, 0] - m.unit [1, 0] * m.unit [1, 0]) / sq) - m.unit [1, 0]) / (3 * m.unit [0, 0]));
 						// The quotient after removing root s is a x^2 + (b + a s) x + k, with k =
 						// c + (b + a s) s, which gives the discriminant xk^2 - 4a(c + xk s) used
