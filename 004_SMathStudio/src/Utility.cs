@@ -54,17 +54,14 @@ namespace SMathStudio
 
 			if (isFullScreen)
 			{
-				// Literal 0x02 | 0x08 equals SHFS_HIDETASKBAR | SHFS_HIDESIPBUTTON; keep them in
-				// step if the constants change.
-				SHFullScreen(tHwnd, 0x02 | 0x08);
+				SHFullScreen(tHwnd, SHFS_HIDETASKBAR | SHFS_HIDESIPBUTTON);
 				// Moves the window to the top-left corner and gives it the screen's height, so it
 				// covers the freed taskbar area.
 				SetWindowPos(tHwnd, IntPtr.Zero, 0, 0, nWidth, nHeight, SWP_NOZORDER);
 			}
 			else
 			{
-				// 0x01 | 0x04 equals SHFS_SHOWTASKBAR | SHFS_SHOWSIPBUTTON.
-				SHFullScreen(tHwnd, 0x01 | 0x04);
+				SHFullScreen(tHwnd, SHFS_SHOWTASKBAR | SHFS_SHOWSIPBUTTON);
 				// Starts the window below the taskbar and fits it to the rest of the screen, e.g. on
 				// a 320-high screen it is 294 high starting at y = 26.
 				SetWindowPos(tHwnd, IntPtr.Zero,
