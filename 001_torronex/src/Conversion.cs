@@ -125,7 +125,7 @@ namespace torronex
         {
             // An empty input becomes the empty-operand symbol, so value[0] below always exists.
             if (value == String.Empty)
-                value = "#";
+                value = Symbol.EmptyOperand;
 
             prior = 0;
 
@@ -137,10 +137,9 @@ namespace torronex
             var current = " "; // текущий операнд
             var chr = value[0]; // первый символ исходной строки
 
-            var prevOp = false; // операция является унарной?
             var prevP = false; // предыдущий операнд был параметром?
             var pos = 0; // позиция операнда
-            var prevParam = IsParam(ref chr); // является ли первый символ параметром
+            var nextParam = IsParam(ref chr); // является ли первый символ параметром
             var i = 0;
             var priority = 0; // приоритет операнда
 
@@ -150,7 +149,7 @@ namespace torronex
 
             while (i < sLen) // проверяем все символы
             {
-                var param = prevParam;
+                var param = nextParam;
 
                 if (!param)
                     current = chr.ToString();
@@ -158,7 +157,7 @@ namespace torronex
                 // One character of lookahead. Past the end it is a space, which is not a parameter
                 // character, so a trailing name or number is still closed.
                 chr = (sLen - 1 > i) ? value[i + 1] : ' '; // расчёт следующего символа
-                prevParam = IsParam(ref chr);
+                nextParam = IsParam(ref chr);
 
                 if (param) // является ли текущий символ параметром
                 {
@@ -169,7 +168,7 @@ namespace torronex
 
                     // Keep scanning while the next character also belongs to the name or number;
                     // nothing is pushed until the run ends.
-                    if (prevParam)
+                    if (nextParam)
                     {
                         // этот и предыдущий символы — параметры, продолжаем их складывать
                         ++i;
@@ -247,18 +246,16 @@ namespace torronex
                                                 || (prevPriority > 0 && prevPriority < 12 &&
                                                     previous != "!")
                                               );
-                            prevOp = unaryOperator;
-
                             // A unary operator pops nothing, since it has no left operand to
                             // finish. A binary one first pops stronger or equal operators. For
                             // example, with "*" (8) on the stack, a following "+" (7) pops it.
-                            if (!prevOp)
+                            if (!unaryOperator)
                                 while (prior >= priority) // если приоритет текущего знака выше, то стоящие в стеке более приоритетные знаки вытаскиваем в выходную строку
                                     PushFromStack();
 
                             // The second argument is the operand count. "!" always takes one, like
                             // any unary sign.
-                            PushOperator(ref current, ((!prevOp) && current != "!") ? 2 : 1);
+                            PushOperator(ref current, ((!unaryOperator) && current != "!") ? 2 : 1);
                             prior = Priority(current);
                         }
                         break;
