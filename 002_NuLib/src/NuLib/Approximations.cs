@@ -155,7 +155,7 @@ namespace NuLib {
                 try {
                 // Rounding keeps the sample points on the grid despite accumulated floating-point
                 // error.
-                double x = Math.Round(firstRoot + (double)n / (double)deovider, 14);
+                double x = Math.Round(firstRoot + n / (double)deovider, 14);
                 result = P2F(inequ, variable2, x).ToDouble();
                 positive = result >= 0;
                 // After an exact zero, the continue skips updating negative, and the next sample
@@ -193,7 +193,7 @@ namespace NuLib {
                                     break;
                                 }
                             }
-                            if (result2) stack.Push((double)newX);
+                            if (result2) stack.Push(newX);
                         }
                     }
                 }

@@ -314,13 +314,13 @@ namespace NuLib
 		{
 			TComplex temp=(TComplex)(((TComplex)1+this)/((TComplex)1-this));
 			TComplex temp1 = LangSelection.corner_ISO != CornerType.Degree ? (TComplex)1 : Constants.cpr;
-			return (TNumber)new TDrob(1,2)*(TNumber)(temp.Ln()*temp1);
+			return (TNumber)new TDrob(1,2)*(temp.Ln()*temp1);
 		}
 		public TNumber ACotH()
 		{
 			TComplex temp=  (TComplex)((this+(TComplex)1)/(this-(TComplex)1));
 			TComplex temp1 = LangSelection.corner_ISO != CornerType.Degree ? (TComplex)1 : Constants.cpr;
-			return (TNumber)new TDrob(1,2)*(TNumber)(temp.Ln()*temp1);
+			return (TNumber)new TDrob(1,2)*(temp.Ln()*temp1);
 		}
         // Модуль комплексного числа
 		public TDrob Abs()
@@ -438,15 +438,15 @@ namespace NuLib
 		}
 		public static implicit operator TComplex(TDouble value)
 		{
-			return new TComplex((TDouble)value,(TDouble)0);
+			return new TComplex(value,(TDouble)0);
 		}
 		public static implicit operator TComplex(TDrob value)
 		{
-			return new TComplex((TDrob)value,(TDrob)0);
+			return new TComplex(value,(TDrob)0);
 		}
 		public static implicit operator TComplex(TInfinity value)
 		{
-			return new TComplex((TInfinity)value,(TInfinity)0);
+			return new TComplex(value,(TInfinity)0);
 		}
 		public static implicit operator TComplex(TNumber value)
 		{

@@ -153,7 +153,7 @@ namespace NuLib
 		{
 			// Random.Next returns 0 to max-1 and throws for a negative max. The cast to int drops
 			// any fraction of D.
-			return (TDouble)((double)Constants.random.Next((int)D));
+			return (TDouble)Constants.random.Next((int)D);
 		}
 		// Округляет в меньшую сторону
 		public TDouble Trunc()

@@ -189,7 +189,7 @@ namespace NuLib
 				{
 					TDouble tmp2 = (TDouble)tmp.obj;
 					// выводим как есть
-					return ToString((TDouble)tmp2);
+					return ToString(tmp2);
 				}
 				else
 					throw new SSException(Error.Unk_Unit_impl_op);

@@ -184,42 +184,42 @@ public class TNumber {
         if (obj is TDouble) {
             if (value.obj is TDouble) {
                 TDouble Z = new TDouble((TDouble)obj);
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TDrob) {
                 TDrob Z = new TDrob((TDrob)((TDouble)obj));
-                return (TNumber)Z.Power((TDrob)value);
+                return Z.Power((TDrob)value);
             } else if (value.obj is TInfinity) {
                 TInfinity Z = new TInfinity((TDouble)obj);
                 return Z.Power(value);
             } else if (value.obj is TComplex) {
                 TComplex Z = new TComplex((TComplex)((TDouble)obj));
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TMatrix) {
                 TMatrix Z = new TMatrix((TDouble)obj);
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TSystem) {
                 TSystem Z = new TSystem((TDouble)obj);
-                return (TNumber)Z.Power((TSystem)value);
+                return Z.Power((TSystem)value);
             }
         } else if (obj is TDrob) {
             if (value.obj is TDouble) {
                 TDrob Z = new TDrob((TDrob)obj);
-                return (TNumber)Z.Power((TDrob)value);
+                return Z.Power((TDrob)value);
             } else if (value.obj is TDrob) {
                 TDrob Z = new TDrob((TDrob)obj);
-                return (TNumber)Z.Power((TDrob)value);
+                return Z.Power((TDrob)value);
             } else if (value.obj is TInfinity) {
                 TInfinity Z = new TInfinity((TDrob)obj);
                 return Z.Power(value);
             } else if (value.obj is TComplex) {
                 TComplex Z = new TComplex((TComplex)((TDrob)obj));
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TMatrix) {
                 TMatrix Z = new TMatrix((TDrob)obj);
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TSystem) {
                 TSystem Z = new TSystem((TDrob)obj);
-                return (TNumber)Z.Power((TSystem)value);
+                return Z.Power((TSystem)value);
             }
         } else if (obj is TInfinity) {
             if (value.obj is TDouble) {
@@ -233,73 +233,73 @@ public class TNumber {
                 return Z.Power(value);
             } else if (value.obj is TComplex) {
                 TComplex Z = new TComplex((TComplex)((TInfinity)obj));
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TMatrix) {
                 TMatrix Z = new TMatrix((TInfinity)obj);
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TSystem) {
                 TSystem Z = new TSystem((TInfinity)obj);
-                return (TNumber)Z.Power((TSystem)value);
+                return Z.Power((TSystem)value);
             }
         } else if (obj is TComplex) {
             if (value.obj is TDouble) {
                 TComplex Z = new TComplex((TComplex)obj);
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TDrob) {
                 TComplex Z = new TComplex((TComplex)obj);
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TInfinity) {
                 TComplex Z = new TComplex((TComplex)obj);
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TComplex) {
                 TComplex Z = new TComplex((TComplex)obj);
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TMatrix) {
                 TMatrix Z = new TMatrix((TComplex)obj);
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TSystem) {
                 TSystem Z = new TSystem((TComplex)obj);
-                return (TNumber)Z.Power((TSystem)value);
+                return Z.Power((TSystem)value);
             }
         } else if (obj is TMatrix) {
             if (value.obj is TDouble) {
                 TMatrix Z = new TMatrix((TMatrix)obj);
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TDrob) {
                 TMatrix Z = new TMatrix((TMatrix)obj);
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TInfinity) {
                 TMatrix Z = new TMatrix((TMatrix)obj);
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TComplex) {
                 TMatrix Z = new TMatrix((TMatrix)obj);
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TMatrix) {
                 TMatrix Z = new TMatrix((TMatrix)obj);
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TSystem) {
                 TSystem Z = new TSystem((TMatrix)obj);
-                return (TNumber)Z.Power((TSystem)value);
+                return Z.Power((TSystem)value);
             }
         } else if (obj is TSystem) {
             if (value.obj is TDouble) {
                 TSystem Z = new TSystem((TSystem)obj);
-                return (TNumber)Z.Power((TSystem)value);
+                return Z.Power((TSystem)value);
             } else if (value.obj is TDrob) {
                 TSystem Z = new TSystem((TSystem)obj);
-                return (TNumber)Z.Power((TSystem)value);
+                return Z.Power((TSystem)value);
             } else if (value.obj is TInfinity) {
                 TSystem Z = new TSystem((TSystem)obj);
-                return (TNumber)Z.Power((TSystem)value);
+                return Z.Power((TSystem)value);
             } else if (value.obj is TComplex) {
                 TSystem Z = new TSystem((TSystem)obj);
-                return (TNumber)Z.Power((TSystem)value);
+                return Z.Power((TSystem)value);
             } else if (value.obj is TMatrix) {
                 TSystem Z = new TSystem((TSystem)obj);
-                return (TNumber)Z.Power((TSystem)value);
+                return Z.Power((TSystem)value);
             } else if (value.obj is TSystem) {
                 TSystem Z = new TSystem((TSystem)obj);
-                return (TNumber)Z.Power((TSystem)value);
+                return Z.Power((TSystem)value);
             }
         }
         // Reached when either obj is of an unhandled kind or is null.
@@ -431,7 +431,7 @@ public class TNumber {
                     // U + R2/(2s)] has as roots the negatives of the y roots of y² + s y + U +
                     // Q/(2s) = 0 (using R2 = -Q). Negating the sum with p1/4 therefore gives x = y
                     // - p1/4.
-                    TMatrix A1 = (TMatrix)(0 - (new TNumber(new TMatrix(new TNumber[,] { { (TNumber)1 }, { (TNumber)((TComplex)0 - s) }, { (TNumber)R2 / ((TComplex)2 * s) + (TNumber)U } })).Polyroots2() + p1 / (TComplex)4));
+                    TMatrix A1 = (TMatrix)(0 - (new TNumber(new TMatrix(new TNumber[,] { { (TNumber)1 }, { (TComplex)0 - s }, { (TNumber)R2 / ((TComplex)2 * s) + (TNumber)U } })).Polyroots2() + p1 / (TComplex)4));
                     // This is the other branch, y² - s y + U - Q/(2s) = 0, written in -y and
                     // mapped back to x the same way.
                     TMatrix A2 = (TMatrix)(0 - (new TNumber(new TMatrix(new TNumber[,] { { (TNumber)1 }, { (TNumber)s }, { (TNumber)U - (TNumber)R2 / ((TComplex)2 * s) } })).Polyroots2() + p1 / (TComplex)4));
@@ -462,7 +462,7 @@ public class TNumber {
                     dat[i] = c1.unit[i, 0].ToDouble();
                     pnts[i] = c2_.unit[i, 0].ToDouble();
                 }
-                return (TNumber)((TMatrix)obj).Linterp(dat, pnts, pnt.ToDouble());
+                return ((TMatrix)obj).Linterp(dat, pnts, pnt.ToDouble());
             }
         }
         throw new SSException(Error.IncorrectValue);
@@ -485,7 +485,7 @@ public class TNumber {
                     dat[i] = c1.unit[i, 0].ToDouble();
                     pnts[i] = c2_.unit[i, 0].ToDouble();
                 }
-                return (TNumber)((TMatrix)obj).Cinterp(dat, pnts, pnt.ToDouble());
+                return ((TMatrix)obj).Cinterp(dat, pnts, pnt.ToDouble());
             }
         }
         throw new SSException(Error.IncorrectValue);
@@ -508,7 +508,7 @@ public class TNumber {
                     dat[i] = c1.unit[i, 0].ToDouble();
                     pnts[i] = c2_.unit[i, 0].ToDouble();
                 }
-                return (TNumber)((TMatrix)obj).Ainterp(dat, pnts, pnt.ToDouble());
+                return ((TMatrix)obj).Ainterp(dat, pnts, pnt.ToDouble());
             }
         }
         throw new SSException(Error.IncorrectValue);
@@ -662,17 +662,17 @@ public class TNumber {
     public TNumber Sin() {
         if (obj is TDouble) {
             TDouble num = (TDouble)obj;
-            return (TNumber)num.Sin();
+            return num.Sin();
         } else if (obj is TDrob) {
             TDrob num = (TDrob)obj;
             TDouble a = new TDouble(num.ToDouble(false));
-            return (TNumber)a.Sin();
+            return a.Sin();
         } else if (obj is TInfinity) {
             TInfinity num = (TInfinity)obj;
             return num.Sin();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.Sin();
+            return num.Sin();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.Sin();
@@ -682,17 +682,17 @@ public class TNumber {
     public TNumber Cos() {
         if (obj is TDouble) {
             TDouble num = (TDouble)obj;
-            return (TNumber)num.Cos();
+            return num.Cos();
         } else if (obj is TDrob) {
             TDrob num = (TDrob)obj;
             TDouble a = new TDouble(num.ToDouble(false));
-            return (TNumber)a.Cos();
+            return a.Cos();
         } else if (obj is TInfinity) {
             TInfinity num = (TInfinity)obj;
             return num.Cos();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.Cos();
+            return num.Cos();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.Cos();
@@ -702,17 +702,17 @@ public class TNumber {
     public TNumber Tan() {
         if (obj is TDouble) {
             TDouble num = (TDouble)obj;
-            return (TNumber)num.Tan();
+            return num.Tan();
         } else if (obj is TDrob) {
             TDrob num = (TDrob)obj;
             TDouble a = new TDouble(num.ToDouble(false));
-            return (TNumber)a.Tan();
+            return a.Tan();
         } else if (obj is TInfinity) {
             TInfinity num = (TInfinity)obj;
             return num.Tan();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.Tan();
+            return num.Tan();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.Tan();
@@ -722,17 +722,17 @@ public class TNumber {
     public TNumber Cot() {
         if (obj is TDouble) {
             TDouble num = (TDouble)obj;
-            return (TNumber)num.Cot();
+            return num.Cot();
         } else if (obj is TDrob) {
             TDrob num = (TDrob)obj;
             TDouble a = new TDouble(num.ToDouble(false));
-            return (TNumber)a.Cot();
+            return a.Cot();
         } else if (obj is TInfinity) {
             TInfinity num = (TInfinity)obj;
             return num.Cot();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.Cot();
+            return num.Cot();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.Cot();
@@ -748,13 +748,13 @@ public class TNumber {
     public TNumber ASin() {
         if (obj is TDouble) {
             TComplex num = new TComplex((TDouble)obj, (TDouble)0d);
-            return (TNumber)num.ASin();
+            return num.ASin();
         } else if (obj is TDrob) {
             TComplex num = new TComplex((TDrob)obj, (TDrob)0d);
-            return (TNumber)num.ASin();
+            return num.ASin();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.ASin();
+            return num.ASin();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.ASin();
@@ -764,13 +764,13 @@ public class TNumber {
     public TNumber ACos() {
         if (obj is TDouble) {
             TComplex num = new TComplex((TDouble)obj, (TDouble)0d);
-            return (TNumber)num.ACos();
+            return num.ACos();
         } else if (obj is TDrob) {
             TComplex num = new TComplex((TDrob)obj, (TDrob)0d);
-            return (TNumber)num.ACos();
+            return num.ACos();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.ACos();
+            return num.ACos();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.ACos();
@@ -784,16 +784,16 @@ public class TNumber {
     public TNumber ATan() {
         if (obj is TDouble) {
             TComplex num = new TComplex((TDouble)obj, (TDouble)0d);
-            return (TNumber)num.ATan();
+            return num.ATan();
         } else if (obj is TDrob) {
             TComplex num = new TComplex((TDrob)obj, (TDrob)0d);
-            return (TNumber)num.ATan();
+            return num.ATan();
         } else if (obj is TInfinity) {
             TInfinity num = (TInfinity)obj;
             return num.ATan();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.ATan();
+            return num.ATan();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.ATan();
@@ -803,16 +803,16 @@ public class TNumber {
     public TNumber ACot() {
         if (obj is TDouble) {
             TComplex num = new TComplex((TDouble)obj, (TDouble)0d);
-            return (TNumber)num.ACot();
+            return num.ACot();
         } else if (obj is TDrob) {
             TComplex num = new TComplex((TDrob)obj, (TDrob)0d);
-            return (TNumber)num.ACot();
+            return num.ACot();
         } else if (obj is TInfinity) {
             TInfinity num = (TInfinity)obj;
             return num.ACot();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.ACot();
+            return num.ACot();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.ACot();
@@ -826,16 +826,16 @@ public class TNumber {
     public TNumber ASec() {
         if (obj is TDouble) {
             TComplex num = new TComplex((TDouble)obj, (TDouble)0d);
-            return (TNumber)((TComplex)1 / num).ACos();
+            return ((TComplex)1 / num).ACos();
         } else if (obj is TDrob) {
             TComplex num = new TComplex((TDrob)obj, (TDrob)0d);
-            return (TNumber)((TComplex)1 / num).ACos();
+            return ((TComplex)1 / num).ACos();
         } else if (obj is TInfinity) {
             TInfinity num = (TInfinity)obj;
             return ((TInfinity)1 / num).ACos();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)((TComplex)1 / num).ACos();
+            return ((TComplex)1 / num).ACos();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return ((TSystem)1 / num).ACos();
@@ -848,16 +848,16 @@ public class TNumber {
     public TNumber ACosec() {
         if (obj is TDouble) {
             TComplex num = new TComplex((TDouble)obj, (TDouble)0d);
-            return (TNumber)((TComplex)1 / num).ASin();
+            return ((TComplex)1 / num).ASin();
         } else if (obj is TDrob) {
             TComplex num = new TComplex((TDrob)obj, (TDrob)0d);
-            return (TNumber)((TComplex)1 / num).ASin();
+            return ((TComplex)1 / num).ASin();
         } else if (obj is TInfinity) {
             TInfinity num = (TInfinity)obj;
             return ((TInfinity)1 / num).ASin();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)((TComplex)1 / num).ASin();
+            return ((TComplex)1 / num).ASin();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return ((TSystem)1 / num).ASin();
@@ -873,14 +873,14 @@ public class TNumber {
         if (obj is TDouble) {
             TDouble num = (TDouble)obj;
             TComplex a = new TComplex(num, (TDouble)0d);
-            return (TNumber)a.ASinH();
+            return a.ASinH();
         } else if (obj is TDrob) {
             TDrob num = (TDrob)obj;
             TComplex a = new TComplex(num, (TDrob)0d);
-            return (TNumber)a.ASinH();
+            return a.ASinH();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.ASinH();
+            return num.ASinH();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.ASinH();
@@ -891,14 +891,14 @@ public class TNumber {
         if (obj is TDouble) {
             TDouble num = (TDouble)obj;
             TComplex a = new TComplex(num, (TDouble)0d);
-            return (TNumber)a.ACosH();
+            return a.ACosH();
         } else if (obj is TDrob) {
             TDrob num = (TDrob)obj;
             TComplex a = new TComplex(num, (TDrob)0d);
-            return (TNumber)a.ACosH();
+            return a.ACosH();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.ACosH();
+            return num.ACosH();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.ACosH();
@@ -909,14 +909,14 @@ public class TNumber {
         if (obj is TDouble) {
             TDouble num = (TDouble)obj;
             TComplex a = new TComplex(num, (TDouble)0d);
-            return (TNumber)a.ATanH();
+            return a.ATanH();
         } else if (obj is TDrob) {
             TDrob num = (TDrob)obj;
             TComplex a = new TComplex(num, (TDrob)0d);
-            return (TNumber)a.ATanH();
+            return a.ATanH();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.ATanH();
+            return num.ATanH();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.ATanH();
@@ -927,14 +927,14 @@ public class TNumber {
         if (obj is TDouble) {
             TDouble num = (TDouble)obj;
             TComplex a = new TComplex(num, (TDouble)0d);
-            return (TNumber)a.ACotH();
+            return a.ACotH();
         } else if (obj is TDrob) {
             TDrob num = (TDrob)obj;
             TComplex a = new TComplex(num, (TDrob)0d);
-            return (TNumber)a.ACotH();
+            return a.ACotH();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.ACotH();
+            return num.ACotH();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.ACotH();
@@ -950,14 +950,14 @@ public class TNumber {
         if (obj is TDouble) {
             TDouble num = (TDouble)obj;
             TComplex a = new TComplex((TComplex)num);
-            return (TNumber)a.SinH();
+            return a.SinH();
         } else if (obj is TDrob) {
             TDrob num = (TDrob)obj;
             TComplex a = new TComplex((TComplex)num);
-            return (TNumber)a.SinH();
+            return a.SinH();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.SinH();
+            return num.SinH();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.SinH();
@@ -968,14 +968,14 @@ public class TNumber {
         if (obj is TDouble) {
             TDouble num = (TDouble)obj;
             TComplex a = new TComplex((TComplex)num);
-            return (TNumber)a.CosH();
+            return a.CosH();
         } else if (obj is TDrob) {
             TDrob num = (TDrob)obj;
             TComplex a = new TComplex((TComplex)num);
-            return (TNumber)a.CosH();
+            return a.CosH();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.CosH();
+            return num.CosH();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.CosH();
@@ -986,14 +986,14 @@ public class TNumber {
         if (obj is TDouble) {
             TDouble num = (TDouble)obj;
             TComplex a = new TComplex((TComplex)num);
-            return (TNumber)a.TanH();
+            return a.TanH();
         } else if (obj is TDrob) {
             TDrob num = (TDrob)obj;
             TComplex a = new TComplex((TComplex)num);
-            return (TNumber)a.TanH();
+            return a.TanH();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.TanH();
+            return num.TanH();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.TanH();
@@ -1004,14 +1004,14 @@ public class TNumber {
         if (obj is TDouble) {
             TDouble num = (TDouble)obj;
             TComplex a = new TComplex((TComplex)num);
-            return (TNumber)a.CotH();
+            return a.CotH();
         } else if (obj is TDrob) {
             TDrob num = (TDrob)obj;
             TComplex a = new TComplex((TComplex)num);
-            return (TNumber)a.CotH();
+            return a.CotH();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.CotH();
+            return num.CotH();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.CotH();
@@ -1229,7 +1229,7 @@ public class TNumber {
             return (TNumber)num.Re();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
-            return (TNumber)num.Re();
+            return num.Re();
         }
         throw new SSException(Error.IncorrectType);
     }
@@ -1251,7 +1251,7 @@ public class TNumber {
             return (TNumber)num.Im();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
-            return (TNumber)num.Im();
+            return num.Im();
         }
         throw new SSException(Error.IncorrectType);
     }
@@ -1319,7 +1319,7 @@ public class TNumber {
     public TNumber Trace() {
         if (obj is TMatrix) {
             TMatrix num = (TMatrix)obj;
-            return (TNumber)num.Trace();
+            return num.Trace();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.Trace();
@@ -1329,7 +1329,7 @@ public class TNumber {
     public TNumber Rank() {
         if (obj is TMatrix) {
             TMatrix num = (TMatrix)obj;
-            return (TNumber)num.Rank();
+            return num.Rank();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.Rank();
@@ -1339,7 +1339,7 @@ public class TNumber {
     public TNumber Determinant() {
         if (obj is TMatrix) {
             TMatrix num = (TMatrix)obj;
-            return (TNumber)num.Determinant();
+            return num.Determinant();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.Determinant();
@@ -1384,7 +1384,7 @@ public class TNumber {
     public TNumber Length() {
         if (obj is TMatrix) {
             TMatrix num = (TMatrix)obj;
-            return (TNumber)(num.Length());
+            return num.Length();
         }
         throw new SSException(Error.NotArray);
     }
@@ -1468,7 +1468,7 @@ public class TNumber {
                 if (num.unit.GetLength(1) != otherValue[i].unit.GetLength(1)) throw new SSException(Error.IncorrectInput);
                 length += otherValue[i].unit.GetLength(0);
             }
-            return (TMatrix)(num.Stack(otherValue, length));
+            return num.Stack(otherValue, length);
         } else if (obj is TSystem) {
             // A TSystem cannot be stacked, neither as the receiver nor as an argument.
             throw new SSException(Error.IncorrectInput);
@@ -1499,7 +1499,7 @@ public class TNumber {
                 if (num.unit.GetLength(0) != otherValue[i].unit.GetLength(0)) throw new SSException(Error.IncorrectInput);
                 length += otherValue[i].unit.GetLength(1);
             }
-            return (TMatrix)(num.Augment(otherValue, length));
+            return num.Augment(otherValue, length);
         } else if (obj is TSystem) {
             throw new SSException(Error.IncorrectInput);
         } else {
@@ -1705,7 +1705,7 @@ public class TNumber {
     /// TDouble, and a TComplex result with zero imaginary part comes back as a real value.
     /// </summary>
     public static implicit operator TNumber(int value) {
-        return new TNumber((double)value);
+        return new TNumber(value);
     }
     public static implicit operator TNumber(double value) {
         return new TNumber(value);
@@ -1741,87 +1741,87 @@ public class TNumber {
     public static TNumber operator +(TNumber c1, TNumber c2) {
         if (c1.obj is TDouble) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TDouble)c1.obj + (TDouble)c2.obj);
+                return (TDouble)c1.obj + (TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TDrob)(TDouble)c1.obj + (TDrob)c2.obj);
+                return (TDrob)(TDouble)c1.obj + (TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TInfinity)(TDouble)c1.obj + (TInfinity)c2.obj);
+                return (TInfinity)(TDouble)c1.obj + (TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)(TDouble)c1.obj + (TComplex)c2.obj);
+                return (TComplex)(TDouble)c1.obj + (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)(TDouble)c1.obj + (TMatrix)c2.obj);
+                return (TComplex)(TDouble)c1.obj + (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TDouble)c1.obj + (TSystem)c2.obj);
+                return (TSystem)(TDouble)c1.obj + (TSystem)c2.obj;
             }
         } else if (c1.obj is TDrob) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TDrob)c1.obj + (TDrob)(TDouble)c2.obj);
+                return (TDrob)c1.obj + (TDrob)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TDrob)c1.obj + (TDrob)c2.obj);
+                return (TDrob)c1.obj + (TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TInfinity)(TDrob)c1.obj + (TInfinity)c2.obj);
+                return (TInfinity)(TDrob)c1.obj + (TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)(TDrob)c1.obj + (TComplex)c2.obj);
+                return (TComplex)(TDrob)c1.obj + (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)(TDrob)c1.obj + (TMatrix)c2.obj);
+                return (TComplex)(TDrob)c1.obj + (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TDrob)c1.obj + (TSystem)c2.obj);
+                return (TSystem)(TDrob)c1.obj + (TSystem)c2.obj;
             }
         } else if (c1.obj is TInfinity) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TInfinity)c1.obj + (TInfinity)(TDouble)c2.obj);
+                return (TInfinity)c1.obj + (TInfinity)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TInfinity)c1.obj + (TInfinity)(TDrob)c2.obj);
+                return (TInfinity)c1.obj + (TInfinity)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TInfinity)c1.obj + (TInfinity)c2.obj);
+                return (TInfinity)c1.obj + (TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)(TInfinity)c1.obj + (TComplex)c2.obj);
+                return (TComplex)(TInfinity)c1.obj + (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)(TInfinity)c1.obj + (TMatrix)c2.obj);
+                return (TComplex)(TInfinity)c1.obj + (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TInfinity)c1.obj + (TSystem)c2.obj);
+                return (TSystem)(TInfinity)c1.obj + (TSystem)c2.obj;
             }
         } else if (c1.obj is TComplex) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TComplex)c1.obj + (TComplex)(TDouble)c2.obj);
+                return (TComplex)c1.obj + (TComplex)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TComplex)c1.obj + (TComplex)(TDrob)c2.obj);
+                return (TComplex)c1.obj + (TComplex)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TComplex)c1.obj + (TComplex)(TInfinity)c2.obj);
+                return (TComplex)c1.obj + (TComplex)(TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)c1.obj + (TComplex)c2.obj);
+                return (TComplex)c1.obj + (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)c1.obj + (TMatrix)c2.obj);
+                return (TComplex)c1.obj + (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TComplex)c1.obj + (TSystem)c2.obj);
+                return (TSystem)(TComplex)c1.obj + (TSystem)c2.obj;
             }
         } else if (c1.obj is TMatrix) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TMatrix)c1.obj + (TComplex)(TDouble)c2.obj);
+                return (TMatrix)c1.obj + (TComplex)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TMatrix)c1.obj + (TComplex)(TDrob)c2.obj);
+                return (TMatrix)c1.obj + (TComplex)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TMatrix)c1.obj + (TComplex)(TInfinity)c2.obj);
+                return (TMatrix)c1.obj + (TComplex)(TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TMatrix)c1.obj + (TComplex)c2.obj);
+                return (TMatrix)c1.obj + (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TMatrix)c1.obj + (TMatrix)c2.obj);
+                return (TMatrix)c1.obj + (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TMatrix)c1.obj + (TSystem)c2.obj);
+                return (TSystem)(TMatrix)c1.obj + (TSystem)c2.obj;
             }
         } else if (c1.obj is TSystem) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TSystem)c1.obj + (TSystem)(TDouble)c2.obj);
+                return (TSystem)c1.obj + (TSystem)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TSystem)c1.obj + (TSystem)(TDrob)c2.obj);
+                return (TSystem)c1.obj + (TSystem)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TSystem)c1.obj + (TSystem)(TInfinity)c2.obj);
+                return (TSystem)c1.obj + (TSystem)(TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TSystem)c1.obj + (TSystem)(TComplex)c2.obj);
+                return (TSystem)c1.obj + (TSystem)(TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TSystem)c1.obj + (TSystem)(TMatrix)c2.obj);
+                return (TSystem)c1.obj + (TSystem)(TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)c1.obj + (TSystem)c2.obj);
+                return (TSystem)c1.obj + (TSystem)c2.obj;
             }
         }
         throw new SSException(Error.IncorrectType);
@@ -1833,87 +1833,87 @@ public class TNumber {
     public static TNumber operator -(TNumber c1, TNumber c2) {
         if (c1.obj is TDouble) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TDouble)c1.obj - (TDouble)c2.obj);
+                return (TDouble)c1.obj - (TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TDrob)(TDouble)c1.obj - (TDrob)c2.obj);
+                return (TDrob)(TDouble)c1.obj - (TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TInfinity)(TDouble)c1.obj - (TInfinity)c2.obj);
+                return (TInfinity)(TDouble)c1.obj - (TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)(TDouble)c1.obj - (TComplex)c2.obj);
+                return (TComplex)(TDouble)c1.obj - (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)(TDouble)c1.obj - (TMatrix)c2.obj);
+                return (TComplex)(TDouble)c1.obj - (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TDouble)c1.obj - (TSystem)c2.obj);
+                return (TSystem)(TDouble)c1.obj - (TSystem)c2.obj;
             }
         } else if (c1.obj is TDrob) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TDrob)c1.obj - (TDrob)(TDouble)c2.obj);
+                return (TDrob)c1.obj - (TDrob)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TDrob)c1.obj - (TDrob)c2.obj);
+                return (TDrob)c1.obj - (TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TInfinity)(TDrob)c1.obj - (TInfinity)c2.obj);
+                return (TInfinity)(TDrob)c1.obj - (TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)(TDrob)c1.obj - (TComplex)c2.obj);
+                return (TComplex)(TDrob)c1.obj - (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)(TDrob)c1.obj - (TMatrix)c2.obj);
+                return (TComplex)(TDrob)c1.obj - (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TDrob)c1.obj - (TSystem)c2.obj);
+                return (TSystem)(TDrob)c1.obj - (TSystem)c2.obj;
             }
         } else if (c1.obj is TInfinity) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TInfinity)c1.obj - (TInfinity)(TDouble)c2.obj);
+                return (TInfinity)c1.obj - (TInfinity)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TInfinity)c1.obj - (TInfinity)(TDrob)c2.obj);
+                return (TInfinity)c1.obj - (TInfinity)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TInfinity)c1.obj - (TInfinity)c2.obj);
+                return (TInfinity)c1.obj - (TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)(TInfinity)c1.obj - (TComplex)c2.obj);
+                return (TComplex)(TInfinity)c1.obj - (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)(TInfinity)c1.obj - (TMatrix)c2.obj);
+                return (TComplex)(TInfinity)c1.obj - (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TInfinity)c1.obj - (TSystem)c2.obj);
+                return (TSystem)(TInfinity)c1.obj - (TSystem)c2.obj;
             }
         } else if (c1.obj is TComplex) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TComplex)c1.obj - (TComplex)(TDouble)c2.obj);
+                return (TComplex)c1.obj - (TComplex)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TComplex)c1.obj - (TComplex)(TDrob)c2.obj);
+                return (TComplex)c1.obj - (TComplex)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TComplex)c1.obj - (TComplex)(TInfinity)c2.obj);
+                return (TComplex)c1.obj - (TComplex)(TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)c1.obj - (TComplex)c2.obj);
+                return (TComplex)c1.obj - (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)c1.obj - (TMatrix)c2.obj);
+                return (TComplex)c1.obj - (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TComplex)c1.obj - (TSystem)c2.obj);
+                return (TSystem)(TComplex)c1.obj - (TSystem)c2.obj;
             }
         } else if (c1.obj is TMatrix) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TMatrix)c1.obj - (TComplex)(TDouble)c2.obj);
+                return (TMatrix)c1.obj - (TComplex)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TMatrix)c1.obj - (TComplex)(TDrob)c2.obj);
+                return (TMatrix)c1.obj - (TComplex)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TMatrix)c1.obj - (TComplex)(TInfinity)c2.obj);
+                return (TMatrix)c1.obj - (TComplex)(TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TMatrix)c1.obj - (TComplex)c2.obj);
+                return (TMatrix)c1.obj - (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TMatrix)c1.obj - (TMatrix)c2.obj);
+                return (TMatrix)c1.obj - (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TMatrix)c1.obj - (TSystem)c2.obj);
+                return (TSystem)(TMatrix)c1.obj - (TSystem)c2.obj;
             }
         } else if (c1.obj is TSystem) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TSystem)c1.obj - (TSystem)(TDouble)c2.obj);
+                return (TSystem)c1.obj - (TSystem)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TSystem)c1.obj - (TSystem)(TDrob)c2.obj);
+                return (TSystem)c1.obj - (TSystem)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TSystem)c1.obj - (TSystem)(TInfinity)c2.obj);
+                return (TSystem)c1.obj - (TSystem)(TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TSystem)c1.obj - (TSystem)(TComplex)c2.obj);
+                return (TSystem)c1.obj - (TSystem)(TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TSystem)c1.obj - (TSystem)(TMatrix)c2.obj);
+                return (TSystem)c1.obj - (TSystem)(TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)c1.obj - (TSystem)c2.obj);
+                return (TSystem)c1.obj - (TSystem)c2.obj;
             }
         }
         throw new SSException(Error.IncorrectType);
@@ -1925,87 +1925,87 @@ public class TNumber {
     public static TNumber operator *(TNumber c1, TNumber c2) {
         if (c1.obj is TDouble) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TDouble)c1.obj * (TDouble)c2.obj);
+                return (TDouble)c1.obj * (TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TDrob)(TDouble)c1.obj * (TDrob)c2.obj);
+                return (TDrob)(TDouble)c1.obj * (TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TInfinity)(TDouble)c1.obj * (TInfinity)c2.obj);
+                return (TInfinity)(TDouble)c1.obj * (TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)(TDouble)c1.obj * (TComplex)c2.obj);
+                return (TComplex)(TDouble)c1.obj * (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)(TDouble)c1.obj * (TMatrix)c2.obj);
+                return (TComplex)(TDouble)c1.obj * (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TDouble)c1.obj * (TSystem)c2.obj);
+                return (TSystem)(TDouble)c1.obj * (TSystem)c2.obj;
             }
         } else if (c1.obj is TDrob) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TDrob)c1.obj * (TDrob)(TDouble)c2.obj);
+                return (TDrob)c1.obj * (TDrob)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TDrob)c1.obj * (TDrob)c2.obj);
+                return (TDrob)c1.obj * (TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TInfinity)(TDrob)c1.obj * (TInfinity)c2.obj);
+                return (TInfinity)(TDrob)c1.obj * (TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)(TDrob)c1.obj * (TComplex)c2.obj);
+                return (TComplex)(TDrob)c1.obj * (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)(TDrob)c1.obj * (TMatrix)c2.obj);
+                return (TComplex)(TDrob)c1.obj * (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TDrob)c1.obj * (TSystem)c2.obj);
+                return (TSystem)(TDrob)c1.obj * (TSystem)c2.obj;
             }
         } else if (c1.obj is TInfinity) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TInfinity)c1.obj * (TInfinity)(TDouble)c2.obj);
+                return (TInfinity)c1.obj * (TInfinity)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TInfinity)c1.obj * (TInfinity)(TDrob)c2.obj);
+                return (TInfinity)c1.obj * (TInfinity)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TInfinity)c1.obj * (TInfinity)c2.obj);
+                return (TInfinity)c1.obj * (TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)(TInfinity)c1.obj * (TComplex)c2.obj);
+                return (TComplex)(TInfinity)c1.obj * (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)(TInfinity)c1.obj * (TMatrix)c2.obj);
+                return (TComplex)(TInfinity)c1.obj * (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TInfinity)c1.obj * (TSystem)c2.obj);
+                return (TSystem)(TInfinity)c1.obj * (TSystem)c2.obj;
             }
         } else if (c1.obj is TComplex) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TComplex)c1.obj * (TComplex)(TDouble)c2.obj);
+                return (TComplex)c1.obj * (TComplex)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TComplex)c1.obj * (TComplex)(TDrob)c2.obj);
+                return (TComplex)c1.obj * (TComplex)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TComplex)c1.obj * (TComplex)(TInfinity)c2.obj);
+                return (TComplex)c1.obj * (TComplex)(TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)c1.obj * (TComplex)c2.obj);
+                return (TComplex)c1.obj * (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)c1.obj * (TMatrix)c2.obj);
+                return (TComplex)c1.obj * (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TComplex)c1.obj * (TSystem)c2.obj);
+                return (TSystem)(TComplex)c1.obj * (TSystem)c2.obj;
             }
         } else if (c1.obj is TMatrix) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TMatrix)c1.obj * (TComplex)(TDouble)c2.obj);
+                return (TMatrix)c1.obj * (TComplex)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TMatrix)c1.obj * (TComplex)(TDrob)c2.obj);
+                return (TMatrix)c1.obj * (TComplex)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TMatrix)c1.obj * (TComplex)(TInfinity)c2.obj);
+                return (TMatrix)c1.obj * (TComplex)(TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TMatrix)c1.obj * (TComplex)c2.obj);
+                return (TMatrix)c1.obj * (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TMatrix)c1.obj * (TMatrix)c2.obj);
+                return (TMatrix)c1.obj * (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TMatrix)c1.obj * (TSystem)c2.obj);
+                return (TSystem)(TMatrix)c1.obj * (TSystem)c2.obj;
             }
         } else if (c1.obj is TSystem) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TSystem)c1.obj * (TSystem)(TDouble)c2.obj);
+                return (TSystem)c1.obj * (TSystem)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TSystem)c1.obj * (TSystem)(TDrob)c2.obj);
+                return (TSystem)c1.obj * (TSystem)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TSystem)c1.obj * (TSystem)(TInfinity)c2.obj);
+                return (TSystem)c1.obj * (TSystem)(TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TSystem)c1.obj * (TSystem)(TComplex)c2.obj);
+                return (TSystem)c1.obj * (TSystem)(TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TSystem)c1.obj * (TSystem)(TMatrix)c2.obj);
+                return (TSystem)c1.obj * (TSystem)(TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)c1.obj * (TSystem)c2.obj);
+                return (TSystem)c1.obj * (TSystem)c2.obj;
             }
         }
         throw new SSException(Error.IncorrectType);
@@ -2017,87 +2017,87 @@ public class TNumber {
     public static TNumber operator /(TNumber c1, TNumber c2) {
         if (c1.obj is TDouble) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TDouble)c1.obj / (TDouble)c2.obj);
+                return (TDouble)c1.obj / (TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TDrob)(TDouble)c1.obj / (TDrob)c2.obj);
+                return (TDrob)(TDouble)c1.obj / (TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TInfinity)(TDouble)c1.obj / (TInfinity)c2.obj);
+                return (TInfinity)(TDouble)c1.obj / (TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)(TDouble)c1.obj / (TComplex)c2.obj);
+                return (TComplex)(TDouble)c1.obj / (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)(TDouble)c1.obj / (TMatrix)c2.obj);
+                return (TComplex)(TDouble)c1.obj / (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TDouble)c1.obj / (TSystem)c2.obj);
+                return (TSystem)(TDouble)c1.obj / (TSystem)c2.obj;
             }
         } else if (c1.obj is TDrob) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TDrob)c1.obj / (TDrob)(TDouble)c2.obj);
+                return (TDrob)c1.obj / (TDrob)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TDrob)c1.obj / (TDrob)c2.obj);
+                return (TDrob)c1.obj / (TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TInfinity)(TDrob)c1.obj / (TInfinity)c2.obj);
+                return (TInfinity)(TDrob)c1.obj / (TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)(TDrob)c1.obj / (TComplex)c2.obj);
+                return (TComplex)(TDrob)c1.obj / (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)(TDrob)c1.obj / (TMatrix)c2.obj);
+                return (TComplex)(TDrob)c1.obj / (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TDrob)c1.obj / (TSystem)c2.obj);
+                return (TSystem)(TDrob)c1.obj / (TSystem)c2.obj;
             }
         } else if (c1.obj is TInfinity) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TInfinity)c1.obj / (TInfinity)(TDouble)c2.obj);
+                return (TInfinity)c1.obj / (TInfinity)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TInfinity)c1.obj / (TInfinity)(TDrob)c2.obj);
+                return (TInfinity)c1.obj / (TInfinity)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TInfinity)c1.obj / (TInfinity)c2.obj);
+                return (TInfinity)c1.obj / (TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)(TInfinity)c1.obj / (TComplex)c2.obj);
+                return (TComplex)(TInfinity)c1.obj / (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)(TInfinity)c1.obj / (TMatrix)c2.obj);
+                return (TComplex)(TInfinity)c1.obj / (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TInfinity)c1.obj / (TSystem)c2.obj);
+                return (TSystem)(TInfinity)c1.obj / (TSystem)c2.obj;
             }
         } else if (c1.obj is TComplex) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TComplex)c1.obj / (TComplex)(TDouble)c2.obj);
+                return (TComplex)c1.obj / (TComplex)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TComplex)c1.obj / (TComplex)(TDrob)c2.obj);
+                return (TComplex)c1.obj / (TComplex)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TComplex)c1.obj / (TComplex)(TInfinity)c2.obj);
+                return (TComplex)c1.obj / (TComplex)(TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)c1.obj / (TComplex)c2.obj);
+                return (TComplex)c1.obj / (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)c1.obj / (TMatrix)c2.obj);
+                return (TComplex)c1.obj / (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TComplex)c1.obj / (TSystem)c2.obj);
+                return (TSystem)(TComplex)c1.obj / (TSystem)c2.obj;
             }
         } else if (c1.obj is TMatrix) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TMatrix)c1.obj / (TComplex)(TDouble)c2.obj);
+                return (TMatrix)c1.obj / (TComplex)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TMatrix)c1.obj / (TComplex)(TDrob)c2.obj);
+                return (TMatrix)c1.obj / (TComplex)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TMatrix)c1.obj / (TComplex)(TInfinity)c2.obj);
+                return (TMatrix)c1.obj / (TComplex)(TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TMatrix)c1.obj / (TComplex)c2.obj);
+                return (TMatrix)c1.obj / (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TMatrix)c1.obj / (TMatrix)c2.obj);
+                return (TMatrix)c1.obj / (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TMatrix)c1.obj / (TSystem)c2.obj);
+                return (TSystem)(TMatrix)c1.obj / (TSystem)c2.obj;
             }
         } else if (c1.obj is TSystem) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TSystem)c1.obj / (TSystem)(TDouble)c2.obj);
+                return (TSystem)c1.obj / (TSystem)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TSystem)c1.obj / (TSystem)(TDrob)c2.obj);
+                return (TSystem)c1.obj / (TSystem)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TSystem)c1.obj / (TSystem)(TInfinity)c2.obj);
+                return (TSystem)c1.obj / (TSystem)(TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TSystem)c1.obj / (TSystem)(TComplex)c2.obj);
+                return (TSystem)c1.obj / (TSystem)(TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TSystem)c1.obj / (TSystem)(TMatrix)c2.obj);
+                return (TSystem)c1.obj / (TSystem)(TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)c1.obj / (TSystem)c2.obj);
+                return (TSystem)c1.obj / (TSystem)c2.obj;
             }
         }
         throw new SSException(Error.IncorrectType);
