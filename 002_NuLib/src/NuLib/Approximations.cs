@@ -115,7 +115,7 @@ namespace NuLib {
 
             // This is Simpson with step h = dx/2: h/3·(f0 + fn + 2·ΣSum1 + 4·ΣSum2), rewritten as
             // dx/3·((f0 + fn)/2 + Sum1 + 2·Sum2).
-            return ((TNumber)(changed ? -1 : 1) * ((TNumber)(double)(dx / 3) * ((P2F(expression, variable[0], bottomlimit) + P2F(expression, variable[0], toplimit)) / ((TNumber)2)
+            return ((TNumber)(changed ? -1 : 1) * ((TNumber)(dx / 3) * ((P2F(expression, variable[0], bottomlimit) + P2F(expression, variable[0], toplimit)) / ((TNumber)2)
                                                                              + Sum1 + ((TNumber)2) * Sum2)));
         }
 

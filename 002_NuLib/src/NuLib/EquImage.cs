@@ -639,7 +639,7 @@ namespace NuLib
 				finish[finishNum-3] = finish[finishNum-3].El(Convert.ToInt32(finish[finishNum-2].ToString()),Convert.ToInt32(finish[finishNum-1].ToString()));
 			else if(value.Text == torronex.Function.Submatrix && value.ChildCount == 5)
 				finish[finishNum-5] = finish[finishNum-5].Submatrix(Convert.ToInt32(finish[finishNum-4].ToString()),Convert.ToInt32(finish[finishNum-3].ToString()),Convert.ToInt32(finish[finishNum-2].ToString()),Convert.ToInt32(finish[finishNum-1].ToString()));
-			else if(value.Text == torronex.Function.Mat && value.ChildCount >= 3 && value.ChildCount == Convert.ToInt32((double)finish[finishNum-2].ToDouble() * (double)finish[finishNum-1].ToDouble())+2)
+			else if(value.Text == torronex.Function.Mat && value.ChildCount >= 3 && value.ChildCount == Convert.ToInt32(finish[finishNum-2].ToDouble() * finish[finishNum-1].ToDouble())+2)
 			{
 				int rows = Convert.ToInt32(finish[finishNum-2].ToDouble());
 				int cols = Convert.ToInt32(finish[finishNum-1].ToDouble());
@@ -665,7 +665,7 @@ namespace NuLib
 			{
 				// When the last two arguments multiply to exactly 1, nothing is written and the
 				// first slot keeps its value.
-				if((double)finish[finishNum-1].ToDouble()*(double)finish[finishNum-2].ToDouble() != 1.0)
+				if(finish[finishNum-1].ToDouble()*finish[finishNum-2].ToDouble() != 1.0)
 				{
 					int max = Convert.ToInt32(finish[finishNum-2].ToDouble());
 					int size = 0;

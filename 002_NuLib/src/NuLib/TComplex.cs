@@ -434,7 +434,7 @@ namespace NuLib
 		// double, TDouble, TDrob, TInfinity и TNumber -> TComplex
 		public static implicit operator TComplex(double value)
 		{
-			return new TComplex((double)value,0);
+			return new TComplex(value,0);
 		}
 		public static implicit operator TComplex(TDouble value)
 		{
