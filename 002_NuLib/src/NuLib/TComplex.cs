@@ -77,39 +77,39 @@ namespace NuLib
 				double tmpRho	= Math.Log(Abs().ToDouble(false));
 				double tmpFi	= Arg().ToDouble(false)+(Re.num.D<0 && Im.num.D<0 ? 2*Math.PI : 0);
 				// Знаменатель Re в степени
-				int statment	= 1;
+				int rootCount	= 1;
 				if(tmpI==0 && cValue.Re.den.D<100)
-					statment	= Convert.ToInt32(cValue.Re.den.D);
+					rootCount	= Convert.ToInt32(cValue.Re.den.D);
 				// если Re<0, Im<0, то выводим первый корень
 				if(Re.num.D/Re.den.D<0 && Math.Round(Im.num.D/Im.den.D,10)<0)
 					tmpFi		-= 2*Math.PI;
-				TSystem tmp		= new TSystem(new TNumber[statment]);
+				TSystem roots		= new TSystem(new TNumber[rootCount]);
 				// Перебираем углы
 				int t;
-				double temp1,temp2,temp3;
-				for(t=0; t<statment; t++)
+				double angle,modulus,phase;
+				for(t=0; t<rootCount; t++)
 				{
-					temp1			= tmpFi+2*Math.PI*t;
-					temp2			= Math.Exp(tmpR*tmpRho-tmpI*temp1);
-					temp3			= tmpI*tmpRho+tmpR*temp1;
+					angle			= tmpFi+2*Math.PI*t;
+					modulus			= Math.Exp(tmpR*tmpRho-tmpI*angle);
+					phase			= tmpI*tmpRho+tmpR*angle;
 					// Rounding cos and sin to 15 decimals turns residues such as sin(pi) = 1.2e-16
 					// into exact 0. The Im==0 tests below depend on this. For example, (-8)^(1/3)
 					// gives angles pi/3, pi and 5pi/3, producing 1+1.732i, -2 and 1-1.732i.
-					tmp.matrix[t]	= (TNumber)new TComplex((TDrob)new TNumber(temp2*Math.Round(Math.Cos(temp3),15)),(TDrob)new TNumber(temp2*Math.Round(Math.Sin(temp3),15)));
+					roots.matrix[t]	= (TNumber)new TComplex((TDrob)new TNumber(modulus*Math.Round(Math.Cos(phase),15)),(TDrob)new TNumber(modulus*Math.Round(Math.Sin(phase),15)));
 					// Main mode returns the first value as soon as it exists.
 					if(LangSelection.ansType_ISO == AnswerType.Main)
-						return ((TMatrix)tmp.matrix[0]).unit[0,0];
+						return ((TMatrix)roots.matrix[0]).unit[0,0];
 					// Real mode returns the first root with a zero imaginary part as a real
 					// number. If no root qualifies by the last t, it falls back to the first root.
 					// For the cube root of -8 it returns -2.
 					if(LangSelection.ansType_ISO == AnswerType.Real)
 					{
 						// если мнимая часть - 0
-						if(((TComplex)((TMatrix)tmp.matrix[t]).unit[0,0]).Im.ToDouble()==0)
-							return (TNumber)((TComplex)((TMatrix)tmp.matrix[t]).unit[0,0]).Re;
+						if(((TComplex)((TMatrix)roots.matrix[t]).unit[0,0]).Im.ToDouble()==0)
+							return (TNumber)((TComplex)((TMatrix)roots.matrix[t]).unit[0,0]).Re;
 						else
-						if(t==statment-1)
-							return ((TMatrix)tmp.matrix[0]).unit[0,0];
+						if(t==rootCount-1)
+							return ((TMatrix)roots.matrix[0]).unit[0,0];
 					}
 				}
 				// Выводим все существующие
@@ -117,37 +117,37 @@ namespace NuLib
 				// действительные
 				if(LangSelection.ansType_ISO == AnswerType.All)
 				{
-					for(int t1=0; t1<tmp.matrix.Length; t1++)
+					for(int t1=0; t1<roots.matrix.Length; t1++)
                     {
 						// если мнимая часть - 0
-						if(((TComplex)((TMatrix)tmp.matrix[t1]).unit[0,0]).Im.ToDouble()==0)
-							res.Push(((TComplex)((TMatrix)tmp.matrix[t1]).unit[0,0]).Re);
+						if(((TComplex)((TMatrix)roots.matrix[t1]).unit[0,0]).Im.ToDouble()==0)
+							res.Push(((TComplex)((TMatrix)roots.matrix[t1]).unit[0,0]).Re);
 					}
 					// TInfinity -> TSystem
-					tmp			= new TSystem(new TNumber[res.Count]);
+					roots			= new TSystem(new TNumber[res.Count]);
 					// Popping fills the array from the end, so the results keep the order of t.
-					for(int p=tmp.matrix.Length-1; p>=0; p--)
-						tmp.matrix[p]	= (TNumber)(TInfinity)res.Pop();
+					for(int p=roots.matrix.Length-1; p>=0; p--)
+						roots.matrix[p]	= (TNumber)(TInfinity)res.Pop();
 				}
 				// мнимые
 				else
 				if(LangSelection.ansType_ISO == AnswerType.Imaginary)
 				{
-					for(int t1=0; t1<tmp.matrix.Length; t1++)
+					for(int t1=0; t1<roots.matrix.Length; t1++)
                     {
 						// если мнимая часть не 0
-						if(((TComplex)((TMatrix)tmp.matrix[t1]).unit[0,0]).Im.ToDouble()!=0)
-							res.Push(((TComplex)((TMatrix)tmp.matrix[t1]).unit[0,0]).Im);
+						if(((TComplex)((TMatrix)roots.matrix[t1]).unit[0,0]).Im.ToDouble()!=0)
+							res.Push(((TComplex)((TMatrix)roots.matrix[t1]).unit[0,0]).Im);
 					}
 					// TInfinity -> TSystem
-					tmp			= new TSystem(new TNumber[res.Count]);
-					for(int p=tmp.matrix.Length-1; p>=0; p--)
-						tmp.matrix[p]	= (TNumber)(TInfinity)res.Pop();
+					roots			= new TSystem(new TNumber[res.Count]);
+					for(int p=roots.matrix.Length-1; p>=0; p--)
+						roots.matrix[p]	= (TNumber)(TInfinity)res.Pop();
 				}
 				// Reached only when All or Imaginary mode filtered out every root.
-				if(tmp.matrix.Length==0)
+				if(roots.matrix.Length==0)
 					throw new SSException(Error.Root_not_exist);
-				return (TNumber)tmp;
+				return (TNumber)roots;
 			}
 			throw new SSException(Error.Unk_Unit_pow);
 		}
@@ -166,10 +166,10 @@ namespace NuLib
 			// 1/Constants.cp.
 			if(Im.num.D!=0 || value.Im.num.D!=0)
 				throw new SSException(Error.Pol_with_im);
-			TComplex	temp= new TComplex(Re,value.Re);
+			TComplex	point= new TComplex(Re,value.Re);
 			return (TNumber)new TSystem(new TNumber[]{
-														 (TNumber)temp.Abs(),
-														 (TNumber)temp.Arg()*(LangSelection.corner_ISO != CornerType.Degree ? (TNumber)1 : (TDrob)1/Constants.cp)
+														 (TNumber)point.Abs(),
+														 (TNumber)point.Arg()*(LangSelection.corner_ISO != CornerType.Degree ? (TNumber)1 : (TDrob)1/Constants.cp)
 													 });
 		}
 		// полярные -> Декартовы
@@ -188,69 +188,69 @@ namespace NuLib
 			// imaginary part is rejected before this.
 			if(Im.inf!=InfType.val)
 				throw new SSException(Error.Inf_with_func);
-			TComplex temp	= this;
+			TComplex z	= this;
 			if(LangSelection.corner_ISO == CornerType.Degree)
-				temp		= temp*Constants.cp;
-			TComplex temp1 = (TComplex)Constants.ei.Power((TNumber)(temp));
-			return (temp1-(TComplex)(1/temp1))/(2*new TComplex(0,1));
+				z		= z*Constants.cp;
+			TComplex t = (TComplex)Constants.ei.Power((TNumber)(z));
+			return (t-(TComplex)(1/t))/(2*new TComplex(0,1));
 		}
 		// Косинус
 		public TNumber Cos()
 		{
 			if(Im.inf!=InfType.val)
 				throw new SSException(Error.Inf_with_func);
-			TComplex temp	= this;
+			TComplex z	= this;
 			if(LangSelection.corner_ISO == CornerType.Degree)
-				temp		= temp*Constants.cp;
-			TComplex temp1	= (TComplex)Constants.ei.Power((TNumber)(temp));
-			return (temp1+(TComplex)(1/temp1))/2;
+				z		= z*Constants.cp;
+			TComplex t	= (TComplex)Constants.ei.Power((TNumber)(z));
+			return (t+(TComplex)(1/t))/2;
 		}
 		// Тангенс
 		public TNumber Tan()
 		{
 			if(Im.inf!=InfType.val)
 				throw new SSException(Error.Inf_with_func);
-			TComplex temp	= this;
+			TComplex z	= this;
 			if(LangSelection.corner_ISO == CornerType.Degree)
-				temp		= temp*Constants.cp;
-			TComplex temp1 = (TComplex)Constants.ei.Power((TNumber)(temp));
+				z		= z*Constants.cp;
+			TComplex t = (TComplex)Constants.ei.Power((TNumber)(z));
 			// With t as above, tan is (t^2-1)/(i*(t^2+1)).
-			return (temp1*temp1-1)/(new TComplex(0,1)*(TComplex)((temp1*temp1)+1));
+			return (t*t-1)/(new TComplex(0,1)*(TComplex)((t*t)+1));
 		}
 		// Котангенс
 		public TNumber Cot()
 		{
 			if(Im.inf!=InfType.val)
 				throw new SSException(Error.Inf_with_func);
-			TComplex temp	= this;
+			TComplex z	= this;
 			if(LangSelection.corner_ISO == CornerType.Degree)
-				temp		= temp*Constants.cp;
-			TComplex temp1 = (TComplex)Constants.ei.Power((TNumber)(temp));
+				z		= z*Constants.cp;
+			TComplex t = (TComplex)Constants.ei.Power((TNumber)(z));
 			// With t as above, cot is i*(1 + 2/(t^2-1)).
-			return new TComplex(0,1)*(TComplex)(1+2/((temp1*temp1)-1));
+			return new TComplex(0,1)*(TComplex)(1+2/((t*t)-1));
 		}
 		// Арксинус (=-iln(i*x+sqrt(1-x^2)))
 		public TNumber ASin()
 		{
 			// In degree mode the logarithm result is multiplied by Constants.cpr. The other
 			// inverse functions below do the same.
-			TComplex temp=(TComplex)(new TComplex(0,1)*this+new TComplex(1-this*this).Power((TNumber)new TDrob(1,2)));
-			TComplex temp1 = LangSelection.corner_ISO != CornerType.Degree ? new TComplex(1,0) : Constants.cpr;
-			return new TComplex(0,-1)*temp.Ln()*(TNumber)temp1;
+			TComplex logArg=(TComplex)(new TComplex(0,1)*this+new TComplex(1-this*this).Power((TNumber)new TDrob(1,2)));
+			TComplex angleUnit = LangSelection.corner_ISO != CornerType.Degree ? new TComplex(1,0) : Constants.cpr;
+			return new TComplex(0,-1)*logArg.Ln()*(TNumber)angleUnit;
 		}
 		// Арккосинус (=-iln(x+i*sqrt(1-x^2)))
 		public TNumber ACos()
 		{
-			TComplex temp=(TComplex)(this+(TComplex)(new TComplex(0,1)*(TComplex)new TComplex(1-this*this).Power((TNumber)new TDrob(1,2))));
-			TComplex temp1 = LangSelection.corner_ISO != CornerType.Degree ? new TComplex(1,0) : Constants.cpr;
-			return new TComplex(0,-1)*temp.Ln()*(TNumber)temp1;
+			TComplex logArg=(TComplex)(this+(TComplex)(new TComplex(0,1)*(TComplex)new TComplex(1-this*this).Power((TNumber)new TDrob(1,2))));
+			TComplex angleUnit = LangSelection.corner_ISO != CornerType.Degree ? new TComplex(1,0) : Constants.cpr;
+			return new TComplex(0,-1)*logArg.Ln()*(TNumber)angleUnit;
 		} 
 		// Арктангенс (=-(i/2)*ln((1+i*x)/(1-i*x))) 
 		public TNumber ATan()
 		{
-			TComplex temp=(TComplex)((1+new TComplex(0,1)*this)/(1-new TComplex(0,1)*this));
-			TComplex temp1 = LangSelection.corner_ISO != CornerType.Degree ? (TComplex)1 : Constants.cpr;
-			return new TComplex((TDrob)0,new TDrob(-1,2))*temp.Ln()*(TNumber)temp1;
+			TComplex logArg=(TComplex)((1+new TComplex(0,1)*this)/(1-new TComplex(0,1)*this));
+			TComplex angleUnit = LangSelection.corner_ISO != CornerType.Degree ? (TComplex)1 : Constants.cpr;
+			return new TComplex((TDrob)0,new TDrob(-1,2))*logArg.Ln()*(TNumber)angleUnit;
 		}
 		// Арккотангенс (=Pi/2-arctg(x))
 		public TNumber ACot()
@@ -262,65 +262,65 @@ namespace NuLib
         // Гиперболические функции
 		public TNumber SinH()
 		{
-			TComplex temp	= this;
+			TComplex z	= this;
 			if(LangSelection.corner_ISO == CornerType.Degree)
-				temp		= temp*Constants.cp;
-			TNumber tmp = new TNumber(Math.E);
-			TComplex temp1 = (TComplex)tmp.Power((TNumber)(temp));
-			return (temp1-(TComplex)(1/temp1))/2;
+				z		= z*Constants.cp;
+			TNumber e = new TNumber(Math.E);
+			TComplex t = (TComplex)e.Power((TNumber)(z));
+			return (t-(TComplex)(1/t))/2;
 		}
 		public TNumber CosH()
 		{
-			TComplex temp	= this;
+			TComplex z	= this;
 			if(LangSelection.corner_ISO == CornerType.Degree)
-				temp		= temp*Constants.cp;
-			TNumber tmp = new TNumber(Math.E);
-			TComplex temp1 = (TComplex)tmp.Power((TNumber)(temp));
-			return (temp1+(TComplex)(1/temp1))/2;
+				z		= z*Constants.cp;
+			TNumber e = new TNumber(Math.E);
+			TComplex t = (TComplex)e.Power((TNumber)(z));
+			return (t+(TComplex)(1/t))/2;
 		}
 		public TNumber TanH()
 		{
-			TComplex temp	= this;
+			TComplex z	= this;
 			if(LangSelection.corner_ISO == CornerType.Degree)
-				temp		= temp*Constants.cp;
-			TNumber tmp = new TNumber(Math.E);
-			TComplex temp1 = (TComplex)tmp.Power((TNumber)(temp));
-			return (temp1-(TComplex)(1/temp1))/(temp1+(TComplex)(1/temp1));
+				z		= z*Constants.cp;
+			TNumber e = new TNumber(Math.E);
+			TComplex t = (TComplex)e.Power((TNumber)(z));
+			return (t-(TComplex)(1/t))/(t+(TComplex)(1/t));
 		}
 		public TNumber CotH()
 		{
-			TComplex temp	= this;
+			TComplex z	= this;
 			if(LangSelection.corner_ISO == CornerType.Degree)
-				temp		= temp*Constants.cp;
-			TNumber tmp = new TNumber(Math.E);
-			TComplex temp1 = (TComplex)tmp.Power((TNumber)(temp));
-			return (temp1+(TComplex)(1/temp1))/(temp1-(TComplex)(1/temp1));
+				z		= z*Constants.cp;
+			TNumber e = new TNumber(Math.E);
+			TComplex t = (TComplex)e.Power((TNumber)(z));
+			return (t+(TComplex)(1/t))/(t-(TComplex)(1/t));
 		}
 
         // Обратные гиперболические функции
 		public TNumber ASinH()
 		{
-			TComplex temp=  (TComplex)(this+(TComplex)new TComplex((TComplex)(this*this+1)).Power((TNumber)new TDrob(1,2)));
-			TComplex temp1 = LangSelection.corner_ISO != CornerType.Degree ? (TComplex)1 : Constants.cpr;
-			return temp.Ln()*temp1;
+			TComplex logArg=  (TComplex)(this+(TComplex)new TComplex((TComplex)(this*this+1)).Power((TNumber)new TDrob(1,2)));
+			TComplex angleUnit = LangSelection.corner_ISO != CornerType.Degree ? (TComplex)1 : Constants.cpr;
+			return logArg.Ln()*angleUnit;
 		}
 		public TNumber ACosH()
 		{
-			TComplex temp=  (TComplex)(this+(TComplex)new TComplex((TComplex)(this*this-1)).Power((TNumber)new TDrob(1,2)));
-			TComplex temp1 = LangSelection.corner_ISO != CornerType.Degree ? (TComplex)1 : Constants.cpr;
-			return temp.Ln()*temp1;
+			TComplex logArg=  (TComplex)(this+(TComplex)new TComplex((TComplex)(this*this-1)).Power((TNumber)new TDrob(1,2)));
+			TComplex angleUnit = LangSelection.corner_ISO != CornerType.Degree ? (TComplex)1 : Constants.cpr;
+			return logArg.Ln()*angleUnit;
 		}
 		public TNumber ATanH()
 		{
-			TComplex temp=(TComplex)(((TComplex)1+this)/((TComplex)1-this));
-			TComplex temp1 = LangSelection.corner_ISO != CornerType.Degree ? (TComplex)1 : Constants.cpr;
-			return (TNumber)new TDrob(1,2)*(temp.Ln()*temp1);
+			TComplex logArg=(TComplex)(((TComplex)1+this)/((TComplex)1-this));
+			TComplex angleUnit = LangSelection.corner_ISO != CornerType.Degree ? (TComplex)1 : Constants.cpr;
+			return (TNumber)new TDrob(1,2)*(logArg.Ln()*angleUnit);
 		}
 		public TNumber ACotH()
 		{
-			TComplex temp=  (TComplex)((this+(TComplex)1)/(this-(TComplex)1));
-			TComplex temp1 = LangSelection.corner_ISO != CornerType.Degree ? (TComplex)1 : Constants.cpr;
-			return (TNumber)new TDrob(1,2)*(temp.Ln()*temp1);
+			TComplex logArg=  (TComplex)((this+(TComplex)1)/(this-(TComplex)1));
+			TComplex angleUnit = LangSelection.corner_ISO != CornerType.Degree ? (TComplex)1 : Constants.cpr;
+			return (TNumber)new TDrob(1,2)*(logArg.Ln()*angleUnit);
 		}
         // Модуль комплексного числа
 		public TDrob Abs()
