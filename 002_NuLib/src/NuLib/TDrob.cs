@@ -136,15 +136,15 @@ namespace NuLib
 			// Formats in E notation with num_ISO digits. Negative exponents print plainly only
 			// while below num_ISO in size, and others up to num_ISO. With num_ISO 10, 1e10 prints
 			// plainly and 1e-10 prints as mantissa*{10}^{-10}.
-			string[] tmpD   = D.D.ToString("E"+LangSelection.num_ISO).Split(new char[]{'E'});
-			string tmp1     = MathMethods.LongNumber(tmpD[0]);
-			string tmp2     = Convert.ToInt32(tmpD[1]).ToString();
-			if(tmp1 == "0")
+			string[] parts   = D.D.ToString("E"+LangSelection.num_ISO).Split(new char[]{'E'});
+			string mantissa  = MathMethods.LongNumber(parts[0]);
+			string exponent  = Convert.ToInt32(parts[1]).ToString();
+			if(mantissa == "0")
 				return "0";
-			if(Math.Abs(Convert.ToInt32(tmp2))<LangSelection.num_ISO && Convert.ToInt32(tmp2)<0 ||
-				Math.Abs(Convert.ToInt32(tmp2))<LangSelection.num_ISO+1 && Convert.ToInt32(tmp2)>=0)
+			if(Math.Abs(Convert.ToInt32(exponent))<LangSelection.num_ISO && Convert.ToInt32(exponent)<0 ||
+				Math.Abs(Convert.ToInt32(exponent))<LangSelection.num_ISO+1 && Convert.ToInt32(exponent)>=0)
 				return MathMethods.LongNumber(Math.Round(D.D,LangSelection.num_ISO));
-			return tmp1+"*{10}^{"+tmp2+"}";
+			return mantissa+"*{10}^{"+exponent+"}";
 		}
 		// ToString дроби
 		public override string ToString()
@@ -164,8 +164,8 @@ namespace NuLib
 					control2 = true;
 				else
 				{
-					TDrob temp = (TDrob)new TNumber(Math.Round(num.D/den.D,LangSelection.num_ISO+2));
-					if(temp.num.D.ToString().Length<LangSelection.num_ISO || temp.den.D.ToString().Length<LangSelection.num_ISO)
+					TDrob rounded = (TDrob)new TNumber(Math.Round(num.D/den.D,LangSelection.num_ISO+2));
+					if(rounded.num.D.ToString().Length<LangSelection.num_ISO || rounded.den.D.ToString().Length<LangSelection.num_ISO)
 						control1 = true;
 				}
 			}
@@ -174,22 +174,22 @@ namespace NuLib
 			if(LangSelection.fraction_ISO == FractionType.Rational || control1)
 			{
 				// выводим как есть
-				TNumber tmp = (TNumber)new TDrob(Math.Round(num.D/den.D,LangSelection.num_ISO));
+				TNumber rounded = (TNumber)new TDrob(Math.Round(num.D/den.D,LangSelection.num_ISO));
 
-				if(tmp.obj is TDrob)
+				if(rounded.obj is TDrob)
 				{
 					// выводим как есть
-					TDrob tmp1 = (TDrob)tmp.obj;
-					if(den.D!=1 && (tmp1.num.D.ToString().Length>num.D.ToString().Length || tmp1.den.D.ToString().Length>den.D.ToString().Length))
+					TDrob fraction = (TDrob)rounded.obj;
+					if(den.D!=1 && (fraction.num.D.ToString().Length>num.D.ToString().Length || fraction.den.D.ToString().Length>den.D.ToString().Length))
 						return (num.D<0 ? "-" : "") + "{"+ToString(num).TrimStart(new char[]{'-'})+"}/{"+ToString(den)+"}";
-					return (tmp1.num.D<0 ? "-" : "") + "{"+ToString(tmp1.num).TrimStart(new char[]{'-'})+"}/{"+ToString(tmp1.den)+"}";
+					return (fraction.num.D<0 ? "-" : "") + "{"+ToString(fraction.num).TrimStart(new char[]{'-'})+"}/{"+ToString(fraction.den)+"}";
 				}
 				else
-				if(tmp.obj is TDouble)
+				if(rounded.obj is TDouble)
 				{
-					TDouble tmp2 = (TDouble)tmp.obj;
+					TDouble quotient = (TDouble)rounded.obj;
 					// выводим как есть
-					return ToString(tmp2);
+					return ToString(quotient);
 				}
 				else
 					throw new SSException(Error.Unk_Unit_impl_op);
