@@ -145,14 +145,14 @@ namespace NuLib
                 // neighbours step apart.
                 while (true)
                 {
-                    bool flag = true;
+                    bool noSwap = true;
                     for (int i = step; i < size; i += step)
                         if (GetElem(matrix, i - step) > GetElem(matrix, i))
                         {
                             ChangeElem(ref matrix, i - step, i);
-                            flag = false;
+                            noSwap = false;
                         }
-                    if (flag)
+                    if (noSwap)
                         break;
                 }
             }

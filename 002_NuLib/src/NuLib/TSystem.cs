@@ -102,10 +102,10 @@ namespace NuLib
                     TNumber r = n1.Power(n2);
                     if (r.obj is TSystem)
                     {
-                        TSystem _r = (TSystem)r;
-                        for (int k = 0; k < _r.matrix.Length; k++)
+                        TSystem powers = (TSystem)r;
+                        for (int k = 0; k < powers.matrix.Length; k++)
                         {
-                            stack.Push(_r.matrix[k]);
+                            stack.Push(powers.matrix[k]);
                         }
                     }
                     else
@@ -116,13 +116,13 @@ namespace NuLib
             }
             // Popping fills from the last index down, which restores push order: pushes a, b, c
             // give {a, b, c}.
-            TSystem _result = new TSystem(new TNumber[stack.Count]);
+            TSystem result = new TSystem(new TNumber[stack.Count]);
             int c = stack.Count;
             for (int i = c - 1; i >= 0; i--)
             {
-                _result.matrix[i] = (TNumber)stack.Pop();
+                result.matrix[i] = (TNumber)stack.Pop();
             }
-            return new TNumber(_result);
+            return new TNumber(result);
         }
 
         /// <summary>
