@@ -97,20 +97,20 @@ namespace NuLib {
                 changed = true;
             }
             double dx;
-            double a = LangSelection.integral_ISO;
-            dx = (toplimit - bottomlimit) / a;
+            double intervals = LangSelection.integral_ISO;
+            dx = (toplimit - bottomlimit) / intervals;
             // Sum1 samples the interior nodes and Sum2 the interval midpoints. For example, with
             // 100 intervals on [0, 1], dx = 0.01 and the midpoints are 0.005 to 0.995.
-            double a2 = bottomlimit - (dx / 2);
+            double midpointOrigin = bottomlimit - (dx / 2);
             TNumber Sum1 = (TNumber)0;
             TNumber Sum2 = (TNumber)0;
 
-            for (int n = 1; n < a; n++) {
+            for (int n = 1; n < intervals; n++) {
                 Sum1 += P2F(expression, variable[0], bottomlimit + n * dx);
             }
 
-            for (int n = 1; n <= a; n++) {
-                Sum2 += P2F(expression, variable[0], a2 + n * dx);
+            for (int n = 1; n <= intervals; n++) {
+                Sum2 += P2F(expression, variable[0], midpointOrigin + n * dx);
             }
 
             // This is Simpson with step h = dx/2: h/3·(f0 + fn + 2·ΣSum1 + 4·ΣSum2), rewritten as
@@ -124,17 +124,17 @@ namespace NuLib {
                 throw new Exception(LangSelection.Errors[Error.INCORRECT_SOLVE_VARIABLE_INFO]);
             int firstRoot = LangSelection.rootA_ISO;
             int lastRoot = LangSelection.rootB_ISO;
-            // The samples are spaced 1/deovider apart. For a range of -10 to 10, deovider = 200/20
-            // = 10, which gives 200 samples 0.1 apart. Integer division requires the two bounds to
-            // differ; a range wider than 200 is sampled 1 apart.
-            int deovider = Math.Max(1, 200 / (lastRoot - firstRoot));
-            int count = (lastRoot - firstRoot) * deovider;
+            // The samples are spaced 1/samplesPerUnit apart. For a range of -10 to 10,
+            // samplesPerUnit = 200/20 = 10, which gives 200 samples 0.1 apart. Integer division
+            // requires the two bounds to differ; a range wider than 200 is sampled 1 apart.
+            int samplesPerUnit = Math.Max(1, 200 / (lastRoot - firstRoot));
+            int count = (lastRoot - firstRoot) * samplesPerUnit;
             bool positive = false;
             bool negative = false;
             EquImage variable2 = variable[0];
             Stack stack = new Stack();
             double result;
-            bool existance = false;
+            bool rootAtPrevious = false;
             string last = expression[expression.Length - 1].Text;
             if (last == "<" || last == ">" || last == "≤" ||last == "≥" || last == "≠")
                 throw new Exception(LangSelection.Errors[Error.INCORRECT_EQTYPE_INFO]);
@@ -155,16 +155,16 @@ namespace NuLib {
                 try {
                 // Rounding keeps the sample points on the grid despite accumulated floating-point
                 // error.
-                double x = Math.Round(firstRoot + n / (double)deovider, 14);
+                double x = Math.Round(firstRoot + n / (double)samplesPerUnit, 14);
                 result = P2F(inequ, variable2, x).ToDouble();
                 positive = result >= 0;
                 // After an exact zero, the continue skips updating negative, and the next sample
                 // skips the sign check. This keeps the same root from being found a second time by
                 // a sign change.
-                if (!existance) {
+                if (!rootAtPrevious) {
                     if (result == 0) {
                         stack.Push(x);
-                        existance = true;
+                        rootAtPrevious = true;
                         continue;
                     }
                     if (n > 0) {
@@ -172,7 +172,7 @@ namespace NuLib {
                         // the previous sample and this one.
                         if ((positive && !negative) || (!positive && negative)) {
                             double startRoot = x;
-                            double newX = startRoot - 1 / (double)deovider;
+                            double newX = startRoot - 1 / (double)samplesPerUnit;
                             double oldX = 0;
                             for (int m = 0; m < 100; m++) {
                                 oldX = newX;
@@ -184,20 +184,20 @@ namespace NuLib {
                             }
                             // The result is discarded when it is NaN or has not moved from its
                             // start point; this sample's sign is still kept for the next one.
-                            if (double.IsNaN(newX) || newX == startRoot - 1 / (double)deovider) { negative = positive; continue; }
-                            bool result2 = true;
+                            if (double.IsNaN(newX) || newX == startRoot - 1 / (double)samplesPerUnit) { negative = positive; continue; }
+                            bool isNew = true;
                             // Only exact duplicates are skipped.
                             for (int m = 0; m < stack.ToArray().Length; m++) {
                                 if ((double)stack.ToArray()[m] == newX) {
-                                    result2 = false;
+                                    isNew = false;
                                     break;
                                 }
                             }
-                            if (result2) stack.Push(newX);
+                            if (isNew) stack.Push(newX);
                         }
                     }
                 }
-                existance = false;
+                rootAtPrevious = false;
                 negative = positive;
                 } catch (Exception f) {
                     // Exceptions that carry an inner exception are passed on. Other exceptions
