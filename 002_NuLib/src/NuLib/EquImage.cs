@@ -41,41 +41,41 @@ namespace NuLib
 			return Localizer(value,i,out z);
 		}
 
-		public static OPZAlg[] Localizer(EquImage[] value,int i,out int globalrev)
+		public static OPZAlg[] Localizer(EquImage[] value,int i,out int subtreeLength)
 		{
-			// globalrev totals the tokens copied into all children, i.e. the length of the subtree
-			// under value[i] without the root itself.
-			globalrev = 0;
-			int chnum = value[i].ChildCount;
-			int althe = chnum - 1;
-			int altst = chnum - 1;
-			int altrv = i - 1;
-			OPZAlg[] arr = new OPZAlg[chnum];
-			// The loop stops once chnum reaches zero, so tokens to the left of the subtree are
+			// subtreeLength totals the tokens copied into all children, i.e. the length of the
+			// subtree under value[i] without the root itself.
+			subtreeLength = 0;
+			int pending = value[i].ChildCount;
+			int pendingAfterChild = pending - 1;
+			int child = pending - 1;
+			int childEnd = i - 1;
+			OPZAlg[] arr = new OPZAlg[pending];
+			// The loop stops once pending reaches zero, so tokens to the left of the subtree are
 			// never read.
-			for(int x=i-1;x>=0 && chnum>0;x--)
+			for(int x=i-1;x>=0 && pending>0;x--)
 			{
 				// Walking left, each token adds its ChildCount-1 to the count of operands still
-				// owed. When the count drops to althe, one complete subexpression ending at altrv
-				// has been closed off.
-				chnum += value[x].ChildCount - 1;
-				if(chnum == althe)
+				// owed. When the count drops to pendingAfterChild, one complete subexpression ending
+				// at childEnd has been closed off.
+				pending += value[x].ChildCount - 1;
+				if(pending == pendingAfterChild)
 				{
 					// Children are filled from the last to the first, so arr[0] is the leftmost
 					// operand. Example: for "a b +" at i=2, b gives arr[1] and a gives arr[0].
-					arr[altst] = new OPZAlg(new EquImage[altrv-x+1]);
+					arr[child] = new OPZAlg(new EquImage[childEnd-x+1]);
 					int y=x;
 					int z = 0;
-					while(y<=altrv)
+					while(y<=childEnd)
 					{
-						arr[altst].arr[z] = new EquImage(value[y]);
+						arr[child].arr[z] = new EquImage(value[y]);
 						y++;
 						z++;
-						globalrev++;
+						subtreeLength++;
 					}
-					althe--;
-					altst--;
-					altrv = x-1;
+					pendingAfterChild--;
+					child--;
+					childEnd = x-1;
 				}
 			}
 			return arr;
@@ -112,28 +112,28 @@ namespace NuLib
 
 		protected override void PushFromStack()
 		{
-			EquImage val = (EquImage)stack.Pop();
-			EquImage val2 = (stack.Count > 0) ? (EquImage)stack.Peek() : null;
-			if(stack.Count > 0 && val2.Type == EquType.Function && val.Type == EquType.Bracket) 
-				val2.ChildCount = (int)ArgumentCounts.Pop();	
+			EquImage popped = (EquImage)stack.Pop();
+			EquImage top = (stack.Count > 0) ? (EquImage)stack.Peek() : null;
+			if(stack.Count > 0 && top.Type == EquType.Function && popped.Type == EquType.Bracket) 
+				top.ChildCount = (int)ArgumentCounts.Pop();	
 			// "{" groups only; it is dropped from the postfix output so it leaves no token.
-			if(val.Text != "{")
-				result.Push(val);
+			if(popped.Text != "{")
+				result.Push(popped);
 			// prior is reset from the new stack top, so the base class compares the next operator
 			// against it; with an empty stack it becomes 0.
-			prior = (stack.Count > 0) ? Priority(val2.Text) : 0;
+			prior = (stack.Count > 0) ? Priority(top.Text) : 0;
 		}
 		#endregion
 
 		public EquImage[] Convert(string value)//преобразующий метод
 		{
 			Stack post = (new String2ArrayOfEquImage()).ToPostfix(ref value);
-			EquImage[] resultstr = new EquImage[post.Count];
+			EquImage[] images = new EquImage[post.Count];
 			// The postfix stack pops the last token first, so the array is filled from the end to
 			// keep input order.
-			for(int i=resultstr.Length-1;i>=0;i--)
-				resultstr[i] = (EquImage)post.Pop();
-			return resultstr;
+			for(int i=images.Length-1;i>=0;i--)
+				images[i] = (EquImage)post.Pop();
+			return images;
 		}
 	}
 
@@ -469,20 +469,20 @@ namespace NuLib
 			if(value.Text == torronex.Function.Stack)
 			{
 				// Stack and Augment take any number of arguments. The first is the receiver and
-				// the rest go in order. Example: with 3 children, valueABC = {finish[finishNum-2],
+				// the rest go in order. Example: with 3 children, others = {finish[finishNum-2],
 				// finish[finishNum-1]}.
-				TNumber[] valueABC = new TNumber[value.ChildCount-1];
+				TNumber[] others = new TNumber[value.ChildCount-1];
 				for(int j=value.ChildCount-1,k=0;j>0;j--,k++)
-					valueABC[k] = finish[finishNum-j];
-				finish[finishNum-value.ChildCount] = (TNumber)finish[finishNum-value.ChildCount].Stack(valueABC);
+					others[k] = finish[finishNum-j];
+				finish[finishNum-value.ChildCount] = (TNumber)finish[finishNum-value.ChildCount].Stack(others);
 				return;
 			}
 			if(value.Text == torronex.Function.Augment)
 			{
-				TNumber[] valueABC = new TNumber[value.ChildCount-1];
+				TNumber[] others = new TNumber[value.ChildCount-1];
 				for(int j=value.ChildCount-1,k=0;j>0;j--,k++)
-					valueABC[k] = finish[finishNum-j];
-				finish[finishNum-value.ChildCount] = (TNumber)finish[finishNum-value.ChildCount].Augment(valueABC);
+					others[k] = finish[finishNum-j];
+				finish[finishNum-value.ChildCount] = (TNumber)finish[finishNum-value.ChildCount].Augment(others);
 				return;
 			}
 			if(value.ChildCount == 1)
@@ -720,25 +720,25 @@ namespace NuLib
 			{
 				if(image[i].Type == EquType.Operand)
 				{
-					string value2;
+					string operand;
 					// A leading "-" is removed and applied after parsing, so "-π", "-i" and "-∞"
 					// work as well.
 					bool minus = image[i].Text[0] == "-"[0];
-					value2 = image[i].Text.TrimStart(new char[]{'-'});
-					if(value2 == "∞")
+					operand = image[i].Text.TrimStart(new char[]{'-'});
+					if(operand == "∞")
 						finish[finishNum] = new TNumber((minus)?InfType._inf:InfType.inf);
 					else
 					{
-						if(value2 == "e") value2 = Math.E.ToString();
-						else if(value2 == "π") value2 = Math.PI.ToString();
-						else if(!torronex.MathMethods.IsNumber(value2))
+						if(operand == "e") operand = Math.E.ToString();
+						else if(operand == "π") operand = Math.PI.ToString();
+						else if(!torronex.MathMethods.IsNumber(operand))
 						{
 							// "#" marks an argument left empty and gets its own error, which is
 							// separate from an unknown name.
-							if(value2 == "#") throw new torronex.SSException(torronex.Error.OperandNotDefined,new Exception(i.ToString()));
+							if(operand == "#") throw new torronex.SSException(torronex.Error.OperandNotDefined,new Exception(i.ToString()));
 							else CallOperatorException(image[i]);
 						}
-						finish[finishNum] = (value2!="i")?new TNumber((minus)?-Convert.ToDouble(value2):Convert.ToDouble(value2)):new TNumber(new TComplex(0,(minus)?-1:1));
+						finish[finishNum] = (operand!="i")?new TNumber((minus)?-Convert.ToDouble(operand):Convert.ToDouble(operand)):new TNumber(new TComplex(0,(minus)?-1:1));
 					}
 				}
 				else if(image[i].Type == EquType.Operator)
