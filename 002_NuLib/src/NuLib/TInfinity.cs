@@ -838,7 +838,7 @@ namespace NuLib
         /// The kinds must match, and for finite values num and den too, compared with TDouble's ==.
         /// Two infinities of the same kind are equal.
         /// </summary>
-        static bool IsEqueal(TInfinity c1, TInfinity c2)
+        static bool IsEqual(TInfinity c1, TInfinity c2)
         {
             if (c1.inf == c2.inf && (c1.inf != InfType.val || (c1.num == c2.num && c1.den == c2.den)))
             {
@@ -847,9 +847,9 @@ namespace NuLib
             return false;
         }
 
-        static bool IsNotEqueal(TInfinity c1, TInfinity c2)
+        static bool IsNotEqual(TInfinity c1, TInfinity c2)
         {
-            return !IsEqueal(c1, c2);
+            return !IsEqual(c1, c2);
         }
 
         #endregion
@@ -888,12 +888,12 @@ namespace NuLib
 
         public static bool operator ==(TInfinity c1, TInfinity c2)
         {
-            return IsEqueal(c1, c2);
+            return IsEqual(c1, c2);
         }
 
         public static bool operator !=(TInfinity c1, TInfinity c2)
         {
-            return IsNotEqueal(c1, c2);
+            return IsNotEqual(c1, c2);
         }
 
         #endregion

@@ -534,7 +534,7 @@ namespace NuLib
         /// <summary>
         /// Order matters: {1, 2} and {2, 1} are not equal. Elements are compared with TNumber's !=.
         /// </summary>
-        static bool IsEqueal(TSystem c1, TSystem c2)
+        static bool IsEqual(TSystem c1, TSystem c2)
         {  
             if (c1.matrix.Length != c2.matrix.Length)
             {
@@ -550,9 +550,9 @@ namespace NuLib
             return true;
         }
 
-        static bool IsNotEqueal(TSystem c1, TSystem c2)
+        static bool IsNotEqual(TSystem c1, TSystem c2)
         {
-            return !IsEqueal(c1, c2);
+            return !IsEqual(c1, c2);
         }
 
         #endregion
@@ -761,12 +761,12 @@ namespace NuLib
 
         public static bool operator ==(TSystem c1, TSystem c2)
         {
-            return IsEqueal(c1, c2);
+            return IsEqual(c1, c2);
         }
 
         public static bool operator !=(TSystem c1, TSystem c2)
         {
-            return IsNotEqueal(c1, c2);
+            return IsNotEqual(c1, c2);
         }
 
         #endregion
