@@ -391,8 +391,7 @@ namespace NuLib
 		// Переводим TComplex в EquImage[]
 		public EquImage[] ToEI()
 		{
-			String2ArrayOfEquImage	g = new String2ArrayOfEquImage();
-			return g.Convert(this.ToString()); // этот метод выдаст картинку
+			return new String2ArrayOfEquImage().Convert(this.ToString()); // этот метод выдаст картинку
 		}
 		// ToString комплексного числа
 		public override string ToString()

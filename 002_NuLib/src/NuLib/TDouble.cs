@@ -54,8 +54,7 @@ namespace NuLib
 
 				// Wrapping in TDouble turns a NaN or infinite Math.Pow result into Not_a_number.
 				// For example, Math.Pow(-8, 1.0/3) is NaN.
-				TDouble tmp		= new TDouble(Math.Pow(D,cValue.D));
-				return (TNumber)tmp.ToDouble();
+				return (TNumber)new TDouble(Math.Pow(D,cValue.D)).ToDouble();
 			}
 			throw new SSException(Error.Unk_Unit_pow);
 		}

@@ -103,8 +103,7 @@ namespace NuLib
 		// дробь в степень
 		public TNumber Power(TDrob value)
 		{
-			TComplex cThis	= new TComplex(this);
-			return cThis.Power((TNumber)new TComplex(value));
+			return new TComplex(this).Power((TNumber)new TComplex(value));
 		}
 		// Переводим TDrob в double
 		public double ToDouble(bool control)
@@ -113,22 +112,19 @@ namespace NuLib
 			// throws. Without it the raw quotient is returned, which the comparison operators use.
 			if(control)
 			{
-				TDouble tmp	= new TDouble(num.D/den.D);
-				return tmp.ToDouble();
+				return new TDouble(num.D/den.D).ToDouble();
 			}
 			return num.D/den.D;
 		}
 		// Переводим TDrob в double
 		public double ToDouble()
 		{
-			TDouble tmp	= new TDouble(num.D/den.D);
-			return tmp.ToDouble();
+			return new TDouble(num.D/den.D).ToDouble();
 		}
 		// Переводим TDrob в EquImage[]
 		public EquImage[] ToEI()
 		{
-			String2ArrayOfEquImage	g = new String2ArrayOfEquImage();
-			return g.Convert(this.ToString()); // этот метод выдаст картинку
+			return new String2ArrayOfEquImage().Convert(this.ToString()); // этот метод выдаст картинку
 		}
 		// ToString специально для TDouble (при переводе в эксп.формат).
 		public string ToString(TDouble D)

@@ -161,8 +161,7 @@ namespace NuLib
                     else if (value2.inf == InfType.val)
                     {
                         // Two finite values are raised as fractions by TDrob.
-                        TNumber result1 = new TNumber(new TDrob(num, den));
-                        return result1.Power(new TDrob(value2.num, value2.den));
+                        return new TNumber(new TDrob(num, den)).Power(new TDrob(value2.num, value2.den));
                     }
                 }
             }
@@ -420,8 +419,7 @@ namespace NuLib
         /// </summary>
         public EquImage[] ToEI()
         {
-            String2ArrayOfEquImage s = new String2ArrayOfEquImage();
-            return s.Convert(ToString());
+            return new String2ArrayOfEquImage().Convert(ToString());
         }
 
         #endregion

@@ -457,8 +457,7 @@ namespace NuLib
 		// TMatrix to EquImage[]
 		public EquImage[] ToEI()
 		{
-			String2ArrayOfEquImage	g = new String2ArrayOfEquImage();
-			return g.Convert(this.ToString());
+			return new String2ArrayOfEquImage().Convert(this.ToString());
 		}
 		// The elements row by row, then the numbers of rows and columns, as mat(1;2;3;4;2;2)
 		public override string ToString()

@@ -1652,8 +1652,7 @@ public class TNumber {
     /// </summary>
     public EquImage[] ToEI() {
         if (obj is TDouble) {
-            String2ArrayOfEquImage tmp = new String2ArrayOfEquImage();
-            return tmp.Convert(this.ToString());
+            return new String2ArrayOfEquImage().Convert(this.ToString());
         } else if (obj is TDrob) {
             TDrob num = (TDrob)obj;
             return num.ToEI();

@@ -97,9 +97,7 @@ namespace NuLib
             {
                 for (int j = 0; j < matrix.Length; j++)
                 {
-                    TNumber n1 = matrix[j];
-                    TNumber n2 = value.matrix[i];
-                    TNumber r = n1.Power(n2);
+                    TNumber r = matrix[j].Power(value.matrix[i]);
                     if (r.obj is TSystem)
                     {
                         TSystem powers = (TSystem)r;
@@ -117,8 +115,7 @@ namespace NuLib
             // Popping fills from the last index down, which restores push order: pushes a, b, c
             // give {a, b, c}.
             TSystem result = new TSystem(new TNumber[stack.Count]);
-            int c = stack.Count;
-            for (int i = c - 1; i >= 0; i--)
+            for (int i = stack.Count - 1; i >= 0; i--)
             {
                 result.matrix[i] = (TNumber)stack.Pop();
             }
@@ -629,8 +626,7 @@ namespace NuLib
             // Three extra slots at the end hold the trailer: the element count, the operand 1 and
             // the Sys call.
             EquImage[] result = new EquImage[stack.Count + 3];
-            int k = stack.Count;
-            for (int i = k - 1; i >= 0; i--)
+            for (int i = stack.Count - 1; i >= 0; i--)
             {
                 result[i] = (EquImage)stack.Pop();
             }
