@@ -324,82 +324,80 @@ public class TNumber {
     /// </summary>
     public TNumber Polyroots2() {
         if (obj is TMatrix) {
-            // This local shadows the field, so this.obj is the only way to reach the field inside
-            // the branch.
-            TMatrix obj = (TMatrix)this.obj;
-            if (obj.unit.GetLength(1) == 1 && obj.unit.GetLength(0) > 1 && obj.unit.GetLength(0) < 6) {
+            // The coefficient column held in the field obj.
+            TMatrix coeffs = (TMatrix)this.obj;
+            if (coeffs.unit.GetLength(1) == 1 && coeffs.unit.GetLength(0) > 1 && coeffs.unit.GetLength(0) < 6) {
                 // A leading coefficient whose real and imaginary numerators are both zero is
                 // dropped and the shorter column is solved again. For example [0, 2, 4] becomes
                 // [2, 4], giving root -2. If every leading entry is zero down to a single row, the
                 // recursive call fails the row check and throws InvalidArgument.
-                if (((TComplex)obj.unit[0, 0]).Re.num.D == 0 && ((TComplex)obj.unit[0, 0]).Im.num.D == 0) {
-                    TMatrix Z = new TMatrix(new TNumber[obj.unit.GetLength(0) - 1, 1]);
-                    for (int i = 0; i < Z.unit.GetLength(0); i++) {
-                        Z.unit[i, 0] = obj.unit[i + 1, 0];
+                if (((TComplex)coeffs.unit[0, 0]).Re.num.D == 0 && ((TComplex)coeffs.unit[0, 0]).Im.num.D == 0) {
+                    TMatrix rest = new TMatrix(new TNumber[coeffs.unit.GetLength(0) - 1, 1]);
+                    for (int i = 0; i < rest.unit.GetLength(0); i++) {
+                        rest.unit[i, 0] = coeffs.unit[i + 1, 0];
                     }
-                    return new TNumber(Z).Polyroots2();
+                    return new TNumber(rest).Polyroots2();
                 //Линейное уравнение
-                } else if (obj.unit.GetLength(0) == 2) {
-                    TMatrix Z = new TMatrix(new TNumber[1, 1]);
+                } else if (coeffs.unit.GetLength(0) == 2) {
+                    TMatrix roots = new TMatrix(new TNumber[1, 1]);
                     // The root of a x + b is -b / a, with a = unit[0, 0] and b = unit[1, 0]. For
                     // example [2, 4] gives -2. TNumber defines no unary minus, so negation is
                     // written as 0 - x throughout this method.
-                    Z.unit[0, 0] = (TNumber)0-obj.unit[1, 0] / obj.unit[0, 0];
-                    return (TNumber)Z;
+                    roots.unit[0, 0] = (TNumber)0-coeffs.unit[1, 0] / coeffs.unit[0, 0];
+                    return (TNumber)roots;
                 //Квадратное уравнение
-                } else if (obj.unit.GetLength(0) == 3) {
-                    TMatrix Z = new TMatrix(new TNumber[2, 1]);
+                } else if (coeffs.unit.GetLength(0) == 3) {
+                    TMatrix roots = new TMatrix(new TNumber[2, 1]);
                     // The square root of b² - 4ac is taken as a TComplex, so a negative
                     // discriminant yields complex roots instead of failing. For example [1, -3, 2]
                     // gives D = sqrt(9 - 8) = 1 and roots (3 + 1) / 2 = 2 and (3 - 1) / 2 = 1.
-                    TComplex D = (TComplex)new TComplex((TComplex)((obj.unit[1, 0] * obj.unit[1, 0]) - (TNumber)4 * obj.unit[0, 0] * obj.unit[2, 0])).Power((TNumber)new TDrob(1, 2));
-                    Z.unit[0, 0] = ((TNumber)0-obj.unit[1, 0] + (TNumber)D) / ((TNumber)2 * obj.unit[0, 0]);
-                    Z.unit[1, 0] = ((TNumber)0-obj.unit[1, 0] - (TNumber)D) / ((TNumber)2 * obj.unit[0, 0]);
-                    return (TNumber)Z;
+                    TComplex D = (TComplex)new TComplex((TComplex)((coeffs.unit[1, 0] * coeffs.unit[1, 0]) - (TNumber)4 * coeffs.unit[0, 0] * coeffs.unit[2, 0])).Power((TNumber)new TDrob(1, 2));
+                    roots.unit[0, 0] = ((TNumber)0-coeffs.unit[1, 0] + (TNumber)D) / ((TNumber)2 * coeffs.unit[0, 0]);
+                    roots.unit[1, 0] = ((TNumber)0-coeffs.unit[1, 0] - (TNumber)D) / ((TNumber)2 * coeffs.unit[0, 0]);
+                    return (TNumber)roots;
                 //Кубическое уравнение
-                } else if (obj.unit.GetLength(0) == 4) {
-                    TMatrix Z = new TMatrix(new TNumber[3, 1]);
+                } else if (coeffs.unit.GetLength(0) == 4) {
+                    TMatrix roots = new TMatrix(new TNumber[3, 1]);
                     // With a, b, c, d = unit[0..3], the bracket is 4ac³ - b²c² + 27a²d² - 18abcd +
                     // 4b³d, which is the cubic's discriminant with its sign flipped. q is the
                     // square root of three times that bracket. For x³ - 1 (a = 1, d = -1) the
                     // bracket is 27, and q = sqrt(81) = 9.
-                    TComplex q = (TComplex)new TComplex((TComplex)(3 * (4 * obj.unit[0, 0] * obj.unit[2, 0] * obj.unit[2, 0] * obj.unit[2, 0] - obj.unit[1, 0] * obj.unit[1, 0] * obj.unit[2, 0] * obj.unit[2, 0] + obj.unit[0, 0] * obj.unit[3, 0] * (27 * obj.unit[0, 0] * obj.unit[3, 0] - 18 * obj.unit[1, 0] * obj.unit[2, 0]) + 4 * obj.unit[3, 0] * obj.unit[1, 0] * obj.unit[1, 0] * obj.unit[1, 0]))).Power((TNumber)new TDrob(1, 2));
+                    TComplex q = (TComplex)new TComplex((TComplex)(3 * (4 * coeffs.unit[0, 0] * coeffs.unit[2, 0] * coeffs.unit[2, 0] * coeffs.unit[2, 0] - coeffs.unit[1, 0] * coeffs.unit[1, 0] * coeffs.unit[2, 0] * coeffs.unit[2, 0] + coeffs.unit[0, 0] * coeffs.unit[3, 0] * (27 * coeffs.unit[0, 0] * coeffs.unit[3, 0] - 18 * coeffs.unit[1, 0] * coeffs.unit[2, 0]) + 4 * coeffs.unit[3, 0] * coeffs.unit[1, 0] * coeffs.unit[1, 0] * coeffs.unit[1, 0]))).Power((TNumber)new TDrob(1, 2));
                     // q takes the sign that keeps 12a(3bc - 9ad + q) - 8b³ away from zero: with +q
-                    // it is (nearly) zero for x³ + 1 or x³ + 8, and d below divides by its root p.
-                    TComplex k = (TComplex)(12 * obj.unit[0, 0] * (3 * obj.unit[1, 0] * obj.unit[2, 0] - 9 * obj.unit[0, 0] * obj.unit[3, 0]) - 8 * obj.unit[1, 0] * obj.unit[1, 0] * obj.unit[1, 0]);
-                    if (((TComplex)((TNumber)k + 12 * obj.unit[0, 0] * (TNumber)q)).Abs() < ((TComplex)((TNumber)k - 12 * obj.unit[0, 0] * (TNumber)q)).Abs()) q = (TComplex)((TNumber)0 - (TNumber)q);
+                    // it is (nearly) zero for x³ + 1 or x³ + 8, and r below divides by its root p.
+                    TComplex k = (TComplex)(12 * coeffs.unit[0, 0] * (3 * coeffs.unit[1, 0] * coeffs.unit[2, 0] - 9 * coeffs.unit[0, 0] * coeffs.unit[3, 0]) - 8 * coeffs.unit[1, 0] * coeffs.unit[1, 0] * coeffs.unit[1, 0]);
+                    if (((TComplex)((TNumber)k + 12 * coeffs.unit[0, 0] * (TNumber)q)).Abs() < ((TComplex)((TNumber)k - 12 * coeffs.unit[0, 0] * (TNumber)q)).Abs()) q = (TComplex)((TNumber)0 - (TNumber)q);
                     // p is the complex cube root of 12a(3bc - 9ad + q) - 8b³ = k + 12aq. For x³ - 1
                     // this is cbrt(12 · 18) = cbrt(216) = 6.
-                    TComplex p = (TComplex)new TComplex((TComplex)((TNumber)k + 12 * obj.unit[0, 0] * (TNumber)q)).Power((TNumber)new TDrob(1, 3));
-                    // Despite the name, d here is the first root, not the constant coefficient. It
-                    // equals (p/2 - 2(3ac - b²)/p - b) / (3a). p is zero only for a triple root,
-                    // where 3ac - b² is zero too and the root is -b/(3a). For x³ - 1 it is (6/2 -
-                    // 0 - 0) / 3 = 1.
-                    TComplex d = (TComplex)((p / (TComplex)2 - (p.Re.num.D == 0 && p.Im.num.D == 0 ? (TNumber)0 : 2 * (3 * obj.unit[2, 0] * obj.unit[0, 0] - obj.unit[1, 0] * obj.unit[1, 0]) / ((TNumber)p)) - obj.unit[1, 0]) / (3 * obj.unit[0, 0]));
+                    TComplex p = (TComplex)new TComplex((TComplex)((TNumber)k + 12 * coeffs.unit[0, 0] * (TNumber)q)).Power((TNumber)new TDrob(1, 3));
+                    // r is the first root. It equals (p/2 - 2(3ac - b²)/p - b) / (3a). p is zero
+                    // only for a triple root, where 3ac - b² is zero too and the root is -b/(3a).
+                    // For x³ - 1 it is (6/2 - 0 - 0) / 3 = 1.
+                    TComplex r = (TComplex)((p / (TComplex)2 - (p.Re.num.D == 0 && p.Im.num.D == 0 ? (TNumber)0 : 2 * (3 * coeffs.unit[2, 0] * coeffs.unit[0, 0] - coeffs.unit[1, 0] * coeffs.unit[1, 0]) / ((TNumber)p)) - coeffs.unit[1, 0]) / (3 * coeffs.unit[0, 0]));
                     // Dividing the cubic by (x - r) leaves a x² + t x + (c + t·r), where r is the
                     // first root. t = b + a·r is that quadratic's middle coefficient; for x³ - 1,
                     // t = 1.
-                    TComplex t = (TComplex)(obj.unit[1, 0] + obj.unit[0, 0] * (TNumber)d);
+                    TComplex t = (TComplex)(coeffs.unit[1, 0] + coeffs.unit[0, 0] * (TNumber)r);
                     // z is the square root of the remaining quadratic's discriminant, t² - 4a(c +
                     // t·r), which needs no division, so a root r of 0 (as for x³) is fine. For
                     // x³ - 1 it is sqrt(1 - 4) = sqrt(-3).
-                    TComplex z = (TComplex)new TComplex((TComplex)(t * t - 4 * obj.unit[0, 0] * (obj.unit[2, 0] + (TNumber)t * (TNumber)d))).Power((TNumber)new TDrob(1, 2));
-                    Z.unit[0, 0] = ((TNumber)d);
+                    TComplex z = (TComplex)new TComplex((TComplex)(t * t - 4 * coeffs.unit[0, 0] * (coeffs.unit[2, 0] + (TNumber)t * (TNumber)r))).Power((TNumber)new TDrob(1, 2));
+                    roots.unit[0, 0] = ((TNumber)r);
                     // The other two roots come from the quadratic formula on a x² + t x + (c + t·r).
                     // For x³ - 1 they are (-1 ± i√3) / 2, completing 1 and the two complex cube
                     // roots of unity.
-                    Z.unit[1, 0] = ((TNumber)0-(TNumber)t + (TNumber)z) / ((TNumber)2 * obj.unit[0, 0]);
-                    Z.unit[2, 0] = ((TNumber)0-(TNumber)t - (TNumber)z) / ((TNumber)2 * obj.unit[0, 0]);
-                    return (TNumber)Z;
+                    roots.unit[1, 0] = ((TNumber)0-(TNumber)t + (TNumber)z) / ((TNumber)2 * coeffs.unit[0, 0]);
+                    roots.unit[2, 0] = ((TNumber)0-(TNumber)t - (TNumber)z) / ((TNumber)2 * coeffs.unit[0, 0]);
+                    return (TNumber)roots;
                 //Биквадратное уравнение
-                } else if (obj.unit.GetLength(0) == 5) {
+                } else if (coeffs.unit.GetLength(0) == 5) {
                     // The four coefficients are divided by the leading one to make the quartic
                     // monic. A zero leading coefficient was already dropped above, so this
                     // division always has a nonzero divisor.
-                    TComplex p1 = (TComplex)(obj.unit[1, 0] / obj.unit[0, 0]);
-                    TComplex p2 = (TComplex)(obj.unit[2, 0] / obj.unit[0, 0]);
-                    TComplex p3 = (TComplex)(obj.unit[3, 0] / obj.unit[0, 0]);
-                    TComplex p4 = (TComplex)(obj.unit[4, 0] / obj.unit[0, 0]);
+                    TComplex p1 = (TComplex)(coeffs.unit[1, 0] / coeffs.unit[0, 0]);
+                    TComplex p2 = (TComplex)(coeffs.unit[2, 0] / coeffs.unit[0, 0]);
+                    TComplex p3 = (TComplex)(coeffs.unit[3, 0] / coeffs.unit[0, 0]);
+                    TComplex p4 = (TComplex)(coeffs.unit[4, 0] / coeffs.unit[0, 0]);
                     // Substituting x = y - p1/4 gives the depressed quartic y⁴ + P y² + Q y + R.
                     // R1, R2 and R3 are its coefficients negated: R1 = -P, R2 = -Q, R3 = -R.
                     TComplex R1 = (TComplex)(3 * (TNumber)p1 * (TNumber)p1 / 8 - (TNumber)p2);
@@ -444,7 +442,7 @@ public class TNumber {
     }
     /// <summary>
     /// The receiver and c2 must both be single columns of equal length, at least 2 rows. pnt must
-    /// be a real TDouble or TDrob. The receiver's entries go to dat and c2's go to pnts in row
+    /// be a real TDouble or TDrob. The receiver's entries go to vx and c2's go to vy in row
     /// order; the loop runs backwards but fills by index. An unusable pnt is IncorrectArg, and any
     /// other shape or kind is IncorrectValue.
     /// </summary>
@@ -456,13 +454,13 @@ public class TNumber {
             TMatrix c1 = (TMatrix)obj;
             TMatrix c2_ = (TMatrix)c2.obj;
             if (c1.unit.GetLength(1) == 1 && c2_.unit.GetLength(1) == 1 && c1.unit.GetLength(0) > 1 && c1.unit.GetLength(0) == c2_.unit.GetLength(0)) {
-                double[] dat = new double[c1.unit.GetLength(0)];
-                double[] pnts = new double[c2_.unit.GetLength(0)];
-                for (int i = dat.Length - 1; i >= 0 ; i--) {
-                    dat[i] = c1.unit[i, 0].ToDouble();
-                    pnts[i] = c2_.unit[i, 0].ToDouble();
+                double[] vx = new double[c1.unit.GetLength(0)];
+                double[] vy = new double[c2_.unit.GetLength(0)];
+                for (int i = vx.Length - 1; i >= 0 ; i--) {
+                    vx[i] = c1.unit[i, 0].ToDouble();
+                    vy[i] = c2_.unit[i, 0].ToDouble();
                 }
-                return ((TMatrix)obj).Linterp(dat, pnts, pnt.ToDouble());
+                return ((TMatrix)obj).Linterp(vx, vy, pnt.ToDouble());
             }
         }
         throw new SSException(Error.IncorrectValue);
@@ -479,13 +477,13 @@ public class TNumber {
             TMatrix c1 = (TMatrix)obj;
             TMatrix c2_ = (TMatrix)c2.obj;
             if (c1.unit.GetLength(1) == 1 && c2_.unit.GetLength(1) == 1 && c1.unit.GetLength(0) > 1 && c1.unit.GetLength(0) == c2_.unit.GetLength(0)) {
-                double[] dat = new double[c1.unit.GetLength(0)];
-                double[] pnts = new double[c2_.unit.GetLength(0)];
-                for (int i = dat.Length - 1; i >= 0 ; i--) {
-                    dat[i] = c1.unit[i, 0].ToDouble();
-                    pnts[i] = c2_.unit[i, 0].ToDouble();
+                double[] vx = new double[c1.unit.GetLength(0)];
+                double[] vy = new double[c2_.unit.GetLength(0)];
+                for (int i = vx.Length - 1; i >= 0 ; i--) {
+                    vx[i] = c1.unit[i, 0].ToDouble();
+                    vy[i] = c2_.unit[i, 0].ToDouble();
                 }
-                return ((TMatrix)obj).Cinterp(dat, pnts, pnt.ToDouble());
+                return ((TMatrix)obj).Cinterp(vx, vy, pnt.ToDouble());
             }
         }
         throw new SSException(Error.IncorrectValue);
@@ -502,13 +500,13 @@ public class TNumber {
             TMatrix c1 = (TMatrix)obj;
             TMatrix c2_ = (TMatrix)c2.obj;
             if (c1.unit.GetLength(1) == 1 && c2_.unit.GetLength(1) == 1 && c1.unit.GetLength(0) > 1 && c1.unit.GetLength(0) == c2_.unit.GetLength(0)) {
-                double[] dat = new double[c1.unit.GetLength(0)];
-                double[] pnts = new double[c2_.unit.GetLength(0)];
-                for (int i = dat.Length - 1; i >= 0 ; i--) {
-                    dat[i] = c1.unit[i, 0].ToDouble();
-                    pnts[i] = c2_.unit[i, 0].ToDouble();
+                double[] vx = new double[c1.unit.GetLength(0)];
+                double[] vy = new double[c2_.unit.GetLength(0)];
+                for (int i = vx.Length - 1; i >= 0 ; i--) {
+                    vx[i] = c1.unit[i, 0].ToDouble();
+                    vy[i] = c2_.unit[i, 0].ToDouble();
                 }
-                return ((TMatrix)obj).Ainterp(dat, pnts, pnt.ToDouble());
+                return ((TMatrix)obj).Ainterp(vx, vy, pnt.ToDouble());
             }
         }
         throw new SSException(Error.IncorrectValue);
