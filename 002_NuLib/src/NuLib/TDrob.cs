@@ -148,26 +148,26 @@ namespace NuLib
 			// успешный перевод в обыкновенную
 			if(num.D==0 || Math.Round(num.D)==num.D && den.D==1)
 				return ToString(num);
-			// In mixed style, control2 means both parts fit in num_ISO characters and are shown as
+			// In mixed style, bothFit means both parts fit in num_ISO characters and are shown as
 			// a fraction. Otherwise the quotient is rounded to num_ISO+2 digits and rebuilt, and
-			// control1 means one part of that rebuilt fraction fits.
-			bool control1 = false;
-			bool control2 = false;
+			// roundedFits means one part of that rebuilt fraction fits.
+			bool roundedFits = false;
+			bool bothFit = false;
 			if(LangSelection.fraction_ISO == FractionType.Mixed)
 			{
 				// Числитель или знаменатель не влезут в поле ввода
 				if(num.D.ToString().Length<LangSelection.num_ISO && den.D.ToString().Length<LangSelection.num_ISO)
-					control2 = true;
+					bothFit = true;
 				else
 				{
 					TDrob rounded = (TDrob)new TNumber(Math.Round(num.D/den.D,LangSelection.num_ISO+2));
 					if(rounded.num.D.ToString().Length<LangSelection.num_ISO || rounded.den.D.ToString().Length<LangSelection.num_ISO)
-						control1 = true;
+						roundedFits = true;
 				}
 			}
-			if(control2)
+			if(bothFit)
 				return (num.D<0 ? "-" : "") + "{"+ToString(num).TrimStart(new char[]{'-'})+"}/{"+ToString(den)+"}";
-			if(LangSelection.fraction_ISO == FractionType.Rational || control1)
+			if(LangSelection.fraction_ISO == FractionType.Rational || roundedFits)
 			{
 				// выводим как есть
 				TNumber rounded = (TNumber)new TDrob(Math.Round(num.D/den.D,LangSelection.num_ISO));
