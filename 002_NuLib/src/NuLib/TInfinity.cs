@@ -81,24 +81,24 @@ namespace NuLib
         {
             if (value.obj is TInfinity || value.obj is TDouble || value.obj is TDrob)
             {
-                TInfinity value2 = (TInfinity)value;
+                TInfinity exponent = (TInfinity)value;
                 if (inf == InfType.inf)
                 {
-                    if (value2.inf == InfType.inf)
+                    if (exponent.inf == InfType.inf)
                     {
                         return new TNumber(InfType.inf);
                     }
-                    if (value2.inf == InfType._inf)
+                    if (exponent.inf == InfType._inf)
                     {
                         return new TNumber((TDouble)0.0);
                     }
-                    if (value2.inf == InfType.val)
+                    if (exponent.inf == InfType.val)
                     {
-                        if (value2.num.D > 0)
+                        if (exponent.num.D > 0)
                         {
                             return new TNumber(InfType.inf);
                         }
-                        if (value2.num.D < 0)
+                        if (exponent.num.D < 0)
                         {
                             return new TNumber(new TDouble(0.0));
                         }
@@ -106,32 +106,32 @@ namespace NuLib
                 }
                 else if (inf == InfType._inf)
                 {
-                    if (value2.inf == InfType.inf)
+                    if (exponent.inf == InfType.inf)
                     {
                         return new TNumber(InfType.inf);
                     }
-                    if (value2.inf == InfType._inf)
+                    if (exponent.inf == InfType._inf)
                     {
                         return new TNumber((TDouble)0.0);
                     }
-                    if (value2.inf == InfType.val)
+                    if (exponent.inf == InfType.val)
                     {
                         // (-∞)^0 gives 1, while ∞^0 has no such case and throws.
-                        if (value2.num.D == 0)
+                        if (exponent.num.D == 0)
                         {
                             return (TNumber)1;
                         }
                         // An even whole exponent gives +∞, any other positive one -∞.
-                        if (value2.num.D > 0)
+                        if (exponent.num.D > 0)
                         {
-                            return new TNumber((value2.num.D / value2.den.D) % 2 == 0 ? InfType.inf : InfType._inf);
+                            return new TNumber((exponent.num.D / exponent.den.D) % 2 == 0 ? InfType.inf : InfType._inf);
                         }
                         return new TNumber((TDouble)0.0);
                     }
                 }
                 else if (inf == InfType.val)
                 {
-                    if (value2.inf == InfType.inf)
+                    if (exponent.inf == InfType.inf)
                     {
                         // A base x with |x| < 1 gives 0 and x > 1 gives +∞. 1^∞ is indeterminate
                         // and bases of -1 or below have no limit: both fall through to the
@@ -145,7 +145,7 @@ namespace NuLib
                             return new TNumber(InfType.inf);
                         }
                     }
-                    else if (value2.inf == InfType._inf)
+                    else if (exponent.inf == InfType._inf)
                     {
                         // 0 and bases between 0 and 1 give +∞, and |x| > 1 gives 0. 1, -1 and
                         // bases between -1 and 0 have no limit and fall through to the throw.
@@ -158,10 +158,10 @@ namespace NuLib
                             return new TNumber((TDouble)0);
                         }
                     }
-                    else if (value2.inf == InfType.val)
+                    else if (exponent.inf == InfType.val)
                     {
                         // Two finite values are raised as fractions by TDrob.
-                        return new TNumber(new TDrob(num, den)).Power(new TDrob(value2.num, value2.den));
+                        return new TNumber(new TDrob(num, den)).Power(new TDrob(exponent.num, exponent.den));
                     }
                 }
             }
