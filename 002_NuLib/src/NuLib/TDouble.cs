@@ -54,8 +54,7 @@ namespace NuLib
 
 				// Wrapping in TDouble turns a NaN or infinite Math.Pow result into Not_a_number.
 				// For example, Math.Pow(-8, 1.0/3) is NaN.
-				TDouble tmp		= new TDouble(Math.Pow(D,cValue.D));
-				return (TNumber)tmp.ToDouble();
+				return (TNumber)new TDouble(Math.Pow(D,cValue.D)).ToDouble();
 			}
 			throw new SSException(Error.Unk_Unit_pow);
 		}
@@ -153,7 +152,7 @@ namespace NuLib
 		{
 			// Random.Next returns 0 to max-1 and throws for a negative max. The cast to int drops
 			// any fraction of D.
-			return (TDouble)((double)Constants.random.Next((int)D));
+			return (TDouble)Constants.random.Next((int)D);
 		}
 		// Округляет в меньшую сторону
 		public TDouble Trunc()

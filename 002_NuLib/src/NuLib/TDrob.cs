@@ -103,8 +103,7 @@ namespace NuLib
 		// дробь в степень
 		public TNumber Power(TDrob value)
 		{
-			TComplex cThis	= new TComplex(this);
-			return cThis.Power((TNumber)new TComplex(value));
+			return new TComplex(this).Power((TNumber)new TComplex(value));
 		}
 		// Переводим TDrob в double
 		public double ToDouble(bool control)
@@ -113,22 +112,19 @@ namespace NuLib
 			// throws. Without it the raw quotient is returned, which the comparison operators use.
 			if(control)
 			{
-				TDouble tmp	= new TDouble(num.D/den.D);
-				return tmp.ToDouble();
+				return new TDouble(num.D/den.D).ToDouble();
 			}
 			return num.D/den.D;
 		}
 		// Переводим TDrob в double
 		public double ToDouble()
 		{
-			TDouble tmp	= new TDouble(num.D/den.D);
-			return tmp.ToDouble();
+			return new TDouble(num.D/den.D).ToDouble();
 		}
 		// Переводим TDrob в EquImage[]
 		public EquImage[] ToEI()
 		{
-			String2ArrayOfEquImage	g = new String2ArrayOfEquImage();
-			return g.Convert(this.ToString()); // этот метод выдаст картинку
+			return new String2ArrayOfEquImage().Convert(this.ToString()); // этот метод выдаст картинку
 		}
 		// ToString специально для TDouble (при переводе в эксп.формат).
 		public string ToString(TDouble D)
@@ -136,15 +132,15 @@ namespace NuLib
 			// Formats in E notation with num_ISO digits. Negative exponents print plainly only
 			// while below num_ISO in size, and others up to num_ISO. With num_ISO 10, 1e10 prints
 			// plainly and 1e-10 prints as mantissa*{10}^{-10}.
-			string[] tmpD   = D.D.ToString("E"+LangSelection.num_ISO).Split(new char[]{'E'});
-			string tmp1     = MathMethods.LongNumber(tmpD[0]);
-			string tmp2     = Convert.ToInt32(tmpD[1]).ToString();
-			if(tmp1 == "0")
+			string[] parts   = D.D.ToString("E"+LangSelection.num_ISO).Split(new char[]{'E'});
+			string mantissa  = MathMethods.LongNumber(parts[0]);
+			string exponent  = Convert.ToInt32(parts[1]).ToString();
+			if(mantissa == "0")
 				return "0";
-			if(Math.Abs(Convert.ToInt32(tmp2))<LangSelection.num_ISO && Convert.ToInt32(tmp2)<0 ||
-				Math.Abs(Convert.ToInt32(tmp2))<LangSelection.num_ISO+1 && Convert.ToInt32(tmp2)>=0)
+			if(Math.Abs(Convert.ToInt32(exponent))<LangSelection.num_ISO && Convert.ToInt32(exponent)<0 ||
+				Math.Abs(Convert.ToInt32(exponent))<LangSelection.num_ISO+1 && Convert.ToInt32(exponent)>=0)
 				return MathMethods.LongNumber(Math.Round(D.D,LangSelection.num_ISO));
-			return tmp1+"*{10}^{"+tmp2+"}";
+			return mantissa+"*{10}^{"+exponent+"}";
 		}
 		// ToString дроби
 		public override string ToString()
@@ -152,44 +148,44 @@ namespace NuLib
 			// успешный перевод в обыкновенную
 			if(num.D==0 || Math.Round(num.D)==num.D && den.D==1)
 				return ToString(num);
-			// In mixed style, control2 means both parts fit in num_ISO characters and are shown as
+			// In mixed style, bothFit means both parts fit in num_ISO characters and are shown as
 			// a fraction. Otherwise the quotient is rounded to num_ISO+2 digits and rebuilt, and
-			// control1 means one part of that rebuilt fraction fits.
-			bool control1 = false;
-			bool control2 = false;
+			// roundedFits means one part of that rebuilt fraction fits.
+			bool roundedFits = false;
+			bool bothFit = false;
 			if(LangSelection.fraction_ISO == FractionType.Mixed)
 			{
 				// Числитель или знаменатель не влезут в поле ввода
 				if(num.D.ToString().Length<LangSelection.num_ISO && den.D.ToString().Length<LangSelection.num_ISO)
-					control2 = true;
+					bothFit = true;
 				else
 				{
-					TDrob temp = (TDrob)new TNumber(Math.Round(num.D/den.D,LangSelection.num_ISO+2));
-					if(temp.num.D.ToString().Length<LangSelection.num_ISO || temp.den.D.ToString().Length<LangSelection.num_ISO)
-						control1 = true;
+					TDrob rounded = (TDrob)new TNumber(Math.Round(num.D/den.D,LangSelection.num_ISO+2));
+					if(rounded.num.D.ToString().Length<LangSelection.num_ISO || rounded.den.D.ToString().Length<LangSelection.num_ISO)
+						roundedFits = true;
 				}
 			}
-			if(control2)
+			if(bothFit)
 				return (num.D<0 ? "-" : "") + "{"+ToString(num).TrimStart(new char[]{'-'})+"}/{"+ToString(den)+"}";
-			if(LangSelection.fraction_ISO == FractionType.Rational || control1)
+			if(LangSelection.fraction_ISO == FractionType.Rational || roundedFits)
 			{
 				// выводим как есть
-				TNumber tmp = (TNumber)new TDrob(Math.Round(num.D/den.D,LangSelection.num_ISO));
+				TNumber rounded = (TNumber)new TDrob(Math.Round(num.D/den.D,LangSelection.num_ISO));
 
-				if(tmp.obj is TDrob)
+				if(rounded.obj is TDrob)
 				{
 					// выводим как есть
-					TDrob tmp1 = (TDrob)tmp.obj;
-					if(den.D!=1 && (tmp1.num.D.ToString().Length>num.D.ToString().Length || tmp1.den.D.ToString().Length>den.D.ToString().Length))
+					TDrob fraction = (TDrob)rounded.obj;
+					if(den.D!=1 && (fraction.num.D.ToString().Length>num.D.ToString().Length || fraction.den.D.ToString().Length>den.D.ToString().Length))
 						return (num.D<0 ? "-" : "") + "{"+ToString(num).TrimStart(new char[]{'-'})+"}/{"+ToString(den)+"}";
-					return (tmp1.num.D<0 ? "-" : "") + "{"+ToString(tmp1.num).TrimStart(new char[]{'-'})+"}/{"+ToString(tmp1.den)+"}";
+					return (fraction.num.D<0 ? "-" : "") + "{"+ToString(fraction.num).TrimStart(new char[]{'-'})+"}/{"+ToString(fraction.den)+"}";
 				}
 				else
-				if(tmp.obj is TDouble)
+				if(rounded.obj is TDouble)
 				{
-					TDouble tmp2 = (TDouble)tmp.obj;
+					TDouble quotient = (TDouble)rounded.obj;
 					// выводим как есть
-					return ToString((TDouble)tmp2);
+					return ToString(quotient);
 				}
 				else
 					throw new SSException(Error.Unk_Unit_impl_op);

@@ -184,42 +184,42 @@ public class TNumber {
         if (obj is TDouble) {
             if (value.obj is TDouble) {
                 TDouble Z = new TDouble((TDouble)obj);
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TDrob) {
                 TDrob Z = new TDrob((TDrob)((TDouble)obj));
-                return (TNumber)Z.Power((TDrob)value);
+                return Z.Power((TDrob)value);
             } else if (value.obj is TInfinity) {
                 TInfinity Z = new TInfinity((TDouble)obj);
                 return Z.Power(value);
             } else if (value.obj is TComplex) {
                 TComplex Z = new TComplex((TComplex)((TDouble)obj));
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TMatrix) {
                 TMatrix Z = new TMatrix((TDouble)obj);
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TSystem) {
                 TSystem Z = new TSystem((TDouble)obj);
-                return (TNumber)Z.Power((TSystem)value);
+                return Z.Power((TSystem)value);
             }
         } else if (obj is TDrob) {
             if (value.obj is TDouble) {
                 TDrob Z = new TDrob((TDrob)obj);
-                return (TNumber)Z.Power((TDrob)value);
+                return Z.Power((TDrob)value);
             } else if (value.obj is TDrob) {
                 TDrob Z = new TDrob((TDrob)obj);
-                return (TNumber)Z.Power((TDrob)value);
+                return Z.Power((TDrob)value);
             } else if (value.obj is TInfinity) {
                 TInfinity Z = new TInfinity((TDrob)obj);
                 return Z.Power(value);
             } else if (value.obj is TComplex) {
                 TComplex Z = new TComplex((TComplex)((TDrob)obj));
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TMatrix) {
                 TMatrix Z = new TMatrix((TDrob)obj);
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TSystem) {
                 TSystem Z = new TSystem((TDrob)obj);
-                return (TNumber)Z.Power((TSystem)value);
+                return Z.Power((TSystem)value);
             }
         } else if (obj is TInfinity) {
             if (value.obj is TDouble) {
@@ -233,73 +233,73 @@ public class TNumber {
                 return Z.Power(value);
             } else if (value.obj is TComplex) {
                 TComplex Z = new TComplex((TComplex)((TInfinity)obj));
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TMatrix) {
                 TMatrix Z = new TMatrix((TInfinity)obj);
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TSystem) {
                 TSystem Z = new TSystem((TInfinity)obj);
-                return (TNumber)Z.Power((TSystem)value);
+                return Z.Power((TSystem)value);
             }
         } else if (obj is TComplex) {
             if (value.obj is TDouble) {
                 TComplex Z = new TComplex((TComplex)obj);
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TDrob) {
                 TComplex Z = new TComplex((TComplex)obj);
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TInfinity) {
                 TComplex Z = new TComplex((TComplex)obj);
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TComplex) {
                 TComplex Z = new TComplex((TComplex)obj);
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TMatrix) {
                 TMatrix Z = new TMatrix((TComplex)obj);
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TSystem) {
                 TSystem Z = new TSystem((TComplex)obj);
-                return (TNumber)Z.Power((TSystem)value);
+                return Z.Power((TSystem)value);
             }
         } else if (obj is TMatrix) {
             if (value.obj is TDouble) {
                 TMatrix Z = new TMatrix((TMatrix)obj);
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TDrob) {
                 TMatrix Z = new TMatrix((TMatrix)obj);
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TInfinity) {
                 TMatrix Z = new TMatrix((TMatrix)obj);
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TComplex) {
                 TMatrix Z = new TMatrix((TMatrix)obj);
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TMatrix) {
                 TMatrix Z = new TMatrix((TMatrix)obj);
-                return (TNumber)Z.Power(value);
+                return Z.Power(value);
             } else if (value.obj is TSystem) {
                 TSystem Z = new TSystem((TMatrix)obj);
-                return (TNumber)Z.Power((TSystem)value);
+                return Z.Power((TSystem)value);
             }
         } else if (obj is TSystem) {
             if (value.obj is TDouble) {
                 TSystem Z = new TSystem((TSystem)obj);
-                return (TNumber)Z.Power((TSystem)value);
+                return Z.Power((TSystem)value);
             } else if (value.obj is TDrob) {
                 TSystem Z = new TSystem((TSystem)obj);
-                return (TNumber)Z.Power((TSystem)value);
+                return Z.Power((TSystem)value);
             } else if (value.obj is TInfinity) {
                 TSystem Z = new TSystem((TSystem)obj);
-                return (TNumber)Z.Power((TSystem)value);
+                return Z.Power((TSystem)value);
             } else if (value.obj is TComplex) {
                 TSystem Z = new TSystem((TSystem)obj);
-                return (TNumber)Z.Power((TSystem)value);
+                return Z.Power((TSystem)value);
             } else if (value.obj is TMatrix) {
                 TSystem Z = new TSystem((TSystem)obj);
-                return (TNumber)Z.Power((TSystem)value);
+                return Z.Power((TSystem)value);
             } else if (value.obj is TSystem) {
                 TSystem Z = new TSystem((TSystem)obj);
-                return (TNumber)Z.Power((TSystem)value);
+                return Z.Power((TSystem)value);
             }
         }
         // Reached when either obj is of an unhandled kind or is null.
@@ -324,82 +324,80 @@ public class TNumber {
     /// </summary>
     public TNumber Polyroots2() {
         if (obj is TMatrix) {
-            // This local shadows the field, so this.obj is the only way to reach the field inside
-            // the branch.
-            TMatrix obj = (TMatrix)this.obj;
-            if (obj.unit.GetLength(1) == 1 && obj.unit.GetLength(0) > 1 && obj.unit.GetLength(0) < 6) {
+            // The coefficient column held in the field obj.
+            TMatrix coeffs = (TMatrix)this.obj;
+            if (coeffs.unit.GetLength(1) == 1 && coeffs.unit.GetLength(0) > 1 && coeffs.unit.GetLength(0) < 6) {
                 // A leading coefficient whose real and imaginary numerators are both zero is
                 // dropped and the shorter column is solved again. For example [0, 2, 4] becomes
                 // [2, 4], giving root -2. If every leading entry is zero down to a single row, the
                 // recursive call fails the row check and throws InvalidArgument.
-                if (((TComplex)obj.unit[0, 0]).Re.num.D == 0 && ((TComplex)obj.unit[0, 0]).Im.num.D == 0) {
-                    TMatrix Z = new TMatrix(new TNumber[obj.unit.GetLength(0) - 1, 1]);
-                    for (int i = 0; i < Z.unit.GetLength(0); i++) {
-                        Z.unit[i, 0] = obj.unit[i + 1, 0];
+                if (((TComplex)coeffs.unit[0, 0]).Re.num.D == 0 && ((TComplex)coeffs.unit[0, 0]).Im.num.D == 0) {
+                    TMatrix rest = new TMatrix(new TNumber[coeffs.unit.GetLength(0) - 1, 1]);
+                    for (int i = 0; i < rest.unit.GetLength(0); i++) {
+                        rest.unit[i, 0] = coeffs.unit[i + 1, 0];
                     }
-                    return new TNumber(Z).Polyroots2();
+                    return new TNumber(rest).Polyroots2();
                 //Линейное уравнение
-                } else if (obj.unit.GetLength(0) == 2) {
-                    TMatrix Z = new TMatrix(new TNumber[1, 1]);
+                } else if (coeffs.unit.GetLength(0) == 2) {
+                    TMatrix roots = new TMatrix(new TNumber[1, 1]);
                     // The root of a x + b is -b / a, with a = unit[0, 0] and b = unit[1, 0]. For
                     // example [2, 4] gives -2. TNumber defines no unary minus, so negation is
                     // written as 0 - x throughout this method.
-                    Z.unit[0, 0] = (TNumber)0-obj.unit[1, 0] / obj.unit[0, 0];
-                    return (TNumber)Z;
+                    roots.unit[0, 0] = (TNumber)0-coeffs.unit[1, 0] / coeffs.unit[0, 0];
+                    return (TNumber)roots;
                 //Квадратное уравнение
-                } else if (obj.unit.GetLength(0) == 3) {
-                    TMatrix Z = new TMatrix(new TNumber[2, 1]);
+                } else if (coeffs.unit.GetLength(0) == 3) {
+                    TMatrix roots = new TMatrix(new TNumber[2, 1]);
                     // The square root of b² - 4ac is taken as a TComplex, so a negative
                     // discriminant yields complex roots instead of failing. For example [1, -3, 2]
                     // gives D = sqrt(9 - 8) = 1 and roots (3 + 1) / 2 = 2 and (3 - 1) / 2 = 1.
-                    TComplex D = (TComplex)new TComplex((TComplex)((obj.unit[1, 0] * obj.unit[1, 0]) - (TNumber)4 * obj.unit[0, 0] * obj.unit[2, 0])).Power((TNumber)new TDrob(1, 2));
-                    Z.unit[0, 0] = ((TNumber)0-obj.unit[1, 0] + (TNumber)D) / ((TNumber)2 * obj.unit[0, 0]);
-                    Z.unit[1, 0] = ((TNumber)0-obj.unit[1, 0] - (TNumber)D) / ((TNumber)2 * obj.unit[0, 0]);
-                    return (TNumber)Z;
+                    TComplex D = (TComplex)new TComplex((TComplex)((coeffs.unit[1, 0] * coeffs.unit[1, 0]) - (TNumber)4 * coeffs.unit[0, 0] * coeffs.unit[2, 0])).Power((TNumber)new TDrob(1, 2));
+                    roots.unit[0, 0] = ((TNumber)0-coeffs.unit[1, 0] + (TNumber)D) / ((TNumber)2 * coeffs.unit[0, 0]);
+                    roots.unit[1, 0] = ((TNumber)0-coeffs.unit[1, 0] - (TNumber)D) / ((TNumber)2 * coeffs.unit[0, 0]);
+                    return (TNumber)roots;
                 //Кубическое уравнение
-                } else if (obj.unit.GetLength(0) == 4) {
-                    TMatrix Z = new TMatrix(new TNumber[3, 1]);
+                } else if (coeffs.unit.GetLength(0) == 4) {
+                    TMatrix roots = new TMatrix(new TNumber[3, 1]);
                     // With a, b, c, d = unit[0..3], the bracket is 4ac³ - b²c² + 27a²d² - 18abcd +
                     // 4b³d, which is the cubic's discriminant with its sign flipped. q is the
                     // square root of three times that bracket. For x³ - 1 (a = 1, d = -1) the
                     // bracket is 27, and q = sqrt(81) = 9.
-                    TComplex q = (TComplex)new TComplex((TComplex)(3 * (4 * obj.unit[0, 0] * obj.unit[2, 0] * obj.unit[2, 0] * obj.unit[2, 0] - obj.unit[1, 0] * obj.unit[1, 0] * obj.unit[2, 0] * obj.unit[2, 0] + obj.unit[0, 0] * obj.unit[3, 0] * (27 * obj.unit[0, 0] * obj.unit[3, 0] - 18 * obj.unit[1, 0] * obj.unit[2, 0]) + 4 * obj.unit[3, 0] * obj.unit[1, 0] * obj.unit[1, 0] * obj.unit[1, 0]))).Power((TNumber)new TDrob(1, 2));
+                    TComplex q = (TComplex)new TComplex((TComplex)(3 * (4 * coeffs.unit[0, 0] * coeffs.unit[2, 0] * coeffs.unit[2, 0] * coeffs.unit[2, 0] - coeffs.unit[1, 0] * coeffs.unit[1, 0] * coeffs.unit[2, 0] * coeffs.unit[2, 0] + coeffs.unit[0, 0] * coeffs.unit[3, 0] * (27 * coeffs.unit[0, 0] * coeffs.unit[3, 0] - 18 * coeffs.unit[1, 0] * coeffs.unit[2, 0]) + 4 * coeffs.unit[3, 0] * coeffs.unit[1, 0] * coeffs.unit[1, 0] * coeffs.unit[1, 0]))).Power((TNumber)new TDrob(1, 2));
                     // q takes the sign that keeps 12a(3bc - 9ad + q) - 8b³ away from zero: with +q
-                    // it is (nearly) zero for x³ + 1 or x³ + 8, and d below divides by its root p.
-                    TComplex k = (TComplex)(12 * obj.unit[0, 0] * (3 * obj.unit[1, 0] * obj.unit[2, 0] - 9 * obj.unit[0, 0] * obj.unit[3, 0]) - 8 * obj.unit[1, 0] * obj.unit[1, 0] * obj.unit[1, 0]);
-                    if (((TComplex)((TNumber)k + 12 * obj.unit[0, 0] * (TNumber)q)).Abs() < ((TComplex)((TNumber)k - 12 * obj.unit[0, 0] * (TNumber)q)).Abs()) q = (TComplex)((TNumber)0 - (TNumber)q);
+                    // it is (nearly) zero for x³ + 1 or x³ + 8, and r below divides by its root p.
+                    TComplex k = (TComplex)(12 * coeffs.unit[0, 0] * (3 * coeffs.unit[1, 0] * coeffs.unit[2, 0] - 9 * coeffs.unit[0, 0] * coeffs.unit[3, 0]) - 8 * coeffs.unit[1, 0] * coeffs.unit[1, 0] * coeffs.unit[1, 0]);
+                    if (((TComplex)((TNumber)k + 12 * coeffs.unit[0, 0] * (TNumber)q)).Abs() < ((TComplex)((TNumber)k - 12 * coeffs.unit[0, 0] * (TNumber)q)).Abs()) q = (TComplex)((TNumber)0 - (TNumber)q);
                     // p is the complex cube root of 12a(3bc - 9ad + q) - 8b³ = k + 12aq. For x³ - 1
                     // this is cbrt(12 · 18) = cbrt(216) = 6.
-                    TComplex p = (TComplex)new TComplex((TComplex)((TNumber)k + 12 * obj.unit[0, 0] * (TNumber)q)).Power((TNumber)new TDrob(1, 3));
-                    // Despite the name, d here is the first root, not the constant coefficient. It
-                    // equals (p/2 - 2(3ac - b²)/p - b) / (3a). p is zero only for a triple root,
-                    // where 3ac - b² is zero too and the root is -b/(3a). For x³ - 1 it is (6/2 -
-                    // 0 - 0) / 3 = 1.
-                    TComplex d = (TComplex)((p / (TComplex)2 - (p.Re.num.D == 0 && p.Im.num.D == 0 ? (TNumber)0 : 2 * (3 * obj.unit[2, 0] * obj.unit[0, 0] - obj.unit[1, 0] * obj.unit[1, 0]) / ((TNumber)p)) - obj.unit[1, 0]) / (3 * obj.unit[0, 0]));
+                    TComplex p = (TComplex)new TComplex((TComplex)((TNumber)k + 12 * coeffs.unit[0, 0] * (TNumber)q)).Power((TNumber)new TDrob(1, 3));
+                    // r is the first root. It equals (p/2 - 2(3ac - b²)/p - b) / (3a). p is zero
+                    // only for a triple root, where 3ac - b² is zero too and the root is -b/(3a).
+                    // For x³ - 1 it is (6/2 - 0 - 0) / 3 = 1.
+                    TComplex r = (TComplex)((p / (TComplex)2 - (p.Re.num.D == 0 && p.Im.num.D == 0 ? (TNumber)0 : 2 * (3 * coeffs.unit[2, 0] * coeffs.unit[0, 0] - coeffs.unit[1, 0] * coeffs.unit[1, 0]) / ((TNumber)p)) - coeffs.unit[1, 0]) / (3 * coeffs.unit[0, 0]));
                     // Dividing the cubic by (x - r) leaves a x² + t x + (c + t·r), where r is the
                     // first root. t = b + a·r is that quadratic's middle coefficient; for x³ - 1,
                     // t = 1.
-                    TComplex t = (TComplex)(obj.unit[1, 0] + obj.unit[0, 0] * (TNumber)d);
+                    TComplex t = (TComplex)(coeffs.unit[1, 0] + coeffs.unit[0, 0] * (TNumber)r);
                     // z is the square root of the remaining quadratic's discriminant, t² - 4a(c +
                     // t·r), which needs no division, so a root r of 0 (as for x³) is fine. For
                     // x³ - 1 it is sqrt(1 - 4) = sqrt(-3).
-                    TComplex z = (TComplex)new TComplex((TComplex)(t * t - 4 * obj.unit[0, 0] * (obj.unit[2, 0] + (TNumber)t * (TNumber)d))).Power((TNumber)new TDrob(1, 2));
-                    Z.unit[0, 0] = ((TNumber)d);
+                    TComplex z = (TComplex)new TComplex((TComplex)(t * t - 4 * coeffs.unit[0, 0] * (coeffs.unit[2, 0] + (TNumber)t * (TNumber)r))).Power((TNumber)new TDrob(1, 2));
+                    roots.unit[0, 0] = ((TNumber)r);
                     // The other two roots come from the quadratic formula on a x² + t x + (c + t·r).
                     // For x³ - 1 they are (-1 ± i√3) / 2, completing 1 and the two complex cube
                     // roots of unity.
-                    Z.unit[1, 0] = ((TNumber)0-(TNumber)t + (TNumber)z) / ((TNumber)2 * obj.unit[0, 0]);
-                    Z.unit[2, 0] = ((TNumber)0-(TNumber)t - (TNumber)z) / ((TNumber)2 * obj.unit[0, 0]);
-                    return (TNumber)Z;
+                    roots.unit[1, 0] = ((TNumber)0-(TNumber)t + (TNumber)z) / ((TNumber)2 * coeffs.unit[0, 0]);
+                    roots.unit[2, 0] = ((TNumber)0-(TNumber)t - (TNumber)z) / ((TNumber)2 * coeffs.unit[0, 0]);
+                    return (TNumber)roots;
                 //Биквадратное уравнение
-                } else if (obj.unit.GetLength(0) == 5) {
+                } else if (coeffs.unit.GetLength(0) == 5) {
                     // The four coefficients are divided by the leading one to make the quartic
                     // monic. A zero leading coefficient was already dropped above, so this
                     // division always has a nonzero divisor.
-                    TComplex p1 = (TComplex)(obj.unit[1, 0] / obj.unit[0, 0]);
-                    TComplex p2 = (TComplex)(obj.unit[2, 0] / obj.unit[0, 0]);
-                    TComplex p3 = (TComplex)(obj.unit[3, 0] / obj.unit[0, 0]);
-                    TComplex p4 = (TComplex)(obj.unit[4, 0] / obj.unit[0, 0]);
+                    TComplex p1 = (TComplex)(coeffs.unit[1, 0] / coeffs.unit[0, 0]);
+                    TComplex p2 = (TComplex)(coeffs.unit[2, 0] / coeffs.unit[0, 0]);
+                    TComplex p3 = (TComplex)(coeffs.unit[3, 0] / coeffs.unit[0, 0]);
+                    TComplex p4 = (TComplex)(coeffs.unit[4, 0] / coeffs.unit[0, 0]);
                     // Substituting x = y - p1/4 gives the depressed quartic y⁴ + P y² + Q y + R.
                     // R1, R2 and R3 are its coefficients negated: R1 = -P, R2 = -Q, R3 = -R.
                     TComplex R1 = (TComplex)(3 * (TNumber)p1 * (TNumber)p1 / 8 - (TNumber)p2);
@@ -431,7 +429,7 @@ public class TNumber {
                     // U + R2/(2s)] has as roots the negatives of the y roots of y² + s y + U +
                     // Q/(2s) = 0 (using R2 = -Q). Negating the sum with p1/4 therefore gives x = y
                     // - p1/4.
-                    TMatrix A1 = (TMatrix)(0 - (new TNumber(new TMatrix(new TNumber[,] { { (TNumber)1 }, { (TNumber)((TComplex)0 - s) }, { (TNumber)R2 / ((TComplex)2 * s) + (TNumber)U } })).Polyroots2() + p1 / (TComplex)4));
+                    TMatrix A1 = (TMatrix)(0 - (new TNumber(new TMatrix(new TNumber[,] { { (TNumber)1 }, { (TComplex)0 - s }, { (TNumber)R2 / ((TComplex)2 * s) + (TNumber)U } })).Polyroots2() + p1 / (TComplex)4));
                     // This is the other branch, y² - s y + U - Q/(2s) = 0, written in -y and
                     // mapped back to x the same way.
                     TMatrix A2 = (TMatrix)(0 - (new TNumber(new TMatrix(new TNumber[,] { { (TNumber)1 }, { (TNumber)s }, { (TNumber)U - (TNumber)R2 / ((TComplex)2 * s) } })).Polyroots2() + p1 / (TComplex)4));
@@ -444,7 +442,7 @@ public class TNumber {
     }
     /// <summary>
     /// The receiver and c2 must both be single columns of equal length, at least 2 rows. pnt must
-    /// be a real TDouble or TDrob. The receiver's entries go to dat and c2's go to pnts in row
+    /// be a real TDouble or TDrob. The receiver's entries go to vx and c2's go to vy in row
     /// order; the loop runs backwards but fills by index. An unusable pnt is IncorrectArg, and any
     /// other shape or kind is IncorrectValue.
     /// </summary>
@@ -456,13 +454,13 @@ public class TNumber {
             TMatrix c1 = (TMatrix)obj;
             TMatrix c2_ = (TMatrix)c2.obj;
             if (c1.unit.GetLength(1) == 1 && c2_.unit.GetLength(1) == 1 && c1.unit.GetLength(0) > 1 && c1.unit.GetLength(0) == c2_.unit.GetLength(0)) {
-                double[] dat = new double[c1.unit.GetLength(0)];
-                double[] pnts = new double[c2_.unit.GetLength(0)];
-                for (int i = dat.Length - 1; i >= 0 ; i--) {
-                    dat[i] = c1.unit[i, 0].ToDouble();
-                    pnts[i] = c2_.unit[i, 0].ToDouble();
+                double[] vx = new double[c1.unit.GetLength(0)];
+                double[] vy = new double[c2_.unit.GetLength(0)];
+                for (int i = vx.Length - 1; i >= 0 ; i--) {
+                    vx[i] = c1.unit[i, 0].ToDouble();
+                    vy[i] = c2_.unit[i, 0].ToDouble();
                 }
-                return (TNumber)((TMatrix)obj).Linterp(dat, pnts, pnt.ToDouble());
+                return ((TMatrix)obj).Linterp(vx, vy, pnt.ToDouble());
             }
         }
         throw new SSException(Error.IncorrectValue);
@@ -479,13 +477,13 @@ public class TNumber {
             TMatrix c1 = (TMatrix)obj;
             TMatrix c2_ = (TMatrix)c2.obj;
             if (c1.unit.GetLength(1) == 1 && c2_.unit.GetLength(1) == 1 && c1.unit.GetLength(0) > 1 && c1.unit.GetLength(0) == c2_.unit.GetLength(0)) {
-                double[] dat = new double[c1.unit.GetLength(0)];
-                double[] pnts = new double[c2_.unit.GetLength(0)];
-                for (int i = dat.Length - 1; i >= 0 ; i--) {
-                    dat[i] = c1.unit[i, 0].ToDouble();
-                    pnts[i] = c2_.unit[i, 0].ToDouble();
+                double[] vx = new double[c1.unit.GetLength(0)];
+                double[] vy = new double[c2_.unit.GetLength(0)];
+                for (int i = vx.Length - 1; i >= 0 ; i--) {
+                    vx[i] = c1.unit[i, 0].ToDouble();
+                    vy[i] = c2_.unit[i, 0].ToDouble();
                 }
-                return (TNumber)((TMatrix)obj).Cinterp(dat, pnts, pnt.ToDouble());
+                return ((TMatrix)obj).Cinterp(vx, vy, pnt.ToDouble());
             }
         }
         throw new SSException(Error.IncorrectValue);
@@ -502,13 +500,13 @@ public class TNumber {
             TMatrix c1 = (TMatrix)obj;
             TMatrix c2_ = (TMatrix)c2.obj;
             if (c1.unit.GetLength(1) == 1 && c2_.unit.GetLength(1) == 1 && c1.unit.GetLength(0) > 1 && c1.unit.GetLength(0) == c2_.unit.GetLength(0)) {
-                double[] dat = new double[c1.unit.GetLength(0)];
-                double[] pnts = new double[c2_.unit.GetLength(0)];
-                for (int i = dat.Length - 1; i >= 0 ; i--) {
-                    dat[i] = c1.unit[i, 0].ToDouble();
-                    pnts[i] = c2_.unit[i, 0].ToDouble();
+                double[] vx = new double[c1.unit.GetLength(0)];
+                double[] vy = new double[c2_.unit.GetLength(0)];
+                for (int i = vx.Length - 1; i >= 0 ; i--) {
+                    vx[i] = c1.unit[i, 0].ToDouble();
+                    vy[i] = c2_.unit[i, 0].ToDouble();
                 }
-                return (TNumber)((TMatrix)obj).Ainterp(dat, pnts, pnt.ToDouble());
+                return ((TMatrix)obj).Ainterp(vx, vy, pnt.ToDouble());
             }
         }
         throw new SSException(Error.IncorrectValue);
@@ -662,17 +660,17 @@ public class TNumber {
     public TNumber Sin() {
         if (obj is TDouble) {
             TDouble num = (TDouble)obj;
-            return (TNumber)num.Sin();
+            return num.Sin();
         } else if (obj is TDrob) {
             TDrob num = (TDrob)obj;
             TDouble a = new TDouble(num.ToDouble(false));
-            return (TNumber)a.Sin();
+            return a.Sin();
         } else if (obj is TInfinity) {
             TInfinity num = (TInfinity)obj;
             return num.Sin();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.Sin();
+            return num.Sin();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.Sin();
@@ -682,17 +680,17 @@ public class TNumber {
     public TNumber Cos() {
         if (obj is TDouble) {
             TDouble num = (TDouble)obj;
-            return (TNumber)num.Cos();
+            return num.Cos();
         } else if (obj is TDrob) {
             TDrob num = (TDrob)obj;
             TDouble a = new TDouble(num.ToDouble(false));
-            return (TNumber)a.Cos();
+            return a.Cos();
         } else if (obj is TInfinity) {
             TInfinity num = (TInfinity)obj;
             return num.Cos();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.Cos();
+            return num.Cos();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.Cos();
@@ -702,17 +700,17 @@ public class TNumber {
     public TNumber Tan() {
         if (obj is TDouble) {
             TDouble num = (TDouble)obj;
-            return (TNumber)num.Tan();
+            return num.Tan();
         } else if (obj is TDrob) {
             TDrob num = (TDrob)obj;
             TDouble a = new TDouble(num.ToDouble(false));
-            return (TNumber)a.Tan();
+            return a.Tan();
         } else if (obj is TInfinity) {
             TInfinity num = (TInfinity)obj;
             return num.Tan();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.Tan();
+            return num.Tan();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.Tan();
@@ -722,17 +720,17 @@ public class TNumber {
     public TNumber Cot() {
         if (obj is TDouble) {
             TDouble num = (TDouble)obj;
-            return (TNumber)num.Cot();
+            return num.Cot();
         } else if (obj is TDrob) {
             TDrob num = (TDrob)obj;
             TDouble a = new TDouble(num.ToDouble(false));
-            return (TNumber)a.Cot();
+            return a.Cot();
         } else if (obj is TInfinity) {
             TInfinity num = (TInfinity)obj;
             return num.Cot();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.Cot();
+            return num.Cot();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.Cot();
@@ -748,13 +746,13 @@ public class TNumber {
     public TNumber ASin() {
         if (obj is TDouble) {
             TComplex num = new TComplex((TDouble)obj, (TDouble)0d);
-            return (TNumber)num.ASin();
+            return num.ASin();
         } else if (obj is TDrob) {
             TComplex num = new TComplex((TDrob)obj, (TDrob)0d);
-            return (TNumber)num.ASin();
+            return num.ASin();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.ASin();
+            return num.ASin();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.ASin();
@@ -764,13 +762,13 @@ public class TNumber {
     public TNumber ACos() {
         if (obj is TDouble) {
             TComplex num = new TComplex((TDouble)obj, (TDouble)0d);
-            return (TNumber)num.ACos();
+            return num.ACos();
         } else if (obj is TDrob) {
             TComplex num = new TComplex((TDrob)obj, (TDrob)0d);
-            return (TNumber)num.ACos();
+            return num.ACos();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.ACos();
+            return num.ACos();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.ACos();
@@ -784,16 +782,16 @@ public class TNumber {
     public TNumber ATan() {
         if (obj is TDouble) {
             TComplex num = new TComplex((TDouble)obj, (TDouble)0d);
-            return (TNumber)num.ATan();
+            return num.ATan();
         } else if (obj is TDrob) {
             TComplex num = new TComplex((TDrob)obj, (TDrob)0d);
-            return (TNumber)num.ATan();
+            return num.ATan();
         } else if (obj is TInfinity) {
             TInfinity num = (TInfinity)obj;
             return num.ATan();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.ATan();
+            return num.ATan();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.ATan();
@@ -803,16 +801,16 @@ public class TNumber {
     public TNumber ACot() {
         if (obj is TDouble) {
             TComplex num = new TComplex((TDouble)obj, (TDouble)0d);
-            return (TNumber)num.ACot();
+            return num.ACot();
         } else if (obj is TDrob) {
             TComplex num = new TComplex((TDrob)obj, (TDrob)0d);
-            return (TNumber)num.ACot();
+            return num.ACot();
         } else if (obj is TInfinity) {
             TInfinity num = (TInfinity)obj;
             return num.ACot();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.ACot();
+            return num.ACot();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.ACot();
@@ -826,16 +824,16 @@ public class TNumber {
     public TNumber ASec() {
         if (obj is TDouble) {
             TComplex num = new TComplex((TDouble)obj, (TDouble)0d);
-            return (TNumber)((TComplex)1 / num).ACos();
+            return ((TComplex)1 / num).ACos();
         } else if (obj is TDrob) {
             TComplex num = new TComplex((TDrob)obj, (TDrob)0d);
-            return (TNumber)((TComplex)1 / num).ACos();
+            return ((TComplex)1 / num).ACos();
         } else if (obj is TInfinity) {
             TInfinity num = (TInfinity)obj;
             return ((TInfinity)1 / num).ACos();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)((TComplex)1 / num).ACos();
+            return ((TComplex)1 / num).ACos();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return ((TSystem)1 / num).ACos();
@@ -848,16 +846,16 @@ public class TNumber {
     public TNumber ACosec() {
         if (obj is TDouble) {
             TComplex num = new TComplex((TDouble)obj, (TDouble)0d);
-            return (TNumber)((TComplex)1 / num).ASin();
+            return ((TComplex)1 / num).ASin();
         } else if (obj is TDrob) {
             TComplex num = new TComplex((TDrob)obj, (TDrob)0d);
-            return (TNumber)((TComplex)1 / num).ASin();
+            return ((TComplex)1 / num).ASin();
         } else if (obj is TInfinity) {
             TInfinity num = (TInfinity)obj;
             return ((TInfinity)1 / num).ASin();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)((TComplex)1 / num).ASin();
+            return ((TComplex)1 / num).ASin();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return ((TSystem)1 / num).ASin();
@@ -873,14 +871,14 @@ public class TNumber {
         if (obj is TDouble) {
             TDouble num = (TDouble)obj;
             TComplex a = new TComplex(num, (TDouble)0d);
-            return (TNumber)a.ASinH();
+            return a.ASinH();
         } else if (obj is TDrob) {
             TDrob num = (TDrob)obj;
             TComplex a = new TComplex(num, (TDrob)0d);
-            return (TNumber)a.ASinH();
+            return a.ASinH();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.ASinH();
+            return num.ASinH();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.ASinH();
@@ -891,14 +889,14 @@ public class TNumber {
         if (obj is TDouble) {
             TDouble num = (TDouble)obj;
             TComplex a = new TComplex(num, (TDouble)0d);
-            return (TNumber)a.ACosH();
+            return a.ACosH();
         } else if (obj is TDrob) {
             TDrob num = (TDrob)obj;
             TComplex a = new TComplex(num, (TDrob)0d);
-            return (TNumber)a.ACosH();
+            return a.ACosH();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.ACosH();
+            return num.ACosH();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.ACosH();
@@ -909,14 +907,14 @@ public class TNumber {
         if (obj is TDouble) {
             TDouble num = (TDouble)obj;
             TComplex a = new TComplex(num, (TDouble)0d);
-            return (TNumber)a.ATanH();
+            return a.ATanH();
         } else if (obj is TDrob) {
             TDrob num = (TDrob)obj;
             TComplex a = new TComplex(num, (TDrob)0d);
-            return (TNumber)a.ATanH();
+            return a.ATanH();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.ATanH();
+            return num.ATanH();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.ATanH();
@@ -927,14 +925,14 @@ public class TNumber {
         if (obj is TDouble) {
             TDouble num = (TDouble)obj;
             TComplex a = new TComplex(num, (TDouble)0d);
-            return (TNumber)a.ACotH();
+            return a.ACotH();
         } else if (obj is TDrob) {
             TDrob num = (TDrob)obj;
             TComplex a = new TComplex(num, (TDrob)0d);
-            return (TNumber)a.ACotH();
+            return a.ACotH();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.ACotH();
+            return num.ACotH();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.ACotH();
@@ -950,14 +948,14 @@ public class TNumber {
         if (obj is TDouble) {
             TDouble num = (TDouble)obj;
             TComplex a = new TComplex((TComplex)num);
-            return (TNumber)a.SinH();
+            return a.SinH();
         } else if (obj is TDrob) {
             TDrob num = (TDrob)obj;
             TComplex a = new TComplex((TComplex)num);
-            return (TNumber)a.SinH();
+            return a.SinH();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.SinH();
+            return num.SinH();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.SinH();
@@ -968,14 +966,14 @@ public class TNumber {
         if (obj is TDouble) {
             TDouble num = (TDouble)obj;
             TComplex a = new TComplex((TComplex)num);
-            return (TNumber)a.CosH();
+            return a.CosH();
         } else if (obj is TDrob) {
             TDrob num = (TDrob)obj;
             TComplex a = new TComplex((TComplex)num);
-            return (TNumber)a.CosH();
+            return a.CosH();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.CosH();
+            return num.CosH();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.CosH();
@@ -986,14 +984,14 @@ public class TNumber {
         if (obj is TDouble) {
             TDouble num = (TDouble)obj;
             TComplex a = new TComplex((TComplex)num);
-            return (TNumber)a.TanH();
+            return a.TanH();
         } else if (obj is TDrob) {
             TDrob num = (TDrob)obj;
             TComplex a = new TComplex((TComplex)num);
-            return (TNumber)a.TanH();
+            return a.TanH();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.TanH();
+            return num.TanH();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.TanH();
@@ -1004,14 +1002,14 @@ public class TNumber {
         if (obj is TDouble) {
             TDouble num = (TDouble)obj;
             TComplex a = new TComplex((TComplex)num);
-            return (TNumber)a.CotH();
+            return a.CotH();
         } else if (obj is TDrob) {
             TDrob num = (TDrob)obj;
             TComplex a = new TComplex((TComplex)num);
-            return (TNumber)a.CotH();
+            return a.CotH();
         } else if (obj is TComplex) {
             TComplex num = (TComplex)obj;
-            return (TNumber)num.CotH();
+            return num.CotH();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.CotH();
@@ -1229,7 +1227,7 @@ public class TNumber {
             return (TNumber)num.Re();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
-            return (TNumber)num.Re();
+            return num.Re();
         }
         throw new SSException(Error.IncorrectType);
     }
@@ -1251,7 +1249,7 @@ public class TNumber {
             return (TNumber)num.Im();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
-            return (TNumber)num.Im();
+            return num.Im();
         }
         throw new SSException(Error.IncorrectType);
     }
@@ -1319,7 +1317,7 @@ public class TNumber {
     public TNumber Trace() {
         if (obj is TMatrix) {
             TMatrix num = (TMatrix)obj;
-            return (TNumber)num.Trace();
+            return num.Trace();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.Trace();
@@ -1329,7 +1327,7 @@ public class TNumber {
     public TNumber Rank() {
         if (obj is TMatrix) {
             TMatrix num = (TMatrix)obj;
-            return (TNumber)num.Rank();
+            return num.Rank();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.Rank();
@@ -1339,7 +1337,7 @@ public class TNumber {
     public TNumber Determinant() {
         if (obj is TMatrix) {
             TMatrix num = (TMatrix)obj;
-            return (TNumber)num.Determinant();
+            return num.Determinant();
         } else if (obj is TSystem) {
             TSystem num = (TSystem)obj;
             return num.Determinant();
@@ -1384,7 +1382,7 @@ public class TNumber {
     public TNumber Length() {
         if (obj is TMatrix) {
             TMatrix num = (TMatrix)obj;
-            return (TNumber)(num.Length());
+            return num.Length();
         }
         throw new SSException(Error.NotArray);
     }
@@ -1468,7 +1466,7 @@ public class TNumber {
                 if (num.unit.GetLength(1) != otherValue[i].unit.GetLength(1)) throw new SSException(Error.IncorrectInput);
                 length += otherValue[i].unit.GetLength(0);
             }
-            return (TMatrix)(num.Stack(otherValue, length));
+            return num.Stack(otherValue, length);
         } else if (obj is TSystem) {
             // A TSystem cannot be stacked, neither as the receiver nor as an argument.
             throw new SSException(Error.IncorrectInput);
@@ -1499,7 +1497,7 @@ public class TNumber {
                 if (num.unit.GetLength(0) != otherValue[i].unit.GetLength(0)) throw new SSException(Error.IncorrectInput);
                 length += otherValue[i].unit.GetLength(1);
             }
-            return (TMatrix)(num.Augment(otherValue, length));
+            return num.Augment(otherValue, length);
         } else if (obj is TSystem) {
             throw new SSException(Error.IncorrectInput);
         } else {
@@ -1652,8 +1650,7 @@ public class TNumber {
     /// </summary>
     public EquImage[] ToEI() {
         if (obj is TDouble) {
-            String2ArrayOfEquImage tmp = new String2ArrayOfEquImage();
-            return tmp.Convert(this.ToString());
+            return new String2ArrayOfEquImage().Convert(this.ToString());
         } else if (obj is TDrob) {
             TDrob num = (TDrob)obj;
             return num.ToEI();
@@ -1705,7 +1702,7 @@ public class TNumber {
     /// TDouble, and a TComplex result with zero imaginary part comes back as a real value.
     /// </summary>
     public static implicit operator TNumber(int value) {
-        return new TNumber((double)value);
+        return new TNumber(value);
     }
     public static implicit operator TNumber(double value) {
         return new TNumber(value);
@@ -1741,87 +1738,87 @@ public class TNumber {
     public static TNumber operator +(TNumber c1, TNumber c2) {
         if (c1.obj is TDouble) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TDouble)c1.obj + (TDouble)c2.obj);
+                return (TDouble)c1.obj + (TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TDrob)(TDouble)c1.obj + (TDrob)c2.obj);
+                return (TDrob)(TDouble)c1.obj + (TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TInfinity)(TDouble)c1.obj + (TInfinity)c2.obj);
+                return (TInfinity)(TDouble)c1.obj + (TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)(TDouble)c1.obj + (TComplex)c2.obj);
+                return (TComplex)(TDouble)c1.obj + (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)(TDouble)c1.obj + (TMatrix)c2.obj);
+                return (TComplex)(TDouble)c1.obj + (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TDouble)c1.obj + (TSystem)c2.obj);
+                return (TSystem)(TDouble)c1.obj + (TSystem)c2.obj;
             }
         } else if (c1.obj is TDrob) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TDrob)c1.obj + (TDrob)(TDouble)c2.obj);
+                return (TDrob)c1.obj + (TDrob)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TDrob)c1.obj + (TDrob)c2.obj);
+                return (TDrob)c1.obj + (TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TInfinity)(TDrob)c1.obj + (TInfinity)c2.obj);
+                return (TInfinity)(TDrob)c1.obj + (TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)(TDrob)c1.obj + (TComplex)c2.obj);
+                return (TComplex)(TDrob)c1.obj + (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)(TDrob)c1.obj + (TMatrix)c2.obj);
+                return (TComplex)(TDrob)c1.obj + (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TDrob)c1.obj + (TSystem)c2.obj);
+                return (TSystem)(TDrob)c1.obj + (TSystem)c2.obj;
             }
         } else if (c1.obj is TInfinity) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TInfinity)c1.obj + (TInfinity)(TDouble)c2.obj);
+                return (TInfinity)c1.obj + (TInfinity)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TInfinity)c1.obj + (TInfinity)(TDrob)c2.obj);
+                return (TInfinity)c1.obj + (TInfinity)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TInfinity)c1.obj + (TInfinity)c2.obj);
+                return (TInfinity)c1.obj + (TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)(TInfinity)c1.obj + (TComplex)c2.obj);
+                return (TComplex)(TInfinity)c1.obj + (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)(TInfinity)c1.obj + (TMatrix)c2.obj);
+                return (TComplex)(TInfinity)c1.obj + (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TInfinity)c1.obj + (TSystem)c2.obj);
+                return (TSystem)(TInfinity)c1.obj + (TSystem)c2.obj;
             }
         } else if (c1.obj is TComplex) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TComplex)c1.obj + (TComplex)(TDouble)c2.obj);
+                return (TComplex)c1.obj + (TComplex)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TComplex)c1.obj + (TComplex)(TDrob)c2.obj);
+                return (TComplex)c1.obj + (TComplex)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TComplex)c1.obj + (TComplex)(TInfinity)c2.obj);
+                return (TComplex)c1.obj + (TComplex)(TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)c1.obj + (TComplex)c2.obj);
+                return (TComplex)c1.obj + (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)c1.obj + (TMatrix)c2.obj);
+                return (TComplex)c1.obj + (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TComplex)c1.obj + (TSystem)c2.obj);
+                return (TSystem)(TComplex)c1.obj + (TSystem)c2.obj;
             }
         } else if (c1.obj is TMatrix) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TMatrix)c1.obj + (TComplex)(TDouble)c2.obj);
+                return (TMatrix)c1.obj + (TComplex)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TMatrix)c1.obj + (TComplex)(TDrob)c2.obj);
+                return (TMatrix)c1.obj + (TComplex)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TMatrix)c1.obj + (TComplex)(TInfinity)c2.obj);
+                return (TMatrix)c1.obj + (TComplex)(TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TMatrix)c1.obj + (TComplex)c2.obj);
+                return (TMatrix)c1.obj + (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TMatrix)c1.obj + (TMatrix)c2.obj);
+                return (TMatrix)c1.obj + (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TMatrix)c1.obj + (TSystem)c2.obj);
+                return (TSystem)(TMatrix)c1.obj + (TSystem)c2.obj;
             }
         } else if (c1.obj is TSystem) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TSystem)c1.obj + (TSystem)(TDouble)c2.obj);
+                return (TSystem)c1.obj + (TSystem)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TSystem)c1.obj + (TSystem)(TDrob)c2.obj);
+                return (TSystem)c1.obj + (TSystem)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TSystem)c1.obj + (TSystem)(TInfinity)c2.obj);
+                return (TSystem)c1.obj + (TSystem)(TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TSystem)c1.obj + (TSystem)(TComplex)c2.obj);
+                return (TSystem)c1.obj + (TSystem)(TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TSystem)c1.obj + (TSystem)(TMatrix)c2.obj);
+                return (TSystem)c1.obj + (TSystem)(TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)c1.obj + (TSystem)c2.obj);
+                return (TSystem)c1.obj + (TSystem)c2.obj;
             }
         }
         throw new SSException(Error.IncorrectType);
@@ -1833,87 +1830,87 @@ public class TNumber {
     public static TNumber operator -(TNumber c1, TNumber c2) {
         if (c1.obj is TDouble) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TDouble)c1.obj - (TDouble)c2.obj);
+                return (TDouble)c1.obj - (TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TDrob)(TDouble)c1.obj - (TDrob)c2.obj);
+                return (TDrob)(TDouble)c1.obj - (TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TInfinity)(TDouble)c1.obj - (TInfinity)c2.obj);
+                return (TInfinity)(TDouble)c1.obj - (TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)(TDouble)c1.obj - (TComplex)c2.obj);
+                return (TComplex)(TDouble)c1.obj - (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)(TDouble)c1.obj - (TMatrix)c2.obj);
+                return (TComplex)(TDouble)c1.obj - (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TDouble)c1.obj - (TSystem)c2.obj);
+                return (TSystem)(TDouble)c1.obj - (TSystem)c2.obj;
             }
         } else if (c1.obj is TDrob) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TDrob)c1.obj - (TDrob)(TDouble)c2.obj);
+                return (TDrob)c1.obj - (TDrob)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TDrob)c1.obj - (TDrob)c2.obj);
+                return (TDrob)c1.obj - (TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TInfinity)(TDrob)c1.obj - (TInfinity)c2.obj);
+                return (TInfinity)(TDrob)c1.obj - (TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)(TDrob)c1.obj - (TComplex)c2.obj);
+                return (TComplex)(TDrob)c1.obj - (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)(TDrob)c1.obj - (TMatrix)c2.obj);
+                return (TComplex)(TDrob)c1.obj - (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TDrob)c1.obj - (TSystem)c2.obj);
+                return (TSystem)(TDrob)c1.obj - (TSystem)c2.obj;
             }
         } else if (c1.obj is TInfinity) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TInfinity)c1.obj - (TInfinity)(TDouble)c2.obj);
+                return (TInfinity)c1.obj - (TInfinity)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TInfinity)c1.obj - (TInfinity)(TDrob)c2.obj);
+                return (TInfinity)c1.obj - (TInfinity)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TInfinity)c1.obj - (TInfinity)c2.obj);
+                return (TInfinity)c1.obj - (TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)(TInfinity)c1.obj - (TComplex)c2.obj);
+                return (TComplex)(TInfinity)c1.obj - (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)(TInfinity)c1.obj - (TMatrix)c2.obj);
+                return (TComplex)(TInfinity)c1.obj - (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TInfinity)c1.obj - (TSystem)c2.obj);
+                return (TSystem)(TInfinity)c1.obj - (TSystem)c2.obj;
             }
         } else if (c1.obj is TComplex) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TComplex)c1.obj - (TComplex)(TDouble)c2.obj);
+                return (TComplex)c1.obj - (TComplex)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TComplex)c1.obj - (TComplex)(TDrob)c2.obj);
+                return (TComplex)c1.obj - (TComplex)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TComplex)c1.obj - (TComplex)(TInfinity)c2.obj);
+                return (TComplex)c1.obj - (TComplex)(TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)c1.obj - (TComplex)c2.obj);
+                return (TComplex)c1.obj - (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)c1.obj - (TMatrix)c2.obj);
+                return (TComplex)c1.obj - (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TComplex)c1.obj - (TSystem)c2.obj);
+                return (TSystem)(TComplex)c1.obj - (TSystem)c2.obj;
             }
         } else if (c1.obj is TMatrix) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TMatrix)c1.obj - (TComplex)(TDouble)c2.obj);
+                return (TMatrix)c1.obj - (TComplex)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TMatrix)c1.obj - (TComplex)(TDrob)c2.obj);
+                return (TMatrix)c1.obj - (TComplex)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TMatrix)c1.obj - (TComplex)(TInfinity)c2.obj);
+                return (TMatrix)c1.obj - (TComplex)(TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TMatrix)c1.obj - (TComplex)c2.obj);
+                return (TMatrix)c1.obj - (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TMatrix)c1.obj - (TMatrix)c2.obj);
+                return (TMatrix)c1.obj - (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TMatrix)c1.obj - (TSystem)c2.obj);
+                return (TSystem)(TMatrix)c1.obj - (TSystem)c2.obj;
             }
         } else if (c1.obj is TSystem) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TSystem)c1.obj - (TSystem)(TDouble)c2.obj);
+                return (TSystem)c1.obj - (TSystem)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TSystem)c1.obj - (TSystem)(TDrob)c2.obj);
+                return (TSystem)c1.obj - (TSystem)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TSystem)c1.obj - (TSystem)(TInfinity)c2.obj);
+                return (TSystem)c1.obj - (TSystem)(TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TSystem)c1.obj - (TSystem)(TComplex)c2.obj);
+                return (TSystem)c1.obj - (TSystem)(TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TSystem)c1.obj - (TSystem)(TMatrix)c2.obj);
+                return (TSystem)c1.obj - (TSystem)(TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)c1.obj - (TSystem)c2.obj);
+                return (TSystem)c1.obj - (TSystem)c2.obj;
             }
         }
         throw new SSException(Error.IncorrectType);
@@ -1925,87 +1922,87 @@ public class TNumber {
     public static TNumber operator *(TNumber c1, TNumber c2) {
         if (c1.obj is TDouble) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TDouble)c1.obj * (TDouble)c2.obj);
+                return (TDouble)c1.obj * (TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TDrob)(TDouble)c1.obj * (TDrob)c2.obj);
+                return (TDrob)(TDouble)c1.obj * (TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TInfinity)(TDouble)c1.obj * (TInfinity)c2.obj);
+                return (TInfinity)(TDouble)c1.obj * (TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)(TDouble)c1.obj * (TComplex)c2.obj);
+                return (TComplex)(TDouble)c1.obj * (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)(TDouble)c1.obj * (TMatrix)c2.obj);
+                return (TComplex)(TDouble)c1.obj * (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TDouble)c1.obj * (TSystem)c2.obj);
+                return (TSystem)(TDouble)c1.obj * (TSystem)c2.obj;
             }
         } else if (c1.obj is TDrob) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TDrob)c1.obj * (TDrob)(TDouble)c2.obj);
+                return (TDrob)c1.obj * (TDrob)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TDrob)c1.obj * (TDrob)c2.obj);
+                return (TDrob)c1.obj * (TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TInfinity)(TDrob)c1.obj * (TInfinity)c2.obj);
+                return (TInfinity)(TDrob)c1.obj * (TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)(TDrob)c1.obj * (TComplex)c2.obj);
+                return (TComplex)(TDrob)c1.obj * (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)(TDrob)c1.obj * (TMatrix)c2.obj);
+                return (TComplex)(TDrob)c1.obj * (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TDrob)c1.obj * (TSystem)c2.obj);
+                return (TSystem)(TDrob)c1.obj * (TSystem)c2.obj;
             }
         } else if (c1.obj is TInfinity) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TInfinity)c1.obj * (TInfinity)(TDouble)c2.obj);
+                return (TInfinity)c1.obj * (TInfinity)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TInfinity)c1.obj * (TInfinity)(TDrob)c2.obj);
+                return (TInfinity)c1.obj * (TInfinity)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TInfinity)c1.obj * (TInfinity)c2.obj);
+                return (TInfinity)c1.obj * (TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)(TInfinity)c1.obj * (TComplex)c2.obj);
+                return (TComplex)(TInfinity)c1.obj * (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)(TInfinity)c1.obj * (TMatrix)c2.obj);
+                return (TComplex)(TInfinity)c1.obj * (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TInfinity)c1.obj * (TSystem)c2.obj);
+                return (TSystem)(TInfinity)c1.obj * (TSystem)c2.obj;
             }
         } else if (c1.obj is TComplex) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TComplex)c1.obj * (TComplex)(TDouble)c2.obj);
+                return (TComplex)c1.obj * (TComplex)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TComplex)c1.obj * (TComplex)(TDrob)c2.obj);
+                return (TComplex)c1.obj * (TComplex)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TComplex)c1.obj * (TComplex)(TInfinity)c2.obj);
+                return (TComplex)c1.obj * (TComplex)(TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)c1.obj * (TComplex)c2.obj);
+                return (TComplex)c1.obj * (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)c1.obj * (TMatrix)c2.obj);
+                return (TComplex)c1.obj * (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TComplex)c1.obj * (TSystem)c2.obj);
+                return (TSystem)(TComplex)c1.obj * (TSystem)c2.obj;
             }
         } else if (c1.obj is TMatrix) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TMatrix)c1.obj * (TComplex)(TDouble)c2.obj);
+                return (TMatrix)c1.obj * (TComplex)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TMatrix)c1.obj * (TComplex)(TDrob)c2.obj);
+                return (TMatrix)c1.obj * (TComplex)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TMatrix)c1.obj * (TComplex)(TInfinity)c2.obj);
+                return (TMatrix)c1.obj * (TComplex)(TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TMatrix)c1.obj * (TComplex)c2.obj);
+                return (TMatrix)c1.obj * (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TMatrix)c1.obj * (TMatrix)c2.obj);
+                return (TMatrix)c1.obj * (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TMatrix)c1.obj * (TSystem)c2.obj);
+                return (TSystem)(TMatrix)c1.obj * (TSystem)c2.obj;
             }
         } else if (c1.obj is TSystem) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TSystem)c1.obj * (TSystem)(TDouble)c2.obj);
+                return (TSystem)c1.obj * (TSystem)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TSystem)c1.obj * (TSystem)(TDrob)c2.obj);
+                return (TSystem)c1.obj * (TSystem)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TSystem)c1.obj * (TSystem)(TInfinity)c2.obj);
+                return (TSystem)c1.obj * (TSystem)(TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TSystem)c1.obj * (TSystem)(TComplex)c2.obj);
+                return (TSystem)c1.obj * (TSystem)(TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TSystem)c1.obj * (TSystem)(TMatrix)c2.obj);
+                return (TSystem)c1.obj * (TSystem)(TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)c1.obj * (TSystem)c2.obj);
+                return (TSystem)c1.obj * (TSystem)c2.obj;
             }
         }
         throw new SSException(Error.IncorrectType);
@@ -2017,87 +2014,87 @@ public class TNumber {
     public static TNumber operator /(TNumber c1, TNumber c2) {
         if (c1.obj is TDouble) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TDouble)c1.obj / (TDouble)c2.obj);
+                return (TDouble)c1.obj / (TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TDrob)(TDouble)c1.obj / (TDrob)c2.obj);
+                return (TDrob)(TDouble)c1.obj / (TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TInfinity)(TDouble)c1.obj / (TInfinity)c2.obj);
+                return (TInfinity)(TDouble)c1.obj / (TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)(TDouble)c1.obj / (TComplex)c2.obj);
+                return (TComplex)(TDouble)c1.obj / (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)(TDouble)c1.obj / (TMatrix)c2.obj);
+                return (TComplex)(TDouble)c1.obj / (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TDouble)c1.obj / (TSystem)c2.obj);
+                return (TSystem)(TDouble)c1.obj / (TSystem)c2.obj;
             }
         } else if (c1.obj is TDrob) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TDrob)c1.obj / (TDrob)(TDouble)c2.obj);
+                return (TDrob)c1.obj / (TDrob)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TDrob)c1.obj / (TDrob)c2.obj);
+                return (TDrob)c1.obj / (TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TInfinity)(TDrob)c1.obj / (TInfinity)c2.obj);
+                return (TInfinity)(TDrob)c1.obj / (TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)(TDrob)c1.obj / (TComplex)c2.obj);
+                return (TComplex)(TDrob)c1.obj / (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)(TDrob)c1.obj / (TMatrix)c2.obj);
+                return (TComplex)(TDrob)c1.obj / (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TDrob)c1.obj / (TSystem)c2.obj);
+                return (TSystem)(TDrob)c1.obj / (TSystem)c2.obj;
             }
         } else if (c1.obj is TInfinity) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TInfinity)c1.obj / (TInfinity)(TDouble)c2.obj);
+                return (TInfinity)c1.obj / (TInfinity)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TInfinity)c1.obj / (TInfinity)(TDrob)c2.obj);
+                return (TInfinity)c1.obj / (TInfinity)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TInfinity)c1.obj / (TInfinity)c2.obj);
+                return (TInfinity)c1.obj / (TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)(TInfinity)c1.obj / (TComplex)c2.obj);
+                return (TComplex)(TInfinity)c1.obj / (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)(TInfinity)c1.obj / (TMatrix)c2.obj);
+                return (TComplex)(TInfinity)c1.obj / (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TInfinity)c1.obj / (TSystem)c2.obj);
+                return (TSystem)(TInfinity)c1.obj / (TSystem)c2.obj;
             }
         } else if (c1.obj is TComplex) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TComplex)c1.obj / (TComplex)(TDouble)c2.obj);
+                return (TComplex)c1.obj / (TComplex)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TComplex)c1.obj / (TComplex)(TDrob)c2.obj);
+                return (TComplex)c1.obj / (TComplex)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TComplex)c1.obj / (TComplex)(TInfinity)c2.obj);
+                return (TComplex)c1.obj / (TComplex)(TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TComplex)c1.obj / (TComplex)c2.obj);
+                return (TComplex)c1.obj / (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TComplex)c1.obj / (TMatrix)c2.obj);
+                return (TComplex)c1.obj / (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TComplex)c1.obj / (TSystem)c2.obj);
+                return (TSystem)(TComplex)c1.obj / (TSystem)c2.obj;
             }
         } else if (c1.obj is TMatrix) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TMatrix)c1.obj / (TComplex)(TDouble)c2.obj);
+                return (TMatrix)c1.obj / (TComplex)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TMatrix)c1.obj / (TComplex)(TDrob)c2.obj);
+                return (TMatrix)c1.obj / (TComplex)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TMatrix)c1.obj / (TComplex)(TInfinity)c2.obj);
+                return (TMatrix)c1.obj / (TComplex)(TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TMatrix)c1.obj / (TComplex)c2.obj);
+                return (TMatrix)c1.obj / (TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TMatrix)c1.obj / (TMatrix)c2.obj);
+                return (TMatrix)c1.obj / (TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)(TMatrix)c1.obj / (TSystem)c2.obj);
+                return (TSystem)(TMatrix)c1.obj / (TSystem)c2.obj;
             }
         } else if (c1.obj is TSystem) {
             if (c2.obj is TDouble) {
-                return (TNumber)((TSystem)c1.obj / (TSystem)(TDouble)c2.obj);
+                return (TSystem)c1.obj / (TSystem)(TDouble)c2.obj;
             } else if (c2.obj is TDrob) {
-                return (TNumber)((TSystem)c1.obj / (TSystem)(TDrob)c2.obj);
+                return (TSystem)c1.obj / (TSystem)(TDrob)c2.obj;
             } else if (c2.obj is TInfinity) {
-                return (TNumber)((TSystem)c1.obj / (TSystem)(TInfinity)c2.obj);
+                return (TSystem)c1.obj / (TSystem)(TInfinity)c2.obj;
             } else if (c2.obj is TComplex) {
-                return (TNumber)((TSystem)c1.obj / (TSystem)(TComplex)c2.obj);
+                return (TSystem)c1.obj / (TSystem)(TComplex)c2.obj;
             } else if (c2.obj is TMatrix) {
-                return (TNumber)((TSystem)c1.obj / (TSystem)(TMatrix)c2.obj);
+                return (TSystem)c1.obj / (TSystem)(TMatrix)c2.obj;
             } else if (c2.obj is TSystem) {
-                return (TNumber)((TSystem)c1.obj / (TSystem)c2.obj);
+                return (TSystem)c1.obj / (TSystem)c2.obj;
             }
         }
         throw new SSException(Error.IncorrectType);

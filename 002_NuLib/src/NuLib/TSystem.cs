@@ -97,15 +97,13 @@ namespace NuLib
             {
                 for (int j = 0; j < matrix.Length; j++)
                 {
-                    TNumber n1 = matrix[j];
-                    TNumber n2 = value.matrix[i];
-                    TNumber r = n1.Power(n2);
+                    TNumber r = matrix[j].Power(value.matrix[i]);
                     if (r.obj is TSystem)
                     {
-                        TSystem _r = (TSystem)r;
-                        for (int k = 0; k < _r.matrix.Length; k++)
+                        TSystem powers = (TSystem)r;
+                        for (int k = 0; k < powers.matrix.Length; k++)
                         {
-                            stack.Push(_r.matrix[k]);
+                            stack.Push(powers.matrix[k]);
                         }
                     }
                     else
@@ -116,13 +114,12 @@ namespace NuLib
             }
             // Popping fills from the last index down, which restores push order: pushes a, b, c
             // give {a, b, c}.
-            TSystem _result = new TSystem(new TNumber[stack.Count]);
-            int c = stack.Count;
-            for (int i = c - 1; i >= 0; i--)
+            TSystem result = new TSystem(new TNumber[stack.Count]);
+            for (int i = stack.Count - 1; i >= 0; i--)
             {
-                _result.matrix[i] = (TNumber)stack.Pop();
+                result.matrix[i] = (TNumber)stack.Pop();
             }
-            return new TNumber(_result);
+            return new TNumber(result);
         }
 
         /// <summary>
@@ -534,7 +531,7 @@ namespace NuLib
         /// <summary>
         /// Order matters: {1, 2} and {2, 1} are not equal. Elements are compared with TNumber's !=.
         /// </summary>
-        static bool IsEqueal(TSystem c1, TSystem c2)
+        static bool IsEqual(TSystem c1, TSystem c2)
         {  
             if (c1.matrix.Length != c2.matrix.Length)
             {
@@ -550,9 +547,9 @@ namespace NuLib
             return true;
         }
 
-        static bool IsNotEqueal(TSystem c1, TSystem c2)
+        static bool IsNotEqual(TSystem c1, TSystem c2)
         {
-            return !IsEqueal(c1, c2);
+            return !IsEqual(c1, c2);
         }
 
         #endregion
@@ -629,8 +626,7 @@ namespace NuLib
             // Three extra slots at the end hold the trailer: the element count, the operand 1 and
             // the Sys call.
             EquImage[] result = new EquImage[stack.Count + 3];
-            int k = stack.Count;
-            for (int i = k - 1; i >= 0; i--)
+            for (int i = stack.Count - 1; i >= 0; i--)
             {
                 result[i] = (EquImage)stack.Pop();
             }
@@ -761,12 +757,12 @@ namespace NuLib
 
         public static bool operator ==(TSystem c1, TSystem c2)
         {
-            return IsEqueal(c1, c2);
+            return IsEqual(c1, c2);
         }
 
         public static bool operator !=(TSystem c1, TSystem c2)
         {
-            return IsNotEqueal(c1, c2);
+            return IsNotEqual(c1, c2);
         }
 
         #endregion
