@@ -12,7 +12,6 @@ namespace TalviMex.Math.Numeric
 	/// </summary>
 	public class TDouble : BaseEntry
 	{
-		#region "EXISTING CODE"
 		public bool isText;
 		private double d;
 		public string Text;
@@ -430,7 +429,6 @@ namespace TalviMex.Math.Numeric
 					return MathMethods.SetUserSeparator(s + "*10^{" + val.ToString() + "}") + unit;
 			}
 		}
-		#endregion
 		#endregion
 	}
 }

@@ -12,7 +12,6 @@ namespace TalviMex.Math.Numeric
 	/// </summary>
 	public class TFraction : BaseEntry
 	{
-		#region "EXISTING CODE"
 		public TDouble num;
 		public TDouble den;
 
@@ -610,7 +609,6 @@ namespace TalviMex.Math.Numeric
 			return new TDouble((this.num.D) / (this.den.D)).ToString(decimalPlaces, fractionType) + unit;
 		}
 
-		#endregion
 		#endregion
 	}
 }
