@@ -87,8 +87,8 @@ namespace TalviMex.Math.Numeric
 			// skipped.
 			if (den.D != 1 && num.D != 1)
 			{
-				double a = System.Math.Abs((double)num.D);
-				double b = System.Math.Abs((double)den.D);
+				double a = System.Math.Abs(num.D);
+				double b = System.Math.Abs(den.D);
 				while (a != 0 && b != 0)
 				{
 					if (a > b)
@@ -384,7 +384,7 @@ namespace TalviMex.Math.Numeric
 
 		public static TNumber operator /(TFraction c1, TFraction c2)
 		{
-			TFraction first = new TFraction((TDouble)c1.num.D, (TDouble)(TDouble)c2.num.D);
+			TFraction first = new TFraction((TDouble)c1.num.D, (TDouble)c2.num.D);
 			TFraction second = new TFraction((TDouble)c2.den.D, (TDouble)c1.den.D);
 			TFraction val = new TFraction((TDouble)(first.num.D * second.num.D), (TDouble)(second.den.D * first.den.D));
 			val.Units = c1.Units / c2.Units;
@@ -440,7 +440,7 @@ namespace TalviMex.Math.Numeric
 			else
 				if (System.Math.Abs(val) == System.Math.PI && GlobalParams.AnglesTypeMath != AnglesType.Degree)
 					return (TNumber)0.0;
-			return (TNumber)(double)System.Math.Sin(GlobalParams.AnglesTypeMath == AnglesType.Degree ? val * Constants.cp.ToDouble() : val);
+			return (TNumber)System.Math.Sin(GlobalParams.AnglesTypeMath == AnglesType.Degree ? val * Constants.cp.ToDouble() : val);
 		}
 
 		/// <summary>
@@ -454,7 +454,7 @@ namespace TalviMex.Math.Numeric
 			else
 				if (System.Math.Abs(val) == System.Math.PI / 2 && GlobalParams.AnglesTypeMath != AnglesType.Degree)
 					return (TNumber)0.0;
-			return (TNumber)(double)System.Math.Cos(GlobalParams.AnglesTypeMath == AnglesType.Degree ? val * Constants.cp.ToDouble() : val);
+			return (TNumber)System.Math.Cos(GlobalParams.AnglesTypeMath == AnglesType.Degree ? val * Constants.cp.ToDouble() : val);
 		}
 
 		public TNumber Tan()
@@ -465,7 +465,7 @@ namespace TalviMex.Math.Numeric
 			else
 				if (System.Math.Abs(val) == System.Math.PI && GlobalParams.AnglesTypeMath != AnglesType.Degree)
 					return (TNumber)0.0;
-			return (TNumber)(double)System.Math.Tan(GlobalParams.AnglesTypeMath == AnglesType.Degree ? val * Constants.cp.ToDouble() : val);
+			return (TNumber)System.Math.Tan(GlobalParams.AnglesTypeMath == AnglesType.Degree ? val * Constants.cp.ToDouble() : val);
 		}
 
 		/// <summary>
@@ -479,7 +479,7 @@ namespace TalviMex.Math.Numeric
 			else
 				if (System.Math.Abs(val) == System.Math.PI / 2 && GlobalParams.AnglesTypeMath != AnglesType.Degree)
 					return (TNumber)0.0;
-			return (TNumber)(double)(1 / System.Math.Tan(GlobalParams.AnglesTypeMath == AnglesType.Degree ? val * Constants.cp.ToDouble() : val));
+			return (TNumber)(1 / System.Math.Tan(GlobalParams.AnglesTypeMath == AnglesType.Degree ? val * Constants.cp.ToDouble() : val));
 		}
 
 		/// <summary>
@@ -538,7 +538,7 @@ namespace TalviMex.Math.Numeric
 
 		public override double ToDouble()
 		{
-			return (double)num.D / (double)den.D;
+			return num.D / den.D;
 		}
 
 		public override string ToString(int decimalPlaces, FractionsType fractionType)
