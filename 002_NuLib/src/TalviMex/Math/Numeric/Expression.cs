@@ -335,7 +335,7 @@ namespace TalviMex.Math.Numeric {
 				} else if (value.Text == Function.Polyroots + "2") {
 					finish[finishNum - 1] = finish[finishNum - 1].Polyroots2();
 				} else if (value.Text == Function.Exp) {
-					finish[finishNum - 1] = (TNumber)(new TDouble(2.7182818284590451d)).Pow(finish[finishNum - 1].obj);
+					finish[finishNum - 1] = (TNumber)(new TDouble(System.Math.E)).Pow(finish[finishNum - 1].obj);
 				} else if (value.Text == Function.Max) {
 					finish[finishNum - 1] = finish[finishNum - 1].Max();
 				} else if (value.Text == Function.Min) {
