@@ -405,8 +405,7 @@ namespace TalviMex.Math.Numeric {
 				} else if (value.Text == Function.Mat && value.ChildCount >= 3 && value.ChildCount == Convert.ToInt32((finish[finishNum - 2].obj.ToDouble() * finish[finishNum - 1].obj.ToDouble())) + 2) {
 					int MatDimension1 = Convert.ToInt32((finish[finishNum - 2].obj.ToDouble()));
 					int MatDimension2 = Convert.ToInt32((finish[finishNum - 1].obj.ToDouble()));
-					TNumber[,] grid1 = new TNumber[MatDimension1, MatDimension2];
-					TMatrix matr1 = new TMatrix(grid1);
+					TMatrix matr1 = new TMatrix(new TNumber[MatDimension1, MatDimension2]);
 					for (int t1 = 0; t1 < MatDimension2; t1++) {
 						for (int s1 = 0; s1 < MatDimension1; s1++) {
 							// The elements are read in row-major order from the first argument's
@@ -438,8 +437,7 @@ namespace TalviMex.Math.Numeric {
 								SysDimension++;
 							}
 						}
-						TNumber[] grid1 = new TNumber[SysDimension];
-						TSystem syst1 = new TSystem(grid1);
+						TSystem syst1 = new TSystem(new TNumber[SysDimension]);
 						// Second pass: entries are copied in argument order, with nested systems
 						// expanded in place. For entries (a, (b,c)) the result is (a,b,c).
 						for (int t1 = 0; t1 < dimension; t1++) {
@@ -498,8 +496,7 @@ namespace TalviMex.Math.Numeric {
 					for (int s = 0, count2 = varList.Length; s < count2; s++) {
 						varList[s] = temp[count - count2 + s];
 					}
-					bool res = plugin.NumericEvaluation(value[num], varList, ref fin);
-					if (res) {
+					if (plugin.NumericEvaluation(value[num], varList, ref fin)) {
 						temp[count - value[num].ChildCount] = fin;
 						// The plugin's info is recorded on the store so the result is known to
 						// depend on that plugin.

@@ -524,9 +524,8 @@ namespace TalviMex.Math.Numeric
 		/// </summary>
 		public TNumber Power(TFraction value)
 		{
-			TNumber res = (new TComplex((TComplex)this)).
+			return (new TComplex((TComplex)this)).
 				Power((TNumber)(new TComplex((TComplex)(value))));
-			return res;
 		}
 
 		#region Overrided methods: Clone, ToString

@@ -64,8 +64,7 @@ namespace TalviMex.Math.Numeric
 		{
 			if (value.inf == InfType.val)
 			{
-				TNumber T = new TNumber (value.num, value.den);
-				obj = T.obj;
+				obj = new TNumber (value.num, value.den).obj;
 				obj.Units = new MItem (value.Units);
 			} else obj = value;
 		}
@@ -78,8 +77,7 @@ namespace TalviMex.Math.Numeric
 		{
 			if (value.Im.inf == InfType.val && value.Im.num.D == 0)
 			{
-				TNumber T = new TNumber (value.Re);
-				obj = T.obj;
+				obj = new TNumber (value.Re).obj;
 				obj.Units = new MItem (value.Units);
 			} else obj = value;
 		}

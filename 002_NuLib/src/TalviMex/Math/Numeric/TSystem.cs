@@ -301,9 +301,7 @@ namespace TalviMex.Math.Numeric
             {
                 for (int i = 0; i < this.matrix.Length; i++)
                 {
-                    TNumber el = this.matrix[i];
-                    TNumber el1 = value.matrix[j];
-                    TNumber power = el.Power(el1);
+                    TNumber power = this.matrix[i].Power(value.matrix[j]);
                     // Flattening here keeps systems from nesting inside a system.
                     if (power.obj is TSystem)
                     {
