@@ -49,15 +49,15 @@ namespace TalviMex.Math.Numeric
 			}
 			else
 			{
-				String DD = D.ToString("f99").TrimEnd('0').TrimEnd(GlobalParams.DecimalSymbolSystem);
-				if ((DD).Split(GlobalParams.DecimalSymbolSystem).Length == 2)
+				String text = D.ToString("f99").TrimEnd('0').TrimEnd(GlobalParams.DecimalSymbolSystem);
+				if ((text).Split(GlobalParams.DecimalSymbolSystem).Length == 2)
 				{
-					num = (TDouble)System.Convert.ToDouble(DD.Replace(GlobalParams.DecimalSymbolSystem.ToString(), ""));
-					den = (TDouble)System.Math.Pow(10, (DD).Split(GlobalParams.DecimalSymbolSystem)[1].Length);
+					num = (TDouble)System.Convert.ToDouble(text.Replace(GlobalParams.DecimalSymbolSystem.ToString(), ""));
+					den = (TDouble)System.Math.Pow(10, (text).Split(GlobalParams.DecimalSymbolSystem)[1].Length);
 				}
 				else
 				{
-					num = (TDouble)System.Convert.ToDouble(DD);
+					num = (TDouble)System.Convert.ToDouble(text);
 					den = (TDouble)1;
 				}
 				MakeSimple(ref num, ref den);
@@ -565,8 +565,8 @@ namespace TalviMex.Math.Numeric
 					isShort = true;
 				else
 				{
-					TFraction res1 = new TFraction(System.Math.Round(this.num.D / this.den.D, decimalPlaces + 2));
-					if (!(res1.num.D.ToString().Length >= decimalPlaces && res1.den.D.ToString().Length >= decimalPlaces))
+					TFraction rounded = new TFraction(System.Math.Round(this.num.D / this.den.D, decimalPlaces + 2));
+					if (!(rounded.num.D.ToString().Length >= decimalPlaces && rounded.den.D.ToString().Length >= decimalPlaces))
 						isRounded = true;
 				}
 			}
@@ -579,27 +579,27 @@ namespace TalviMex.Math.Numeric
 
 			if (fractionType == FractionsType.Fraction || isRounded == true)
 			{
-				TNumber res1;
+				TNumber simplest;
 				if (fractionType == FractionsType.Fraction)
-					res1 = new TNumber(this);
+					simplest = new TNumber(this);
 				else
-					res1 = new TNumber((TInfinity)System.Math.Round(this.ToDouble(), decimalPlaces));
-				if (res1.obj is TFraction)
+					simplest = new TNumber((TInfinity)System.Math.Round(this.ToDouble(), decimalPlaces));
+				if (simplest.obj is TFraction)
 				{
-					TFraction num1 = (TFraction)res1.obj;
+					TFraction rebuilt = (TFraction)simplest.obj;
 					// If the rebuilt fraction needs longer parts than the stored one, the stored
 					// fraction is shown instead.
-					if (this.den.D != 1 && ((num1.num.D.ToString()).Length > num.D.ToString().Length || (num1.den.D.ToString()).Length > den.D.ToString().Length))
+					if (this.den.D != 1 && ((rebuilt.num.D.ToString()).Length > num.D.ToString().Length || (rebuilt.den.D.ToString()).Length > den.D.ToString().Length))
 					{
 						s = (num.D < 0) ? "-" : "";
 						return s + "{" + num.ToString(decimalPlaces, fractionType).TrimStart('-') + "}/{" + den.ToString(decimalPlaces, fractionType) + "}" + unit;
 					}
-					s = (num1.num.D < 0) ? "-" : "";
-					return (s + "{" + num1.num.ToString(decimalPlaces, fractionType).TrimStart('-') + "}/{" + num1.den.ToString(decimalPlaces, fractionType) + "}" + unit);
+					s = (rebuilt.num.D < 0) ? "-" : "";
+					return (s + "{" + rebuilt.num.ToString(decimalPlaces, fractionType).TrimStart('-') + "}/{" + rebuilt.den.ToString(decimalPlaces, fractionType) + "}" + unit);
 				}
-				else if (res1.obj is TDouble)
+				else if (simplest.obj is TDouble)
 				{
-					TDouble rez = (TDouble)res1.obj;
+					TDouble rez = (TDouble)simplest.obj;
 					return rez.ToString(decimalPlaces, fractionType) + unit;
 				}
 				else throw new EvaluationException(Error.CantDetermine);
