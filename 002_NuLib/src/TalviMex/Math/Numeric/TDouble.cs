@@ -413,20 +413,20 @@ namespace TalviMex.Math.Numeric
 				else
 					unit = "*" + unit;
 				// Formats in exponent form first to find the power of ten, e.g. 12345 with 2
-				// places gives "1.23E+004", so val = 4.
+				// places gives "1.23E+004", so exponent = 4.
 				string res = this.D.ToString("E" + decimalPlaces);
-				string[] resMas = res.Split('E');
-				string s = MathMethods.LongNumber(resMas[0]);
-				int val = System.Convert.ToInt32(resMas[1]);
-				if (s == "0")
-					return s;
+				string[] parts = res.Split('E');
+				string mantissa = MathMethods.LongNumber(parts[0]);
+				int exponent = System.Convert.ToInt32(parts[1]);
+				if (mantissa == "0")
+					return mantissa;
 				// Plain rounded notation is used while the exponent stays within the decimal
 				// places (negative exponents need one less); otherwise mantissa*10^{exp}, e.g.
 				// 12345 with 2 places gives 1.23*10^{4}.
-				if (System.Math.Abs(val) < decimalPlaces && val < 0 || System.Math.Abs(val) < decimalPlaces + 1 && val >= 0)
+				if (System.Math.Abs(exponent) < decimalPlaces && exponent < 0 || System.Math.Abs(exponent) < decimalPlaces + 1 && exponent >= 0)
 					return MathMethods.SetUserSeparator(MathMethods.LongNumber(System.Math.Round(this.D, decimalPlaces))) + unit;
 				else
-					return MathMethods.SetUserSeparator(s + "*10^{" + val.ToString() + "}") + unit;
+					return MathMethods.SetUserSeparator(mantissa + "*10^{" + exponent.ToString() + "}") + unit;
 			}
 		}
 		#endregion
