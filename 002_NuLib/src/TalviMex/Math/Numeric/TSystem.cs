@@ -581,14 +581,14 @@ namespace TalviMex.Math.Numeric
         }
 
         /// <summary>
-        /// Reports whether the element at inc has the same plain ToString text as any earlier
-        /// element. The comparison is done on text rather than on values. The cost is O(inc), so a
+        /// Reports whether the element at index has the same plain ToString text as any earlier
+        /// element. The comparison is done on text rather than on values. The cost is O(index), so a
         /// full deduplication pass is quadratic.
         /// </summary>
-        private bool Repeat(int inc)
+        private bool Repeat(int index)
         {
-            for (int i = 0; i < inc; i++)
-                if (matrix[i].obj.ToString() == matrix[inc].obj.ToString())
+            for (int i = 0; i < index; i++)
+                if (matrix[i].obj.ToString() == matrix[index].obj.ToString())
                     return true;
             return false;
         }
@@ -641,23 +641,23 @@ namespace TalviMex.Math.Numeric
                 for (int i = 0; i < matrix.Length; i++)
                     if ((SysSettings.List == GlobalParams.SystemItemsType) || (!Repeat(i)))
                     {
-                        Term[] array1 = MatrixToEI((TMatrix)matrix[i], decimalPlaces, fractionType);
-                        for (int j = 0; j < array1.Length; j++)
-                            terms.Push(array1[j]);
+                        Term[] elementTerms = MatrixToEI((TMatrix)matrix[i], decimalPlaces, fractionType);
+                        for (int j = 0; j < elementTerms.Length; j++)
+                            terms.Push(elementTerms[j]);
                         count++;
                     }
                 // Build the term list in postfix order: the element terms, then the visible count,
                 // then "1", then the Sys function with count + 2 arguments. For three kept
                 // elements the last three terms are "3", "1" and Sys/5.
-                Term[] array = new Term[terms.Count + 3];
+                Term[] result = new Term[terms.Count + 3];
                 // The stack returns terms in reverse push order, so filling from the highest index
                 // down puts the first element's terms back at the front.
                 for (int i = terms.Count - 1; i >= 0; i--)
-                    array[i] = (Term)terms.Pop();
-                array[array.Length - 3] = new Term(count.ToString(), TermType.Real, 0);
-                array[array.Length - 2] = new Term("1", TermType.Real, 0);
-                array[array.Length - 1] = new Term(Function.Sys, TermType.Functional, count + 2);
-                return array;
+                    result[i] = (Term)terms.Pop();
+                result[result.Length - 3] = new Term(count.ToString(), TermType.Real, 0);
+                result[result.Length - 2] = new Term("1", TermType.Real, 0);
+                result[result.Length - 1] = new Term(Function.Sys, TermType.Functional, count + 2);
+                return result;
             }
         }
 
