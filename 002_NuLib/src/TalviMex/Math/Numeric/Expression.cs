@@ -61,18 +61,18 @@ namespace TalviMex.Math.Numeric {
 								} else {
 									systm = new TSystem((TInfinity)(finish[finishNum - 1]));
 								}
-								TNumber[] temp = new TNumber[dimension * 2];
+								TNumber[] entries = new TNumber[dimension * 2];
 								for (int t = 0; t < dimension; t++) {
-									temp[t] = systm.matrix[t];
+									entries[t] = systm.matrix[t];
 								}
-								int equalVariable = dimension;
-								int tempVar = 0;
-								while (equalVariable < dimension * 2) {
-									temp[equalVariable] = (TNumber)(0) - systm.matrix[tempVar];
-									equalVariable++;
-									tempVar++;
+								int target = dimension;
+								int source = 0;
+								while (target < dimension * 2) {
+									entries[target] = (TNumber)(0) - systm.matrix[source];
+									target++;
+									source++;
 								}
-								finish[finishNum - 1] = (BaseEntry)new TSystem(temp);
+								finish[finishNum - 1] = (BaseEntry)new TSystem(entries);
 							}
 							break;
 						// Unary % uses the same layout with the signs swapped, so (a,b) becomes
@@ -86,18 +86,18 @@ namespace TalviMex.Math.Numeric {
 								} else {
 									systm = new TSystem((TInfinity)(finish[finishNum - 1]));
 								}
-								TNumber[] temp = new TNumber[dimension * 2];
+								TNumber[] entries = new TNumber[dimension * 2];
 								for (int t = 0; t < dimension; t++) {
-									temp[t] = (TNumber)(0) - systm.matrix[t];
+									entries[t] = (TNumber)(0) - systm.matrix[t];
 								}
-								int equalVariable = dimension;
-								int tempVar = 0;
-								while (equalVariable < dimension * 2) {
-									temp[equalVariable] = systm.matrix[tempVar];
-									equalVariable++;
-									tempVar++;
+								int target = dimension;
+								int source = 0;
+								while (target < dimension * 2) {
+									entries[target] = systm.matrix[source];
+									target++;
+									source++;
 								}
-								finish[finishNum - 1] = (BaseEntry)new TSystem(temp);
+								finish[finishNum - 1] = (BaseEntry)new TSystem(entries);
 							}
 							break;
 						case "~":
@@ -138,18 +138,18 @@ namespace TalviMex.Math.Numeric {
 								} else {
 									systm = new TSystem((TInfinity)(finish[finishNum - 1]));
 								}
-								TNumber[] temp = new TNumber[dimension * 2];
+								TNumber[] entries = new TNumber[dimension * 2];
 								for (int t = 0; t < dimension; t++) {
-									temp[t] = systm.matrix[t];
+									entries[t] = systm.matrix[t];
 								}
-								int equalVariable = dimension;
-								int tempVar = 0;
-								while (equalVariable < dimension * 2) {
-									temp[equalVariable] = (TNumber)(0) - systm.matrix[tempVar];
-									equalVariable++;
-									tempVar++;
+								int target = dimension;
+								int source = 0;
+								while (target < dimension * 2) {
+									entries[target] = (TNumber)(0) - systm.matrix[source];
+									target++;
+									source++;
 								}
-								finish[finishNum - 2] = finish[finishNum - 2] + (BaseEntry)new TSystem(temp);
+								finish[finishNum - 2] = finish[finishNum - 2] + (BaseEntry)new TSystem(entries);
 							}
 							break;
 						case "%": {
@@ -161,18 +161,18 @@ namespace TalviMex.Math.Numeric {
 								} else {
 									systm = new TSystem((TInfinity)(finish[finishNum - 1]));
 								}
-								TNumber[] temp = new TNumber[dimension * 2];
+								TNumber[] entries = new TNumber[dimension * 2];
 								for (int t = 0; t < dimension; t++) {
-									temp[t] = (TNumber)(0) - systm.matrix[t];
+									entries[t] = (TNumber)(0) - systm.matrix[t];
 								}
-								int equalVariable = dimension;
-								int tempVar = 0;
-								while (equalVariable < dimension * 2) {
-									temp[equalVariable] = systm.matrix[tempVar];
-									equalVariable++;
-									tempVar++;
+								int target = dimension;
+								int source = 0;
+								while (target < dimension * 2) {
+									entries[target] = systm.matrix[source];
+									target++;
+									source++;
 								}
-								finish[finishNum - 2] = finish[finishNum - 2] + (BaseEntry)new TSystem(temp);
+								finish[finishNum - 2] = finish[finishNum - 2] + (BaseEntry)new TSystem(entries);
 							}
 							break;
 						case "≡":
@@ -233,17 +233,17 @@ namespace TalviMex.Math.Numeric {
 			if (value.Text == Function.Stack) {
 				// Stack and Augment take any number of arguments. The first is the receiver and
 				// the remaining ChildCount-1 are passed in their original order.
-				TNumber[] temp = new TNumber[value.ChildCount - 1];
+				TNumber[] args = new TNumber[value.ChildCount - 1];
 				for (int t = value.ChildCount - 1, s = 0; t > 0; t--, s++) {
-					temp[s] = finish[finishNum - t];
+					args[s] = finish[finishNum - t];
 				}
-				finish[finishNum - value.ChildCount] = (BaseEntry)finish[finishNum - value.ChildCount].Stack(temp);
+				finish[finishNum - value.ChildCount] = (BaseEntry)finish[finishNum - value.ChildCount].Stack(args);
 			} else if (value.Text == Function.Augment) {
-				TNumber[] temp = new TNumber[value.ChildCount - 1];
+				TNumber[] args = new TNumber[value.ChildCount - 1];
 				for (int t = value.ChildCount - 1, s = 0; t > 0; t--, s++) {
-					temp[s] = finish[finishNum - t];
+					args[s] = finish[finishNum - t];
 				}
-				finish[finishNum - value.ChildCount] = (BaseEntry)finish[finishNum - value.ChildCount].Augment(temp);
+				finish[finishNum - value.ChildCount] = (BaseEntry)finish[finishNum - value.ChildCount].Augment(args);
 			} else if (value.ChildCount == 1) {
 				if (value.Text == Function.Ln) {
 					finish[finishNum - 1] = finish[finishNum - 1].Ln();
@@ -469,12 +469,12 @@ namespace TalviMex.Math.Numeric {
 		}
 
 		/// <summary>
-		/// Evaluates a term sequence in postfix order, using temp as a value stack whose depth is
+		/// Evaluates a term sequence in postfix order, using stack as the value stack, whose depth is
 		/// count. Each term consumes its ChildCount operands from the top and leaves one result in
-		/// the lowest of those slots. The final result is at temp[0].
+		/// the lowest of those slots. The final result is at stack[0].
 		/// </summary>
 		public static TNumber Calculate(Term[] value, Store store) {
-			TNumber[] temp = new TNumber[value.Length];
+			TNumber[] stack = new TNumber[value.Length];
 			string t;
 			int num = 0, count = 0;
 			while (num < value.Length) {
@@ -494,10 +494,10 @@ namespace TalviMex.Math.Numeric {
 					// ChildCount.
 					TNumber[] varList = new TNumber[value[num].ChildCount];
 					for (int s = 0, count2 = varList.Length; s < count2; s++) {
-						varList[s] = temp[count - count2 + s];
+						varList[s] = stack[count - count2 + s];
 					}
 					if (plugin.NumericEvaluation(value[num], varList, ref fin)) {
-						temp[count - value[num].ChildCount] = fin;
+						stack[count - value[num].ChildCount] = fin;
 						// The plugin's info is recorded on the store so the result is known to
 						// depend on that plugin.
 						store.AddDependence(info.Info);
@@ -513,7 +513,7 @@ namespace TalviMex.Math.Numeric {
 							bool negative = value[num].Text[0] == '-';
 							t = value[num].Text.TrimStart('-');
 							if (t == "∞") {
-								temp[count] = new TNumber(negative ? InfType._inf : InfType.inf);
+								stack[count] = new TNumber(negative ? InfType._inf : InfType.inf);
 							} else {
 								// The named constants e and π are turned into decimal text so that
 								// they go through the same numeric parse as a literal.
@@ -535,42 +535,42 @@ namespace TalviMex.Math.Numeric {
 										// TDouble. The break leaves the switch, so the count
 										// adjustment below still runs.
 										if ((t[0] == '"' && t[t.Length - 1] == '"') || (t[0] == '\'')) {
-											temp[count] = (BaseEntry)new TDouble(t);
+											stack[count] = (BaseEntry)new TDouble(t);
 											break;
 										}
 									}
 									// Any other non-numeric name is an undefined variable. The
 									// call always throws, so nothing is stored.
-									temp[count] = CallOperandException(value[num], num);
+									stack[count] = CallOperandException(value[num], num);
 									break;
 								}
 								if (t == "i") {
-									temp[count] = new TNumber(new TComplex(0d, (double)(negative ? -1 : 1)));
+									stack[count] = new TNumber(new TComplex(0d, (double)(negative ? -1 : 1)));
 								} else {
 									// The locale decimal symbol is swapped for the standard one
 									// before an invariant-culture parse. Without the swap, a text
 									// like "1,5" written under a comma locale would fail or be
 									// misread.
 									double val = Double.Parse(t.Replace(GlobalParams.DecimalSymbol, GlobalParams.DecimalSymbolStandard), System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
-									temp[count] = new TNumber(negative ? -val : val);
+									stack[count] = new TNumber(negative ? -val : val);
 								}
 							}
 							break;
 						case TermType.Operator:
-							DecisionPostfixOperator(value[num], ref num, ref temp, ref count);
+							DecisionPostfixOperator(value[num], ref num, ref stack, ref count);
 							break;
 						case TermType.Function:
-							DecisionPostfixFunction(value[num], ref num, ref temp, ref count);
+							DecisionPostfixFunction(value[num], ref num, ref stack, ref count);
 							break;
 					}
 				}
 				// This keeps the stack depth in step with the term just handled. An operand
 				// (ChildCount 0) raises count by 1, and an n-ary term lowers it by n-1. For "2 3
-				// +", count goes 1, then 2, then back to 1, with the sum at temp[0].
+				// +", count goes 1, then 2, then back to 1, with the sum at stack[0].
 				count -= value[num].ChildCount - 1;
 				num++;
 			}
-			return temp[0];
+			return stack[0];
 		}
 		#endregion
 	}
