@@ -403,27 +403,27 @@ namespace TalviMex.Math.Numeric {
 				} else if (value.Text == Function.Submatrix && value.ChildCount == 5) {
 					finish[finishNum - 5] = finish[finishNum - 5].Submatrix(Convert.ToInt32((finish[finishNum - 4].obj.ToDouble())), Convert.ToInt32((finish[finishNum - 3].obj.ToDouble())), Convert.ToInt32((finish[finishNum - 2].obj.ToDouble())), Convert.ToInt32((finish[finishNum - 1].obj.ToDouble())));
 				} else if (value.Text == Function.Mat && value.ChildCount >= 3 && value.ChildCount == Convert.ToInt32((finish[finishNum - 2].obj.ToDouble() * finish[finishNum - 1].obj.ToDouble())) + 2) {
-					int MatDimension1 = Convert.ToInt32((finish[finishNum - 2].obj.ToDouble()));
-					int MatDimension2 = Convert.ToInt32((finish[finishNum - 1].obj.ToDouble()));
-					TMatrix matr1 = new TMatrix(new TNumber[MatDimension1, MatDimension2]);
-					for (int t1 = 0; t1 < MatDimension2; t1++) {
-						for (int s1 = 0; s1 < MatDimension1; s1++) {
+					int rows = Convert.ToInt32((finish[finishNum - 2].obj.ToDouble()));
+					int cols = Convert.ToInt32((finish[finishNum - 1].obj.ToDouble()));
+					TMatrix matrix = new TMatrix(new TNumber[rows, cols]);
+					for (int t1 = 0; t1 < cols; t1++) {
+						for (int s1 = 0; s1 < rows; s1++) {
 							// The elements are read in row-major order from the first argument's
 							// slot. For a 2x2 matrix with ChildCount 6, element (s1,t1) comes from
 							// finishNum - 6 + s1*2 + t1.
-							int index1 = (s1 * MatDimension2) + t1 + finishNum - (MatDimension1 * MatDimension2 + 2);
-							matr1.unit[s1, t1] = finish[index1];
+							int index = (s1 * cols) + t1 + finishNum - (rows * cols + 2);
+							matrix.unit[s1, t1] = finish[index];
 						}
 					}
 					// The matrix is placed in finish[finishNum] before being copied into the first
 					// argument's slot, which is where the stack rule expects the result.
-					finish[finishNum] = (BaseEntry)matr1;
-					finish[finishNum - (MatDimension1 * MatDimension2 + 2)] = finish[finishNum];
+					finish[finishNum] = (BaseEntry)matrix;
+					finish[finishNum - (rows * cols + 2)] = finish[finishNum];
 				} else if (value.Text == Function.Sys && value.ChildCount >= 3 && value.ChildCount == Convert.ToInt32((finish[finishNum - 2].obj.ToDouble())) + 2) {
 					if (finish[finishNum - 1].obj.ToDouble() * finish[finishNum - 2].obj.ToDouble() != 1) {
 						int dimension = Convert.ToInt32((finish[finishNum - 2].obj.ToDouble()));
 						int SysDimension = 0;
-						int eq = 0;
+						int filled = 0;
 						// First pass: the output size counts each nested system by its length and
 						// every other entry as one, so nested systems are flattened.
 						for (int t1 = 0; t1 < dimension; t1++) {
@@ -437,20 +437,20 @@ namespace TalviMex.Math.Numeric {
 								SysDimension++;
 							}
 						}
-						TSystem syst1 = new TSystem(new TNumber[SysDimension]);
+						TSystem flattened = new TSystem(new TNumber[SysDimension]);
 						// Second pass: entries are copied in argument order, with nested systems
 						// expanded in place. For entries (a, (b,c)) the result is (a,b,c).
 						for (int t1 = 0; t1 < dimension; t1++) {
 							if (finish[t1 + finishNum - (dimension + 2)].obj is TSystem) {
 								TSystem systm = (TSystem)finish[t1 + finishNum - (dimension + 2)].obj;
 								for (int s1 = 0; s1 < systm.matrix.Length; s1++) {
-									syst1.matrix[eq++] = systm.matrix[s1];
+									flattened.matrix[filled++] = systm.matrix[s1];
 								}
 							} else {
-								syst1.matrix[eq++] = finish[t1 + finishNum - (dimension + 2)];
+								flattened.matrix[filled++] = finish[t1 + finishNum - (dimension + 2)];
 							}
 						}
-						finish[finishNum] = (BaseEntry)syst1;
+						finish[finishNum] = (BaseEntry)flattened;
 						finish[finishNum - (dimension + 2)] = finish[finishNum];
 					}
 
