@@ -390,7 +390,7 @@ namespace TalviMex.Math.Numeric
 					{
 						// Degree 3: one root s comes from a Cardano-style formula, and the cubic's
 						// other two roots come from the quadratic left after dividing out (x - s).
-						TMatrix xk1 = new TMatrix (new TNumber [3, 1]);
+						TMatrix rs = new TMatrix (new TNumber [3, 1]);
 						// id is the discriminant term taken under the square root. For x^3 - 1
 						// (a=1, b=0, c=0, d=-1), id = 3*(27) = 81.
 						TComplex id = new TComplex ((TComplex)(3 * (4 * m.unit [0, 0] * m.unit [2, 0] * m.unit [2, 0] * m.unit [2, 0] - m.unit [1, 0] * m.unit [1, 0] * m.unit [2, 0] * m.unit [2, 0] + m.unit [0, 0] * m.unit [3, 0] * (27 * m.unit [0, 0] * m.unit [3, 0] - 18 * m.unit [1, 0] * m.unit [2, 0]) + 4 * m.unit [3, 0] * m.unit [1, 0] * m.unit [1, 0] * m.unit [1, 0])));
@@ -413,10 +413,10 @@ namespace TalviMex.Math.Numeric
 						TComplex xq = (TComplex) new TComplex ((TComplex)(xk * xk - 4 * m.unit [0, 0] * (m.unit [2, 0] + (TNumber)xk * s))).Power (new TFraction (new TDouble (1),new TDouble (2)));
 						// The result order is always the Cardano root first, then the two
 						// quadratic roots.
-						xk1.unit [0, 0] = s;
-						xk1.unit [1, 0] = (0 - xk + xq) / ((TNumber)2 * m.unit [0, 0]);
-						xk1.unit [2, 0] = (0 - xk - xq) / ((TNumber)2 * m.unit [0, 0]);
-						return xk1;
+						rs.unit [0, 0] = s;
+						rs.unit [1, 0] = (0 - xk + xq) / ((TNumber)2 * m.unit [0, 0]);
+						rs.unit [2, 0] = (0 - xk - xq) / ((TNumber)2 * m.unit [0, 0]);
+						return rs;
 					}
 					else
 					if (m.unit.GetLength (0) == 5)
