@@ -61,18 +61,18 @@ namespace TalviMex.Math.Numeric {
 								} else {
 									systm = new TSystem((TInfinity)(finish[finishNum - 1]));
 								}
-								TNumber[] temp = new TNumber[dimension * 2];
+								TNumber[] entries = new TNumber[dimension * 2];
 								for (int t = 0; t < dimension; t++) {
-									temp[t] = systm.matrix[t];
+									entries[t] = systm.matrix[t];
 								}
-								int equalVariable = dimension;
-								int tempVar = 0;
-								while (equalVariable < dimension * 2) {
-									temp[equalVariable] = (TNumber)(0) - systm.matrix[tempVar];
-									equalVariable++;
-									tempVar++;
+								int target = dimension;
+								int source = 0;
+								while (target < dimension * 2) {
+									entries[target] = (TNumber)(0) - systm.matrix[source];
+									target++;
+									source++;
 								}
-								finish[finishNum - 1] = (BaseEntry)new TSystem(temp);
+								finish[finishNum - 1] = (BaseEntry)new TSystem(entries);
 							}
 							break;
 						// Unary % uses the same layout with the signs swapped, so (a,b) becomes
@@ -86,18 +86,18 @@ namespace TalviMex.Math.Numeric {
 								} else {
 									systm = new TSystem((TInfinity)(finish[finishNum - 1]));
 								}
-								TNumber[] temp = new TNumber[dimension * 2];
+								TNumber[] entries = new TNumber[dimension * 2];
 								for (int t = 0; t < dimension; t++) {
-									temp[t] = (TNumber)(0) - systm.matrix[t];
+									entries[t] = (TNumber)(0) - systm.matrix[t];
 								}
-								int equalVariable = dimension;
-								int tempVar = 0;
-								while (equalVariable < dimension * 2) {
-									temp[equalVariable] = systm.matrix[tempVar];
-									equalVariable++;
-									tempVar++;
+								int target = dimension;
+								int source = 0;
+								while (target < dimension * 2) {
+									entries[target] = systm.matrix[source];
+									target++;
+									source++;
 								}
-								finish[finishNum - 1] = (BaseEntry)new TSystem(temp);
+								finish[finishNum - 1] = (BaseEntry)new TSystem(entries);
 							}
 							break;
 						case "~":
@@ -138,18 +138,18 @@ namespace TalviMex.Math.Numeric {
 								} else {
 									systm = new TSystem((TInfinity)(finish[finishNum - 1]));
 								}
-								TNumber[] temp = new TNumber[dimension * 2];
+								TNumber[] entries = new TNumber[dimension * 2];
 								for (int t = 0; t < dimension; t++) {
-									temp[t] = systm.matrix[t];
+									entries[t] = systm.matrix[t];
 								}
-								int equalVariable = dimension;
-								int tempVar = 0;
-								while (equalVariable < dimension * 2) {
-									temp[equalVariable] = (TNumber)(0) - systm.matrix[tempVar];
-									equalVariable++;
-									tempVar++;
+								int target = dimension;
+								int source = 0;
+								while (target < dimension * 2) {
+									entries[target] = (TNumber)(0) - systm.matrix[source];
+									target++;
+									source++;
 								}
-								finish[finishNum - 2] = finish[finishNum - 2] + (BaseEntry)new TSystem(temp);
+								finish[finishNum - 2] = finish[finishNum - 2] + (BaseEntry)new TSystem(entries);
 							}
 							break;
 						case "%": {
@@ -161,18 +161,18 @@ namespace TalviMex.Math.Numeric {
 								} else {
 									systm = new TSystem((TInfinity)(finish[finishNum - 1]));
 								}
-								TNumber[] temp = new TNumber[dimension * 2];
+								TNumber[] entries = new TNumber[dimension * 2];
 								for (int t = 0; t < dimension; t++) {
-									temp[t] = (TNumber)(0) - systm.matrix[t];
+									entries[t] = (TNumber)(0) - systm.matrix[t];
 								}
-								int equalVariable = dimension;
-								int tempVar = 0;
-								while (equalVariable < dimension * 2) {
-									temp[equalVariable] = systm.matrix[tempVar];
-									equalVariable++;
-									tempVar++;
+								int target = dimension;
+								int source = 0;
+								while (target < dimension * 2) {
+									entries[target] = systm.matrix[source];
+									target++;
+									source++;
 								}
-								finish[finishNum - 2] = finish[finishNum - 2] + (BaseEntry)new TSystem(temp);
+								finish[finishNum - 2] = finish[finishNum - 2] + (BaseEntry)new TSystem(entries);
 							}
 							break;
 						case "≡":
@@ -233,17 +233,17 @@ namespace TalviMex.Math.Numeric {
 			if (value.Text == Function.Stack) {
 				// Stack and Augment take any number of arguments. The first is the receiver and
 				// the remaining ChildCount-1 are passed in their original order.
-				TNumber[] temp = new TNumber[value.ChildCount - 1];
+				TNumber[] args = new TNumber[value.ChildCount - 1];
 				for (int t = value.ChildCount - 1, s = 0; t > 0; t--, s++) {
-					temp[s] = finish[finishNum - t];
+					args[s] = finish[finishNum - t];
 				}
-				finish[finishNum - value.ChildCount] = (BaseEntry)finish[finishNum - value.ChildCount].Stack(temp);
+				finish[finishNum - value.ChildCount] = (BaseEntry)finish[finishNum - value.ChildCount].Stack(args);
 			} else if (value.Text == Function.Augment) {
-				TNumber[] temp = new TNumber[value.ChildCount - 1];
+				TNumber[] args = new TNumber[value.ChildCount - 1];
 				for (int t = value.ChildCount - 1, s = 0; t > 0; t--, s++) {
-					temp[s] = finish[finishNum - t];
+					args[s] = finish[finishNum - t];
 				}
-				finish[finishNum - value.ChildCount] = (BaseEntry)finish[finishNum - value.ChildCount].Augment(temp);
+				finish[finishNum - value.ChildCount] = (BaseEntry)finish[finishNum - value.ChildCount].Augment(args);
 			} else if (value.ChildCount == 1) {
 				if (value.Text == Function.Ln) {
 					finish[finishNum - 1] = finish[finishNum - 1].Ln();
@@ -335,7 +335,7 @@ namespace TalviMex.Math.Numeric {
 				} else if (value.Text == Function.Polyroots + "2") {
 					finish[finishNum - 1] = finish[finishNum - 1].Polyroots2();
 				} else if (value.Text == Function.Exp) {
-					finish[finishNum - 1] = (TNumber)(new TDouble(2.7182818284590451d)).Pow(finish[finishNum - 1].obj);
+					finish[finishNum - 1] = (TNumber)(new TDouble(System.Math.E)).Pow(finish[finishNum - 1].obj);
 				} else if (value.Text == Function.Max) {
 					finish[finishNum - 1] = finish[finishNum - 1].Max();
 				} else if (value.Text == Function.Min) {
@@ -403,28 +403,27 @@ namespace TalviMex.Math.Numeric {
 				} else if (value.Text == Function.Submatrix && value.ChildCount == 5) {
 					finish[finishNum - 5] = finish[finishNum - 5].Submatrix(Convert.ToInt32((finish[finishNum - 4].obj.ToDouble())), Convert.ToInt32((finish[finishNum - 3].obj.ToDouble())), Convert.ToInt32((finish[finishNum - 2].obj.ToDouble())), Convert.ToInt32((finish[finishNum - 1].obj.ToDouble())));
 				} else if (value.Text == Function.Mat && value.ChildCount >= 3 && value.ChildCount == Convert.ToInt32((finish[finishNum - 2].obj.ToDouble() * finish[finishNum - 1].obj.ToDouble())) + 2) {
-					int MatDimension1 = Convert.ToInt32((finish[finishNum - 2].obj.ToDouble()));
-					int MatDimension2 = Convert.ToInt32((finish[finishNum - 1].obj.ToDouble()));
-					TNumber[,] grid1 = new TNumber[MatDimension1, MatDimension2];
-					TMatrix matr1 = new TMatrix(grid1);
-					for (int t1 = 0; t1 < MatDimension2; t1++) {
-						for (int s1 = 0; s1 < MatDimension1; s1++) {
+					int rows = Convert.ToInt32((finish[finishNum - 2].obj.ToDouble()));
+					int cols = Convert.ToInt32((finish[finishNum - 1].obj.ToDouble()));
+					TMatrix matrix = new TMatrix(new TNumber[rows, cols]);
+					for (int t1 = 0; t1 < cols; t1++) {
+						for (int s1 = 0; s1 < rows; s1++) {
 							// The elements are read in row-major order from the first argument's
 							// slot. For a 2x2 matrix with ChildCount 6, element (s1,t1) comes from
 							// finishNum - 6 + s1*2 + t1.
-							int index1 = (s1 * MatDimension2) + t1 + finishNum - (MatDimension1 * MatDimension2 + 2);
-							matr1.unit[s1, t1] = finish[index1];
+							int index = (s1 * cols) + t1 + finishNum - (rows * cols + 2);
+							matrix.unit[s1, t1] = finish[index];
 						}
 					}
 					// The matrix is placed in finish[finishNum] before being copied into the first
 					// argument's slot, which is where the stack rule expects the result.
-					finish[finishNum] = (BaseEntry)matr1;
-					finish[finishNum - (MatDimension1 * MatDimension2 + 2)] = finish[finishNum];
+					finish[finishNum] = (BaseEntry)matrix;
+					finish[finishNum - (rows * cols + 2)] = finish[finishNum];
 				} else if (value.Text == Function.Sys && value.ChildCount >= 3 && value.ChildCount == Convert.ToInt32((finish[finishNum - 2].obj.ToDouble())) + 2) {
 					if (finish[finishNum - 1].obj.ToDouble() * finish[finishNum - 2].obj.ToDouble() != 1) {
 						int dimension = Convert.ToInt32((finish[finishNum - 2].obj.ToDouble()));
 						int SysDimension = 0;
-						int eq = 0;
+						int filled = 0;
 						// First pass: the output size counts each nested system by its length and
 						// every other entry as one, so nested systems are flattened.
 						for (int t1 = 0; t1 < dimension; t1++) {
@@ -438,21 +437,20 @@ namespace TalviMex.Math.Numeric {
 								SysDimension++;
 							}
 						}
-						TNumber[] grid1 = new TNumber[SysDimension];
-						TSystem syst1 = new TSystem(grid1);
+						TSystem flattened = new TSystem(new TNumber[SysDimension]);
 						// Second pass: entries are copied in argument order, with nested systems
 						// expanded in place. For entries (a, (b,c)) the result is (a,b,c).
 						for (int t1 = 0; t1 < dimension; t1++) {
 							if (finish[t1 + finishNum - (dimension + 2)].obj is TSystem) {
 								TSystem systm = (TSystem)finish[t1 + finishNum - (dimension + 2)].obj;
 								for (int s1 = 0; s1 < systm.matrix.Length; s1++) {
-									syst1.matrix[eq++] = systm.matrix[s1];
+									flattened.matrix[filled++] = systm.matrix[s1];
 								}
 							} else {
-								syst1.matrix[eq++] = finish[t1 + finishNum - (dimension + 2)];
+								flattened.matrix[filled++] = finish[t1 + finishNum - (dimension + 2)];
 							}
 						}
-						finish[finishNum] = (BaseEntry)syst1;
+						finish[finishNum] = (BaseEntry)flattened;
 						finish[finishNum - (dimension + 2)] = finish[finishNum];
 					}
 
@@ -471,12 +469,12 @@ namespace TalviMex.Math.Numeric {
 		}
 
 		/// <summary>
-		/// Evaluates a term sequence in postfix order, using temp as a value stack whose depth is
+		/// Evaluates a term sequence in postfix order, using stack as the value stack, whose depth is
 		/// count. Each term consumes its ChildCount operands from the top and leaves one result in
-		/// the lowest of those slots. The final result is at temp[0].
+		/// the lowest of those slots. The final result is at stack[0].
 		/// </summary>
 		public static TNumber Calculate(Term[] value, Store store) {
-			TNumber[] temp = new TNumber[value.Length];
+			TNumber[] stack = new TNumber[value.Length];
 			string t;
 			int num = 0, count = 0;
 			while (num < value.Length) {
@@ -496,11 +494,10 @@ namespace TalviMex.Math.Numeric {
 					// ChildCount.
 					TNumber[] varList = new TNumber[value[num].ChildCount];
 					for (int s = 0, count2 = varList.Length; s < count2; s++) {
-						varList[s] = temp[count - count2 + s];
+						varList[s] = stack[count - count2 + s];
 					}
-					bool res = plugin.NumericEvaluation(value[num], varList, ref fin);
-					if (res) {
-						temp[count - value[num].ChildCount] = fin;
+					if (plugin.NumericEvaluation(value[num], varList, ref fin)) {
+						stack[count - value[num].ChildCount] = fin;
 						// The plugin's info is recorded on the store so the result is known to
 						// depend on that plugin.
 						store.AddDependence(info.Info);
@@ -516,7 +513,7 @@ namespace TalviMex.Math.Numeric {
 							bool negative = value[num].Text[0] == '-';
 							t = value[num].Text.TrimStart('-');
 							if (t == "∞") {
-								temp[count] = new TNumber(negative ? InfType._inf : InfType.inf);
+								stack[count] = new TNumber(negative ? InfType._inf : InfType.inf);
 							} else {
 								// The named constants e and π are turned into decimal text so that
 								// they go through the same numeric parse as a literal.
@@ -538,42 +535,42 @@ namespace TalviMex.Math.Numeric {
 										// TDouble. The break leaves the switch, so the count
 										// adjustment below still runs.
 										if ((t[0] == '"' && t[t.Length - 1] == '"') || (t[0] == '\'')) {
-											temp[count] = (BaseEntry)new TDouble(t);
+											stack[count] = (BaseEntry)new TDouble(t);
 											break;
 										}
 									}
 									// Any other non-numeric name is an undefined variable. The
 									// call always throws, so nothing is stored.
-									temp[count] = CallOperandException(value[num], num);
+									stack[count] = CallOperandException(value[num], num);
 									break;
 								}
 								if (t == "i") {
-									temp[count] = new TNumber(new TComplex(0d, (double)(negative ? -1 : 1)));
+									stack[count] = new TNumber(new TComplex(0d, (double)(negative ? -1 : 1)));
 								} else {
 									// The locale decimal symbol is swapped for the standard one
 									// before an invariant-culture parse. Without the swap, a text
 									// like "1,5" written under a comma locale would fail or be
 									// misread.
 									double val = Double.Parse(t.Replace(GlobalParams.DecimalSymbol, GlobalParams.DecimalSymbolStandard), System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
-									temp[count] = new TNumber(negative ? -val : val);
+									stack[count] = new TNumber(negative ? -val : val);
 								}
 							}
 							break;
 						case TermType.Operator:
-							DecisionPostfixOperator(value[num], ref num, ref temp, ref count);
+							DecisionPostfixOperator(value[num], ref num, ref stack, ref count);
 							break;
 						case TermType.Function:
-							DecisionPostfixFunction(value[num], ref num, ref temp, ref count);
+							DecisionPostfixFunction(value[num], ref num, ref stack, ref count);
 							break;
 					}
 				}
 				// This keeps the stack depth in step with the term just handled. An operand
 				// (ChildCount 0) raises count by 1, and an n-ary term lowers it by n-1. For "2 3
-				// +", count goes 1, then 2, then back to 1, with the sum at temp[0].
+				// +", count goes 1, then 2, then back to 1, with the sum at stack[0].
 				count -= value[num].ChildCount - 1;
 				num++;
 			}
-			return temp[0];
+			return stack[0];
 		}
 		#endregion
 	}

@@ -12,7 +12,6 @@ namespace TalviMex.Math.Numeric
 	/// </summary>
 	public class TFraction : BaseEntry
 	{
-		#region "EXISTING CODE"
 		public TDouble num;
 		public TDouble den;
 
@@ -50,15 +49,15 @@ namespace TalviMex.Math.Numeric
 			}
 			else
 			{
-				String DD = D.ToString("f99").TrimEnd('0').TrimEnd(GlobalParams.DecimalSymbolSystem);
-				if ((DD).Split(GlobalParams.DecimalSymbolSystem).Length == 2)
+				String text = D.ToString("f99").TrimEnd('0').TrimEnd(GlobalParams.DecimalSymbolSystem);
+				if ((text).Split(GlobalParams.DecimalSymbolSystem).Length == 2)
 				{
-					num = (TDouble)System.Convert.ToDouble(DD.Replace(GlobalParams.DecimalSymbolSystem.ToString(), ""));
-					den = (TDouble)System.Math.Pow(10, (DD).Split(GlobalParams.DecimalSymbolSystem)[1].Length);
+					num = (TDouble)System.Convert.ToDouble(text.Replace(GlobalParams.DecimalSymbolSystem.ToString(), ""));
+					den = (TDouble)System.Math.Pow(10, (text).Split(GlobalParams.DecimalSymbolSystem)[1].Length);
 				}
 				else
 				{
-					num = (TDouble)System.Convert.ToDouble(DD);
+					num = (TDouble)System.Convert.ToDouble(text);
 					den = (TDouble)1;
 				}
 				MakeSimple(ref num, ref den);
@@ -88,8 +87,8 @@ namespace TalviMex.Math.Numeric
 			// skipped.
 			if (den.D != 1 && num.D != 1)
 			{
-				double a = System.Math.Abs((double)num.D);
-				double b = System.Math.Abs((double)den.D);
+				double a = System.Math.Abs(num.D);
+				double b = System.Math.Abs(den.D);
 				while (a != 0 && b != 0)
 				{
 					if (a > b)
@@ -385,7 +384,7 @@ namespace TalviMex.Math.Numeric
 
 		public static TNumber operator /(TFraction c1, TFraction c2)
 		{
-			TFraction first = new TFraction((TDouble)c1.num.D, (TDouble)(TDouble)c2.num.D);
+			TFraction first = new TFraction((TDouble)c1.num.D, (TDouble)c2.num.D);
 			TFraction second = new TFraction((TDouble)c2.den.D, (TDouble)c1.den.D);
 			TFraction val = new TFraction((TDouble)(first.num.D * second.num.D), (TDouble)(second.den.D * first.den.D));
 			val.Units = c1.Units / c2.Units;
@@ -441,7 +440,7 @@ namespace TalviMex.Math.Numeric
 			else
 				if (System.Math.Abs(val) == System.Math.PI && GlobalParams.AnglesTypeMath != AnglesType.Degree)
 					return (TNumber)0.0;
-			return (TNumber)(double)System.Math.Sin(GlobalParams.AnglesTypeMath == AnglesType.Degree ? val * Constants.cp.ToDouble() : val);
+			return (TNumber)System.Math.Sin(GlobalParams.AnglesTypeMath == AnglesType.Degree ? val * Constants.cp.ToDouble() : val);
 		}
 
 		/// <summary>
@@ -455,7 +454,7 @@ namespace TalviMex.Math.Numeric
 			else
 				if (System.Math.Abs(val) == System.Math.PI / 2 && GlobalParams.AnglesTypeMath != AnglesType.Degree)
 					return (TNumber)0.0;
-			return (TNumber)(double)System.Math.Cos(GlobalParams.AnglesTypeMath == AnglesType.Degree ? val * Constants.cp.ToDouble() : val);
+			return (TNumber)System.Math.Cos(GlobalParams.AnglesTypeMath == AnglesType.Degree ? val * Constants.cp.ToDouble() : val);
 		}
 
 		public TNumber Tan()
@@ -466,7 +465,7 @@ namespace TalviMex.Math.Numeric
 			else
 				if (System.Math.Abs(val) == System.Math.PI && GlobalParams.AnglesTypeMath != AnglesType.Degree)
 					return (TNumber)0.0;
-			return (TNumber)(double)System.Math.Tan(GlobalParams.AnglesTypeMath == AnglesType.Degree ? val * Constants.cp.ToDouble() : val);
+			return (TNumber)System.Math.Tan(GlobalParams.AnglesTypeMath == AnglesType.Degree ? val * Constants.cp.ToDouble() : val);
 		}
 
 		/// <summary>
@@ -480,7 +479,7 @@ namespace TalviMex.Math.Numeric
 			else
 				if (System.Math.Abs(val) == System.Math.PI / 2 && GlobalParams.AnglesTypeMath != AnglesType.Degree)
 					return (TNumber)0.0;
-			return (TNumber)(double)(1 / System.Math.Tan(GlobalParams.AnglesTypeMath == AnglesType.Degree ? val * Constants.cp.ToDouble() : val));
+			return (TNumber)(1 / System.Math.Tan(GlobalParams.AnglesTypeMath == AnglesType.Degree ? val * Constants.cp.ToDouble() : val));
 		}
 
 		/// <summary>
@@ -525,9 +524,8 @@ namespace TalviMex.Math.Numeric
 		/// </summary>
 		public TNumber Power(TFraction value)
 		{
-			TNumber res = (new TComplex((TComplex)this)).
+			return (new TComplex((TComplex)this)).
 				Power((TNumber)(new TComplex((TComplex)(value))));
-			return res;
 		}
 
 		#region Overrided methods: Clone, ToString
@@ -539,7 +537,7 @@ namespace TalviMex.Math.Numeric
 
 		public override double ToDouble()
 		{
-			return (double)num.D / (double)den.D;
+			return num.D / den.D;
 		}
 
 		public override string ToString(int decimalPlaces, FractionsType fractionType)
@@ -567,8 +565,8 @@ namespace TalviMex.Math.Numeric
 					isShort = true;
 				else
 				{
-					TFraction res1 = new TFraction(System.Math.Round(this.num.D / this.den.D, decimalPlaces + 2));
-					if (!(res1.num.D.ToString().Length >= decimalPlaces && res1.den.D.ToString().Length >= decimalPlaces))
+					TFraction rounded = new TFraction(System.Math.Round(this.num.D / this.den.D, decimalPlaces + 2));
+					if (!(rounded.num.D.ToString().Length >= decimalPlaces && rounded.den.D.ToString().Length >= decimalPlaces))
 						isRounded = true;
 				}
 			}
@@ -581,27 +579,27 @@ namespace TalviMex.Math.Numeric
 
 			if (fractionType == FractionsType.Fraction || isRounded == true)
 			{
-				TNumber res1;
+				TNumber simplest;
 				if (fractionType == FractionsType.Fraction)
-					res1 = new TNumber(this);
+					simplest = new TNumber(this);
 				else
-					res1 = new TNumber((TInfinity)System.Math.Round(this.ToDouble(), decimalPlaces));
-				if (res1.obj is TFraction)
+					simplest = new TNumber((TInfinity)System.Math.Round(this.ToDouble(), decimalPlaces));
+				if (simplest.obj is TFraction)
 				{
-					TFraction num1 = (TFraction)res1.obj;
+					TFraction rebuilt = (TFraction)simplest.obj;
 					// If the rebuilt fraction needs longer parts than the stored one, the stored
 					// fraction is shown instead.
-					if (this.den.D != 1 && ((num1.num.D.ToString()).Length > num.D.ToString().Length || (num1.den.D.ToString()).Length > den.D.ToString().Length))
+					if (this.den.D != 1 && ((rebuilt.num.D.ToString()).Length > num.D.ToString().Length || (rebuilt.den.D.ToString()).Length > den.D.ToString().Length))
 					{
 						s = (num.D < 0) ? "-" : "";
 						return s + "{" + num.ToString(decimalPlaces, fractionType).TrimStart('-') + "}/{" + den.ToString(decimalPlaces, fractionType) + "}" + unit;
 					}
-					s = (num1.num.D < 0) ? "-" : "";
-					return (s + "{" + num1.num.ToString(decimalPlaces, fractionType).TrimStart('-') + "}/{" + num1.den.ToString(decimalPlaces, fractionType) + "}" + unit);
+					s = (rebuilt.num.D < 0) ? "-" : "";
+					return (s + "{" + rebuilt.num.ToString(decimalPlaces, fractionType).TrimStart('-') + "}/{" + rebuilt.den.ToString(decimalPlaces, fractionType) + "}" + unit);
 				}
-				else if (res1.obj is TDouble)
+				else if (simplest.obj is TDouble)
 				{
-					TDouble rez = (TDouble)res1.obj;
+					TDouble rez = (TDouble)simplest.obj;
 					return rez.ToString(decimalPlaces, fractionType) + unit;
 				}
 				else throw new EvaluationException(Error.CantDetermine);
@@ -610,7 +608,6 @@ namespace TalviMex.Math.Numeric
 			return new TDouble((this.num.D) / (this.den.D)).ToString(decimalPlaces, fractionType) + unit;
 		}
 
-		#endregion
 		#endregion
 	}
 }
