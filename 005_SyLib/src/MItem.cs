@@ -277,9 +277,9 @@ namespace SyLib
                     MItemList num1 = c1.GetNumeratorList();
                     MItemList num2 = c2.GetNumeratorList();
 
-                    MItem factor1 = (MItem)1;
-                    MItem factor2 = (MItem)1;
-                    MItem denums = (MItem)1;
+                    MItem factor1 = 1;
+                    MItem factor2 = 1;
+                    MItem denums = 1;
 
                     for (int i = 0; i < num1.Count; i++) factor1 *= num1[i];
 
@@ -556,7 +556,7 @@ namespace SyLib
             // This returns c1 itself, not a copy.
             if (c2 == 1) return c1;
             // A negative exponent turns c1^(-n) into 1/(c1^n), using the unsigned exponent.
-            if (c2.Negative) return 1 / (MItem)(c1 ^ c2.GetItemWithOptions(true, false));
+            if (c2.Negative) return 1 / (c1 ^ c2.GetItemWithOptions(true, false));
             // ToNumber carries the sign, so (-2)^3 gives -8 from Math.Pow. The exponent is
             // non-negative here, and an inverted base or exponent is a fraction that stays a power.
             if (c1.IsNumber() && c2.IsNumber() && !c1.Inverse && !c2.Inverse) return new MItem(Math.Pow(c1.ToNumber(), c2.ToNumber()).ToString());

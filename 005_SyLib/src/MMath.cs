@@ -18,16 +18,16 @@ namespace SyLib {
 				// becomes (x^2 - y^2)(x^2 + y^2).
 				if (n % 2 == 0 && S) {
 					val2 = n / 2;
-					a ^= (MItem)val2;
-					b ^= (MItem)val2;
+					a ^= val2;
+					b ^= val2;
 					ret = (a - b) * (a + b);
 				}
 				else if (n % 3 == 0) {
 					val2 = n / 3;
-					a ^= (MItem)val2;
-					b ^= (MItem)val2;
-					if (S) ret = (a - b) * ((a ^ (MItem)2) + (a * b) + (b ^ (MItem)2));
-					else ret = (c1.Negative ? -(a + b) : a + b) * ((a ^ (MItem)2) - (a * b) + (b ^ (MItem)2));
+					a ^= val2;
+					b ^= val2;
+					if (S) ret = (a - b) * ((a ^ 2) + (a * b) + (b ^ 2));
+					else ret = (c1.Negative ? -(a + b) : a + b) * ((a ^ 2) - (a * b) + (b ^ 2));
 				}
 				else if (n % 2 != 0) {
 					// For an odd n the cofactor is the sum of a^(n-i) * b^(i-1) for i = 1..n,
@@ -35,7 +35,7 @@ namespace SyLib {
 					i2 = MItem.Create( new MItemList(), "+", MItemType.Operator, MItemOrigin.BuiltIn, false, false);
 					ng = S;
 					for (int i = 1; i < n + 1; i++) {
-						i2.Items.Add((a ^ (MItem)(n - i)) * (b ^ (MItem)(i - 1)));
+						i2.Items.Add((a ^ (n - i)) * (b ^ (i - 1)));
 						// For a sum the signs alternate starting with +, so x^3 + y^3 gives (x +
 						// y)(x^2 - xy + y^2); for a difference every term stays positive.
 						if (!S) { i2[i - 1].Negative = ng; ng = !ng; }
@@ -77,7 +77,7 @@ namespace SyLib {
 						ca++;
 					}
 				}
-				if (ret.Items.Count == 0) ret = (MItem)0;
+				if (ret.Items.Count == 0) ret = 0;
 				else if (ret.Items.Count == 1) ret = new MItem(ret[0].Items, ret[0].Text, ret[0].Type, ret[0].Origin, ret.Negative ? !ret[0].Negative : ret[0].Negative, ret[0].Inverse);
 				else {
 					oldf = new MItemList();
@@ -108,14 +108,14 @@ namespace SyLib {
 									// Each common factor removes one occurrence. A product left with
 									// no factors becomes 1, and one left with a single factor becomes
 									// that factor, both keeping the product's sign.
-									if (ret[cc].Items.Count == 0) ret[cc] = (MItem)(ret[cc].Negative ? -1 : 1);
+									if (ret[cc].Items.Count == 0) ret[cc] = ret[cc].Negative ? -1 : 1;
 									else if (ret[cc].Items.Count == 1) {
 										bool n = ret[cc].Negative;
 										ret[cc] = ret[cc][0];
 										ret[cc].Negative = n;
 									}
 								}
-								else if (ret[cc].GetItemWithOptions(true, false) == oldf[ca]) ret[cc] = (MItem)(ret[cc].Negative ? -1 : 1);
+								else if (ret[cc].GetItemWithOptions(true, false) == oldf[ca]) ret[cc] = ret[cc].Negative ? -1 : 1;
 							}
 						}
 						ret = Expression.Simplify(nF * ret);
