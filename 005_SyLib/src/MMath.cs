@@ -7,40 +7,40 @@ namespace SyLib {
 			// Factors a sum or difference of two powers that share the same numeric exponent of at
 			// least 2; anything else comes back as the plain sum c1 + c2.
 			if (c1.Text == "^" && c2.Text == "^" && c1[1] == c2[1] && c1[1].IsNumber() && c1[1].GetItemWithOptions(true, false).ToNumber() >= 2) {
-				MItem a, b; bool S; int n, val2; MItem i2; bool ng;
-				// S is true when exactly one term is negative, i.e. a difference; a is then always
-				// the positive base. When both are negative the sum factor a + b takes the sign.
-				if (!c1.Negative && c2.Negative) { a = new MItem(c1[0]); b = new MItem(c2[0]); S = true; }
-				else if (c1.Negative && !c2.Negative) { b = new MItem(c1[0]); a = new MItem(c2[0]); S = true; }
-				else { a = new MItem(c1[0]); b = new MItem(c2[0]); S = false; }
+				MItem a, b; bool difference; int n, innerExponent; MItem cofactor; bool negativeTerm;
+				// difference is true when exactly one term is negative; a is then always the
+				// positive base. When both are negative the sum factor a + b takes the sign.
+				if (!c1.Negative && c2.Negative) { a = new MItem(c1[0]); b = new MItem(c2[0]); difference = true; }
+				else if (c1.Negative && !c2.Negative) { b = new MItem(c1[0]); a = new MItem(c2[0]); difference = true; }
+				else { a = new MItem(c1[0]); b = new MItem(c2[0]); difference = false; }
 				n = c1[1].ToNumber();
 				// An even exponent on a difference splits as a difference of squares: x^4 - y^4
 				// becomes (x^2 - y^2)(x^2 + y^2).
-				if (n % 2 == 0 && S) {
-					val2 = n / 2;
-					a ^= val2;
-					b ^= val2;
+				if (n % 2 == 0 && difference) {
+					innerExponent = n / 2;
+					a ^= innerExponent;
+					b ^= innerExponent;
 					ret = (a - b) * (a + b);
 				}
 				else if (n % 3 == 0) {
-					val2 = n / 3;
-					a ^= val2;
-					b ^= val2;
-					if (S) ret = (a - b) * ((a ^ 2) + (a * b) + (b ^ 2));
+					innerExponent = n / 3;
+					a ^= innerExponent;
+					b ^= innerExponent;
+					if (difference) ret = (a - b) * ((a ^ 2) + (a * b) + (b ^ 2));
 					else ret = (c1.Negative ? -(a + b) : a + b) * ((a ^ 2) - (a * b) + (b ^ 2));
 				}
 				else if (n % 2 != 0) {
 					// For an odd n the cofactor is the sum of a^(n-i) * b^(i-1) for i = 1..n,
 					// which has n terms.
-					i2 = MItem.Create( new MItemList(), "+", MItemType.Operator, MItemOrigin.BuiltIn, false, false);
-					ng = S;
+					cofactor = MItem.Create( new MItemList(), "+", MItemType.Operator, MItemOrigin.BuiltIn, false, false);
+					negativeTerm = difference;
 					for (int i = 1; i < n + 1; i++) {
-						i2.Items.Add((a ^ (n - i)) * (b ^ (i - 1)));
+						cofactor.Items.Add((a ^ (n - i)) * (b ^ (i - 1)));
 						// For a sum the signs alternate starting with +, so x^3 + y^3 gives (x +
 						// y)(x^2 - xy + y^2); for a difference every term stays positive.
-						if (!S) { i2[i - 1].Negative = ng; ng = !ng; }
+						if (!difference) { cofactor[i - 1].Negative = negativeTerm; negativeTerm = !negativeTerm; }
 					}
-					ret = ((S) ? a - b : c1.Negative ? -(a + b) : a + b) * i2;
+					ret = ((difference) ? a - b : c1.Negative ? -(a + b) : a + b) * cofactor;
 				}
 				else {
 					ret = MItem.Create( new MItem[] { c1, c2 }, "+", MItemType.Operator, MItemOrigin.BuiltIn, false, false);
@@ -56,69 +56,69 @@ namespace SyLib {
 		/// </summary>
 		public static MItem Factorization(MItem value) {
 			if (value.Text == "+") {
-				MItem ret; bool[] degf; int numN, cd, ca, cb, cc; MItemList oldf, newf; MItem nF;
-				degf = new bool[value.Items.Count];
-				numN = 0;
+				MItem ret; bool[] cancelled; int signBalance, cd, ca, cc; MItemList commonFactors, sharedFactors; MItem commonProduct;
+				cancelled = new bool[value.Items.Count];
+				signBalance = 0;
 				for (cc = 0; cc < value.Items.Count; cc++) {
 					for (cd = 0; cd < value.Items.Count; cd++) {
-						// Each term can cancel at most one partner, because degf marks both terms
-						// of a pair as used.
-						if (cc != cd && !degf[cc] && !degf[cd] && value[cc].MathEqual(-value[cd])) degf[cc] = degf[cd] = true;
+						// Each term can cancel at most one partner, because cancelled marks both
+						// terms of a pair as used.
+						if (cc != cd && !cancelled[cc] && !cancelled[cd] && value[cc].MathEqual(-value[cd])) cancelled[cc] = cancelled[cd] = true;
 					}
-					numN += value[cc].Negative ? -1 : 1;
+					signBalance += value[cc].Negative ? -1 : 1;
 				}
 				// When negative terms outnumber positive ones, the whole sum and each kept term
 				// flip sign, so -a - b becomes -(a + b).
-				ret = MItem.Create(new MItemList(), "+", MItemType.Operator, MItemOrigin.BuiltIn, (numN >= 0) ? value.Negative : !value.Negative, value.Inverse);
+				ret = MItem.Create(new MItemList(), "+", MItemType.Operator, MItemOrigin.BuiltIn, (signBalance >= 0) ? value.Negative : !value.Negative, value.Inverse);
 				for (cc = 0, ca = 0; cc < value.Items.Count; cc++) {
-					if (!degf[cc]) {
+					if (!cancelled[cc]) {
 						ret.Items.Add(new MItem(value[cc]));
-						ret[ca].Negative = (numN >= 0 ? ret[ca].Negative : !ret[ca].Negative);
+						ret[ca].Negative = (signBalance >= 0 ? ret[ca].Negative : !ret[ca].Negative);
 						ca++;
 					}
 				}
 				if (ret.Items.Count == 0) ret = 0;
 				else if (ret.Items.Count == 1) ret = new MItem(ret[0].Items, ret[0].Text, ret[0].Type, ret[0].Origin, ret.Negative ? !ret[0].Negative : ret[0].Negative, ret[0].Inverse);
 				else {
-					oldf = new MItemList();
-					// oldf starts as the factors of the first term and is narrowed to those that
-					// appear in every later term; the loop stops early once nothing is shared.
+					commonFactors = new MItemList();
+					// commonFactors starts as the factors of the first term and is narrowed to those
+					// that appear in every later term; the loop stops early once nothing is shared.
 					if (ret[0].Text == "*") {
-						for (cd = 0; cd < ret[0].Items.Count; cd++) oldf.Add(ret[0][cd].GetItemWithOptions(true, false));
+						for (cd = 0; cd < ret[0].Items.Count; cd++) commonFactors.Add(ret[0][cd].GetItemWithOptions(true, false));
 					}
-					else oldf.Add(ret[0].GetItemWithOptions(true, false));
+					else commonFactors.Add(ret[0].GetItemWithOptions(true, false));
 					for (cc = 1; cc < ret.Items.Count; cc++) {
-						newf = new MItemList();
+						sharedFactors = new MItemList();
 						if (ret[cc].Text == "*") {
-							for (ca = 0; ca < oldf.Count; ca++) { for (cd = 0; cd < ret[cc].Items.Count; cd++) { if (ret[cc][cd].GetItemWithOptions(true, false) == oldf[ca]) newf.Add(ret[cc][cd].GetItemWithOptions(true, false)); } }
+							for (ca = 0; ca < commonFactors.Count; ca++) { for (cd = 0; cd < ret[cc].Items.Count; cd++) { if (ret[cc][cd].GetItemWithOptions(true, false) == commonFactors[ca]) sharedFactors.Add(ret[cc][cd].GetItemWithOptions(true, false)); } }
 						}
-						else { for (ca = 0; ca < oldf.Count; ca++) { if (ret[cc].GetItemWithOptions(true, false) == oldf[ca]) newf.Add(ret[cc].GetItemWithOptions(true, false)); } }
-						oldf = newf;
-						if (oldf.Count == 0) break;
+						else { for (ca = 0; ca < commonFactors.Count; ca++) { if (ret[cc].GetItemWithOptions(true, false) == commonFactors[ca]) sharedFactors.Add(ret[cc].GetItemWithOptions(true, false)); } }
+						commonFactors = sharedFactors;
+						if (commonFactors.Count == 0) break;
 					}
-					if (oldf.Count > 0) {
-						nF = oldf[0];
-						for (cc = 1; cc < oldf.Count; cc++) nF *= oldf[cc];
+					if (commonFactors.Count > 0) {
+						commonProduct = commonFactors[0];
+						for (cc = 1; cc < commonFactors.Count; cc++) commonProduct *= commonFactors[cc];
 						for (cc = 0; cc < ret.Items.Count; cc++) {
-							for (ca = 0; ca < oldf.Count; ca++) {
+							for (ca = 0; ca < commonFactors.Count; ca++) {
 								if (ret[cc].Text == "*") {
 									for (cd = 0; cd < ret[cc].Items.Count; cd++) {
-										if (ret[cc][cd].GetItemWithOptions(true, false) == oldf[ca]) { ret[cc].Items.RemoveAt(cd); break; }
+										if (ret[cc][cd].GetItemWithOptions(true, false) == commonFactors[ca]) { ret[cc].Items.RemoveAt(cd); break; }
 									}
 									// Each common factor removes one occurrence. A product left with
 									// no factors becomes 1, and one left with a single factor becomes
 									// that factor, both keeping the product's sign.
 									if (ret[cc].Items.Count == 0) ret[cc] = ret[cc].Negative ? -1 : 1;
 									else if (ret[cc].Items.Count == 1) {
-										bool n = ret[cc].Negative;
+										bool negative = ret[cc].Negative;
 										ret[cc] = ret[cc][0];
-										ret[cc].Negative = n;
+										ret[cc].Negative = negative;
 									}
 								}
-								else if (ret[cc].GetItemWithOptions(true, false) == oldf[ca]) ret[cc] = ret[cc].Negative ? -1 : 1;
+								else if (ret[cc].GetItemWithOptions(true, false) == commonFactors[ca]) ret[cc] = ret[cc].Negative ? -1 : 1;
 							}
 						}
-						ret = Expression.Simplify(nF * ret);
+						ret = Expression.Simplify(commonProduct * ret);
 					}
 				}
 
@@ -190,46 +190,46 @@ namespace SyLib {
 						ibases[i2] = 1;
 					}
 				}
-			MItem item1, item2;
+			MItem numerator, denominator;
 			if (bases.Count == 1) {
-				item1 = bases[0] ^ exps[0];
-				item2 = ibases[0] ^ iexps[0];
-				item2.Inverse = !item2.Inverse;
+				numerator = bases[0] ^ exps[0];
+				denominator = ibases[0] ^ iexps[0];
+				denominator.Inverse = !denominator.Inverse;
 			}
 			else {
-				item1 = new MItem(new MItemList(), "*", MItemType.Operator, MItemOrigin.BuiltIn, false, false);
-				item2 = new MItem(new MItemList(), "*", MItemType.Operator, MItemOrigin.BuiltIn, false, false);
+				numerator = new MItem(new MItemList(), "*", MItemType.Operator, MItemOrigin.BuiltIn, false, false);
+				denominator = new MItem(new MItemList(), "*", MItemType.Operator, MItemOrigin.BuiltIn, false, false);
 				for (int i = 0; i < bases.Count; i++) {
 					// Entries with base 1 or exponent 0 contribute nothing and are skipped.
-					if (!bases[i].FactorEqual(1) && !exps[i].FactorEqual(0)) item1.Items.Add(bases[i] ^ exps[i]);
-					if (!ibases[i].FactorEqual(1) && !iexps[i].FactorEqual(0)) item2.Items.Add(ibases[i] ^ iexps[i]);
+					if (!bases[i].FactorEqual(1) && !exps[i].FactorEqual(0)) numerator.Items.Add(bases[i] ^ exps[i]);
+					if (!ibases[i].FactorEqual(1) && !iexps[i].FactorEqual(0)) denominator.Items.Add(ibases[i] ^ iexps[i]);
 				}
 			}
 
 			MItem ret;
-			if (item1.Items.Count == 0 && item2.Items.Count == 0) ret = 1;
+			if (numerator.Items.Count == 0 && denominator.Items.Count == 0) ret = 1;
 			else {
-				if (item2.Items.Count == 0) {
-					ret = item1.Items.Count == 1 ? item1[0] : item1;
+				if (denominator.Items.Count == 0) {
+					ret = numerator.Items.Count == 1 ? numerator[0] : numerator;
 					ret.Inverse = item.Inverse ? !ret.Inverse : ret.Inverse;
 				}
-				else if (item1.Items.Count == 0) { 
-					if(item2.Items.Count == 1) {
-						item2[0].Inverse = true;
-						ret = item2[0];
+				else if (numerator.Items.Count == 0) { 
+					if(denominator.Items.Count == 1) {
+						denominator[0].Inverse = true;
+						ret = denominator[0];
 					}
 					else {
-						item2.Inverse = true;
-						ret = item2;
+						denominator.Inverse = true;
+						ret = denominator;
 					}
 				}
 				else {
-					for (int i = 0; i < item2.Items.Count; i++) {
-						item2[i].Inverse = true;
-						item1.Items.Add(item2[i]);
+					for (int i = 0; i < denominator.Items.Count; i++) {
+						denominator[i].Inverse = true;
+						numerator.Items.Add(denominator[i]);
 					}
-					item1.Inverse = item.Inverse;
-					ret = item1;
+					numerator.Inverse = item.Inverse;
+					ret = numerator;
 				}
 			}
 			ret.Negative = item.Negative ? !ret.Negative : ret.Negative;
