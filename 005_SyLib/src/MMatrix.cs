@@ -216,23 +216,23 @@ namespace SyLib
                         else re[col1 + row * c1.Cols] = 0;
                 return re;
             }
-            MMatrix rev;
+            MMatrix factor;
             // Negative powers start from the inverse and then multiply by it |n| - 1 more times,
             // so n = -2 gives inverse * inverse. Both start unsigned, like the base copy.
             if (n < 0)
-                rev = ((MMatrix)c1.GetItemWithOptions(true, false)).Make(Function.Inverse,0,0);
-            else rev = new MMatrix(c1.items, false, false);
-            MMatrix rev2 = new MMatrix(rev.items, false, false);
+                factor = ((MMatrix)c1.GetItemWithOptions(true, false)).Make(Function.Inverse,0,0);
+            else factor = new MMatrix(c1.items, false, false);
+            MMatrix power = new MMatrix(factor.items, false, false);
             for (int k = 1; k < Math.Abs(n); k++)
             {
                 // A 1x1 product comes back as a plain item and is made a 1x1 matrix again.
-                MItem p = rev2 * rev;
-                rev2 = p as MMatrix ?? new MMatrix(new MItemList(new MItem[] { p, 1, 1 }), false, false);
+                MItem p = power * factor;
+                power = p as MMatrix ?? new MMatrix(new MItemList(new MItem[] { p, 1, 1 }), false, false);
             }
             // Only odd powers carry the base sign over; even powers leave the result positive.
             if (n % 2 != 0)
-                rev2.Negative = c1.Negative;
-            return rev2;
+                power.Negative = c1.Negative;
+            return power;
         }
         /// <summary>
         /// Copies column by column so the new row-major order walks the old matrix down its
@@ -316,9 +316,9 @@ namespace SyLib
                 Rows--;
             }
 
-            MMatrix rev2 = new MMatrix(false, false, Rows, Cols);
-            MMatrix rev3 = new MMatrix(false, false, Rows, Cols);
-            MMatrix rev1 = new MMatrix(false, false, 1, 1);
+            MMatrix work = new MMatrix(false, false, Rows, Cols);
+            MMatrix snapshot = new MMatrix(false, false, Rows, Cols);
+            MMatrix result = new MMatrix(false, false, 1, 1);
 
             if (action == Function.VMinor || action == Function.Minor || action == Function.Alg)
             {
@@ -350,7 +350,7 @@ namespace SyLib
                             }
                             else
                             {
-                                rev2[y, s] = rev3[y, s] = this[l, k];
+                                work[y, s] = snapshot[y, s] = this[l, k];
                                 y++;
                             }
                         }
@@ -360,8 +360,8 @@ namespace SyLib
                 if (action == Function.VMinor)
                 {
                     if (negative)
-                        rev2.negative = !rev2.negative;
-                    return rev2;
+                        work.negative = !work.negative;
+                    return work;
                 }
                 else
                     action = Function.Determinant;
@@ -371,7 +371,7 @@ namespace SyLib
                 if (action == Function.Rank)
                     for (int i = 0; i < Cols; i++)
                         for (int l = 0; l < Rows; l++)
-                            rev2[l, i] = rev3[l, i] = this[l, i];
+                            work[l, i] = snapshot[l, i] = this[l, i];
                 else
                     for (int i = 0; i < Cols; i++)
                         for (int l = 0; l < Rows; l++)
@@ -379,53 +379,53 @@ namespace SyLib
                             // Left half copies the source, right half builds the identity: cell
                             // (l, i) is 1 when i == Rows + l.
                             if (i < Rows)
-                                rev2[l, i] = rev3[l, i] = this[l, i];
+                                work[l, i] = snapshot[l, i] = this[l, i];
                             else
                                 if (i == Rows + l)
-                                rev2[l, i] = rev3[l, i] = 1;
+                                work[l, i] = snapshot[l, i] = 1;
                             else
-                                rev2[l, i] = rev3[l, i] = 0;
+                                work[l, i] = snapshot[l, i] = 0;
                         }
             }
 
-            // Forward elimination below the diagonal. rev3 is a snapshot of rev2 used as the read
+            // Forward elimination below the diagonal. snapshot is a copy of work used as the read
             // source for each row update.
             for (int i = 0; i < Rows; i++)
             {
                 for (int l = i + 1; l < Rows; l++)
                 {
-                    if (rev3[l, i].ToString() != "0")
+                    if (snapshot[l, i].ToString() != "0")
                     {
                         // On a zero pivot, swap with the lowest row that has a nonzero entry in
                         // this column, retry the same row with l--, and flip the determinant sign.
-                        if (rev2[i, i].ToString() == "0")
+                        if (work[i, i].ToString() == "0")
                         {
                             for (int m = 0; m < Rows - i; m++)
                             {
-                                if (rev2[Rows - 1 - m, i].ToString() != "0")
+                                if (work[Rows - 1 - m, i].ToString() != "0")
                                 {
                                     for (int j = 0; j < Cols; j++)
                                     {
-                                        rev2[i, j] = rev3[Rows - 1 - m, j];
-                                        rev2[Rows - 1 - m, j] = rev3[i, j];
+                                        work[i, j] = snapshot[Rows - 1 - m, j];
+                                        work[Rows - 1 - m, j] = snapshot[i, j];
                                     }
                                     l--;
                                     for (int j = 0; j < Cols; j++)
                                         for (int k = 0; k < Rows; k++)
-                                            rev3[k, j] = rev2[k, j];
+                                            snapshot[k, j] = work[k, j];
                                     detrev *= -1;
                                     break;
                                 }
                             }
                         }
-                        else rev2 = Gauss(rev2, rev3, l, i, Cols, Rows, i);
+                        else work = Gauss(work, snapshot, l, i, Cols, Rows, i);
                     }
                 }
             }
             // The determinant is the product of the diagonal after elimination.
             for (int i = 0; i < Rows; i++)
             {
-                det *= rev2[i, i];
+                det *= work[i, i];
             }
 
             // Each Gauss step scales its row by the pivot, and detrev accumulates those scales
@@ -453,32 +453,32 @@ namespace SyLib
                         {
                             for (int m = i - 1; m >= 0; m--)
                             {
-                                if (rev3[m, i].ToString() == "0" || rev2[i, i].ToString() == "0")
+                                if (snapshot[m, i].ToString() == "0" || work[i, i].ToString() == "0")
                                 {
                                 }
                                 else
-                                    rev2 = Gauss(rev2, rev3, m, i, Cols, Rows, 0);
+                                    work = Gauss(work, snapshot, m, i, Cols, Rows, 0);
                             }
                         }
                         // Divides each row by its diagonal so the pivots become 1, which leaves
                         // the inverse in the right half.
                         for (int i = Rows - 1; i >= 0; i--)
                         {
-                            if (rev2[i, i].ToString() != "1")
+                            if (work[i, i].ToString() != "1")
                             {
-                                if (rev3[i, i].ToString() != "1" && rev3[i, i].ToString() != "0")
+                                if (snapshot[i, i].ToString() != "1" && snapshot[i, i].ToString() != "0")
                                     for (int l = i; l < Cols; l++)
-                                        rev2[i, l] = rev2[i, l] / rev3[i, i];
+                                        work[i, l] = work[i, l] / snapshot[i, i];
 
                             }
                         }
                         if (action == Function.Inverse)
                         {
-                            rev1 = new MMatrix(false,false,Rows,Cols / 2);
+                            result = new MMatrix(false,false,Rows,Cols / 2);
                             for (int i = 0; i < Cols; i++)
                                 for (int j = 0; j < Rows; j++)
                                     if (i >= Cols / 2)
-                                        rev1[j, i - Cols / 2] = rev2[j, i];
+                                        result[j, i - Cols / 2] = work[j, i];
                         }
                         else if (action == Function.Rank)
                         {
@@ -489,7 +489,7 @@ namespace SyLib
                             {
                                 for (int i = 0; i < Cols; i++)
                                 {
-                                    if (rev2[j, i].ToString() != "0")
+                                    if (work[j, i].ToString() != "0")
                                     {
                                         rank++;
                                         break;
@@ -501,30 +501,30 @@ namespace SyLib
                     }
                 }
                 else
-                    rev1 = rev2;
+                    result = work;
                 if (negative)
-                    rev1.negative = !rev1.negative;
-                return rev1;
+                    result.negative = !result.negative;
+                return result;
             }
         }
         /// <summary>
-        /// Row operation: row y becomes pivot * row y - rev3[y,z] * row z, from column k onward.
-        /// The row is scaled by the pivot rev2[z,z], which detrev records, and rev3 is then
-        /// resynced to rev2.
+        /// Row operation: row `row` becomes work[pivot,pivot] * row `row` - snapshot[row,pivot] *
+        /// row `pivot`, from column startCol onward. The row is scaled by the pivot
+        /// work[pivot,pivot], which detrev records, and snapshot is then resynced to work.
         /// </summary>
-        private MMatrix Gauss(MMatrix rev2, MMatrix rev3, int y, int z, int ss, int pp, int k)
+        private MMatrix Gauss(MMatrix work, MMatrix snapshot, int row, int pivot, int cols, int rows, int startCol)
         {
-            for (int l = k; l < ss; l++)
-                rev2[y, l] = rev2[z, z] * rev3[y, l] - rev3[y, z] * rev2[z, l];
-            detrev *= rev2[z, z];
-            for (int i = 0; i < ss; i++)
+            for (int l = startCol; l < cols; l++)
+                work[row, l] = work[pivot, pivot] * snapshot[row, l] - snapshot[row, pivot] * work[pivot, l];
+            detrev *= work[pivot, pivot];
+            for (int i = 0; i < cols; i++)
             {
-                for (int l = 0; l < pp; l++)
+                for (int l = 0; l < rows; l++)
                 {
-                    rev3[l, i] = rev2[l, i];
+                    snapshot[l, i] = work[l, i];
                 }
             }
-            return rev2;
+            return work;
         }
     }
 }
