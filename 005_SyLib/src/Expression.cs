@@ -194,15 +194,15 @@ namespace SyLib
             // it.
             for (int i = 0; i < item.Items.Count; i++)
             {
-                MItem tmp = MItem.Create(item.Items[i]);
+                MItem term = MItem.Create(item.Items[i]);
 
                 for (int j = i + 1; j < item.Items.Count; )
                 {
-                    MItem t = tmp + item.Items[j];
+                    MItem sum = term + item.Items[j];
 
-                    if (t.Text != "+")
+                    if (sum.Text != "+")
                     {
-                        tmp = t;
+                        term = sum;
                         item.Items.RemoveAt(j);
                     }
                     else j++;
@@ -210,8 +210,8 @@ namespace SyLib
 
                 // The cast to object makes this a reference test, so a user-defined == on MItem is
                 // not called on null.
-                if ((object)result == null) result = tmp;
-                else result = result + tmp;
+                if ((object)result == null) result = term;
+                else result = result + term;
             }
 
             return result;
@@ -660,28 +660,28 @@ namespace SyLib
         protected override void PushFromStack()
         {
             MItem top = (MItem)stack.Pop();
-            MItem top2 = stack.Count > 0 ? (MItem)stack.Peek() : null;
+            MItem newTop = stack.Count > 0 ? (MItem)stack.Peek() : null;
 
             // A closing bracket directly under a function pads the function's argument list up to
             // the count popped from ArgumentCounts, so each argument popped below has its own slot.
-            if (top.Type == MItemType.Bracket && stack.Count > 0 && top2.Type == MItemType.Function)
-                top2.Items.AddRange(new MItemList((int)ArgumentCounts.Pop() - top2.Items.Count));
+            if (top.Type == MItemType.Bracket && stack.Count > 0 && newTop.Type == MItemType.Function)
+                newTop.Items.AddRange(new MItemList((int)ArgumentCounts.Pop() - newTop.Items.Count));
 
             if (top.Type == MItemType.Function || top.Type == MItemType.Operator)
             {
-                MItem[] tmp = new MItem[top.Items.Count];
+                MItem[] operands = new MItem[top.Items.Count];
 
                 // Operands come off the result stack in reverse order, so the array is filled from
                 // the end to keep the first argument at index 0.
-                for (int i = tmp.Length - 1; i >= 0; i--)
-                    tmp[i] = (MItem)result.Pop();
+                for (int i = operands.Length - 1; i >= 0; i--)
+                    operands[i] = (MItem)result.Pop();
 
-                result.Push(MItem.Create(tmp, top.Text, top.Type, top.Origin));
+                result.Push(MItem.Create(operands, top.Text, top.Type, top.Origin));
             }
 
             // The priority of the new stack top is recorded so the next comparison uses it; an
             // empty stack gives priority 0.
-            prior = stack.Count > 0 ? Conversion.Priority(top2.Text) : 0;
+            prior = stack.Count > 0 ? Conversion.Priority(newTop.Text) : 0;
         }
 
         public static MItem Parse(string value)

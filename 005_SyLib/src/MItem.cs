@@ -935,8 +935,8 @@ namespace SyLib
                     }
                     else if (Text == "*")
                     {
-                        string t = "";
-                        string t2 = "";
+                        string numText = "";
+                        string denText = "";
 
                         MItemList lstNum = GetNumeratorList();
                         MItemList lstDen = GetDenumeratorList();
@@ -955,14 +955,14 @@ namespace SyLib
                                         : lstDen.Count > 0 ? MItemBrackets.Visible : MItemBrackets.None;
                                 else br = MItemBrackets.None;
 
-                                t += lstNum[i].ToString(br, Text, false) + Text;
+                                numText += lstNum[i].ToString(br, Text, false) + Text;
                             }
                             // This removes the trailing "*" left by the loop.
-                            t = t.TrimEnd(Text[0]);
+                            numText = numText.TrimEnd(Text[0]);
                         }
-                        else t = "1";
+                        else numText = "1";
 
-                        if (lstDen.Count > 0 && lstNum.Count > 1) t = SetBrackets(t, MItemBrackets.Invisible); //если числитель это дробь 
+                        if (lstDen.Count > 0 && lstNum.Count > 1) numText = SetBrackets(numText, MItemBrackets.Invisible); //если числитель это дробь 
                         //то его нужните выделить
 
                         if (lstDen.Count > 0)
@@ -973,16 +973,16 @@ namespace SyLib
                                 if (lstDen[i].Type == MItemType.Operator) br = lstDen.Count > 1 ? MItemBrackets.Invisible : MItemBrackets.Visible;
                                 else br = MItemBrackets.None;
 
-                                t2 += lstDen[i].ToString(br, Text, false) + Text;
+                                denText += lstDen[i].ToString(br, Text, false) + Text;
                             }
-                            t2 = t2.TrimEnd(Text[0]);
+                            denText = denText.TrimEnd(Text[0]);
                         }
 
                         // For example, a*(1/b)*(1/c) prints as a/{b*c}.
-                        if (lstDen.Count > 1) t2 = SetBrackets(t2, MItemBrackets.Invisible); //если знаменатель скобок требует
+                        if (lstDen.Count > 1) denText = SetBrackets(denText, MItemBrackets.Invisible); //если знаменатель скобок требует
 
-                        if (lstDen.Count == 0) result += t;
-                        else result = t + "/" + t2;
+                        if (lstDen.Count == 0) result += numText;
+                        else result = numText + "/" + denText;
 
                         // Under "/" or "^" the caller's bracket kind is used as it is, bypassing
                         // Recomend.
