@@ -686,10 +686,8 @@ namespace SyLib
 
         public static MItem Parse(string value)
         {
-            Expression expr = new Expression();
-
             // The last value left on the postfix result stack is the root of the parsed tree.
-            return (MItem)expr.ToPostfix(ref value).Pop();
+            return (MItem)new Expression().ToPostfix(ref value).Pop();
         }
     }
 }

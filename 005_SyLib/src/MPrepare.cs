@@ -184,9 +184,7 @@ namespace SyLib
         {
             // Alle operatoren die in der klammer sind werden zusehmen gefasst.
             // 3 - 4 + 1 wird (3 + (-4) + 1)
-            item = GroupOpertors(item);
-
-            return item;
+            return GroupOpertors(item);
         }
     }
 }
