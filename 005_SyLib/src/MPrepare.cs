@@ -61,30 +61,30 @@ namespace SyLib
         {
             for (int i = 0; i < item.Items.Count; )
             {
-                MItem temp = item.Items[i];
+                MItem child = item.Items[i];
 
-                if (temp.Text == "-")
+                if (child.Text == "-")
                 {
-                    if (temp.Items.Count > 1)
+                    if (child.Items.Count > 1)
                     {
-                        for (int l = 1; l < temp.Items.Count; l++)
-                            temp[l] = MultipliedByMinusOne(temp[l]);
+                        for (int l = 1; l < child.Items.Count; l++)
+                            child[l] = MultipliedByMinusOne(child[l]);
                     }
-                    else if (temp.Items.Count == 1)
+                    else if (child.Items.Count == 1)
                     {
-                        item.Items[i] = MultipliedByMinusOne(temp[0]);
+                        item.Items[i] = MultipliedByMinusOne(child[0]);
                         // The unary minus is replaced by its negated operand, and the same slot is
                         // revisited.
                         continue;
                     }
                 }
 
-                if (temp.Text == "+" || temp.Text == "-")
+                if (child.Text == "+" || child.Text == "-")
                 {
                     // A negative nested sum hands its sign to each spliced term.
                     item.Items.RemoveAt(i);
-                    for (int l = 0; l < temp.Items.Count; l++)
-                        item.Items.InsertInto(i + l, temp.Negative ? MultipliedByMinusOne(temp[l]) : temp[l]);
+                    for (int l = 0; l < child.Items.Count; l++)
+                        item.Items.InsertInto(i + l, child.Negative ? MultipliedByMinusOne(child[l]) : child[l]);
                 }
                 else
                 {
@@ -101,26 +101,26 @@ namespace SyLib
         {
             for (int i = 0; i < item.Items.Count;)
             {
-                MItem temp = item.Items[i];
-                if (temp.Text == "/")
+                MItem child = item.Items[i];
+                if (child.Text == "/")
                 {
-                    if (temp.Items.Count > 1)
+                    if (child.Items.Count > 1)
                     {
-                        for (int l = 1; l < temp.Items.Count; l++)
-                            temp[l] = MultipliedByInverseOne(temp[l]);
+                        for (int l = 1; l < child.Items.Count; l++)
+                            child[l] = MultipliedByInverseOne(child[l]);
                     }
                 }
-                if (temp.Text == "*" || temp.Text == "/")
+                if (child.Text == "*" || child.Text == "/")
                 {
                     item.Items.RemoveAt(i);
                     // A negative node's sign goes once onto the parent product, not onto every
                     // factor, where an even count of factors would cancel it.
-                    if (temp.Negative)
+                    if (child.Negative)
                         item.Negative = !item.Negative;
-                    for (int l = 0; l < temp.Items.Count; l++)
+                    for (int l = 0; l < child.Items.Count; l++)
                     {
-                        item.Items.InsertInto(i + l, temp[l]);
-                        if (temp.Inverse)
+                        item.Items.InsertInto(i + l, child[l]);
+                        if (child.Inverse)
                             item[i + l].Inverse = !item[i + l].Inverse;
                     }
                 }
