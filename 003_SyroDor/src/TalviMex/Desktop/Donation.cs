@@ -23,8 +23,8 @@ namespace TalviMex.Desktop
             // breaks for the label.
             this.label21.Text = LangSelection.LanguageForm[122].Replace(@"\n", "\n");
             this.comboBox13.Items.Clear();
-            this.comboBox13.Items.Add((object)"WebMoney");
-            this.comboBox13.Items.Add((object)"Яndex-деньги");
+            this.comboBox13.Items.Add("WebMoney");
+            this.comboBox13.Items.Add("Яndex-деньги");
             // The handler is already wired by InitializeComponent, so this assignment fills the
             // text box before the dialog is shown.
             this.comboBox13.SelectedIndex = 0;
@@ -109,13 +109,13 @@ namespace TalviMex.Desktop
             this.button1.Click += new EventHandler(this.button1_Click);
             this.AutoScaleDimensions = new SizeF(6f, 13f);
             this.AutoScaleMode = AutoScaleMode.Font;
-            this.CancelButton = (IButtonControl)this.button1;
+            this.CancelButton = this.button1;
             this.ClientSize = new Size(319, 301);
-            this.Controls.Add((Control)this.button1);
-            this.Controls.Add((Control)this.textBox3);
-            this.Controls.Add((Control)this.comboBox13);
-            this.Controls.Add((Control)this.label21);
-            this.Controls.Add((Control)this.label20);
+            this.Controls.Add(this.button1);
+            this.Controls.Add(this.textBox3);
+            this.Controls.Add(this.comboBox13);
+            this.Controls.Add(this.label21);
+            this.Controls.Add(this.label20);
             this.FormBorderStyle = FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
