@@ -34,11 +34,9 @@ namespace TalviMex.Desktop
 
         private void comboBox13_SelectedIndexChanged(object sender, EventArgs e)
         {
-            int num = this.comboBox13.SelectedIndex;
-
             // Cases follow the order in which items are added in the constructor; any other index
             // keeps the previous text.
-            switch(num)
+            switch(this.comboBox13.SelectedIndex)
             {
                 case 0:
                     this.textBox3.WordWrap = true;

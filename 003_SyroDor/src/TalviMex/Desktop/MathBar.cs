@@ -198,11 +198,10 @@ namespace TalviMex.Desktop {
         public void OnPaint(PaintEventArgs e) {
             // All drawing is offset from the clip rectangle origin, so the host passes the bar's
             // own bounds here.
-            Rectangle cr = e.ClipRectangle;
 
             //title painting
             LinearGradientBrush lgb = new LinearGradientBrush
-                (new Point(cr.X, e.ClipRectangle.Y), new Point(e.ClipRectangle.X, e.ClipRectangle.Y + titleHeight),
+                (new Point(e.ClipRectangle.X, e.ClipRectangle.Y), new Point(e.ClipRectangle.X, e.ClipRectangle.Y + titleHeight),
                 (hovered) ? Color.FromArgb(143, 173, 206): Color.FromArgb(183, 202, 224),
                 (hovered) ? Color.FromArgb(189, 211, 239) : Color.FromArgb(232, 240, 255));
 
