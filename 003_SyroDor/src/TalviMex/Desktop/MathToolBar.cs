@@ -110,7 +110,7 @@ namespace TalviMex.Desktop
                     this._bmp.Dispose();
                 }
                 this._bmp = new Bitmap(this.Width, this.Height);
-                this._graphics = Graphics.FromImage((Image)this._bmp);
+                this._graphics = Graphics.FromImage(this._bmp);
             }
 
             this._graphics.Clear(SystemColors.Control);
@@ -126,7 +126,7 @@ namespace TalviMex.Desktop
                 num += this.bars[index].Size.Height - 1;
             }
 
-            e.Graphics.DrawImage((Image)this._bmp, 0, 0);
+            e.Graphics.DrawImage(this._bmp, 0, 0);
             base.OnPaint(e);
         }
 
