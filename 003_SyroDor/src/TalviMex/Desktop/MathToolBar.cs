@@ -34,23 +34,23 @@ namespace TalviMex.Desktop
         private int GetBarIndexByYPos(int y, out int loc)
         {
             loc = 0;
-            int num1 = -1;
+            int found = -1;
 
-            for (int index = 0, length = this.bars.Count, num2 = 0; index < length; ++index)
+            for (int index = 0, length = this.bars.Count, bottom = 0; index < length; ++index)
             {
-                num2 += this.bars[index].Size.Height - 1;
+                bottom += this.bars[index].Size.Height - 1;
 
-                if (num1 == -1 && y < num2)
+                if (found == -1 && y < bottom)
                 {
-                    num1 = index;
-                    loc = num2 + 1;
+                    found = index;
+                    loc = bottom + 1;
                     this.bars[index].Hovered = true;
                 }
                 else
                     this.bars[index].Hovered = false;
             }
             
-            return num1;
+            return found;
         }
 
         protected override void OnMouseDown(MouseEventArgs e)
@@ -115,15 +115,15 @@ namespace TalviMex.Desktop
 
             this._graphics.Clear(SystemColors.Control);
 
-            for (int index = 0, length = this.bars.Count, num = 0; index < length; ++index)
+            for (int index = 0, length = this.bars.Count, top = 0; index < length; ++index)
             {
-                if (e.ClipRectangle.Bottom > num || e.ClipRectangle.Y < num + this.bars[index].Size.Height)
-                    this.bars[index].OnPaint(new PaintEventArgs(this._graphics, new Rectangle(0, num, this.Width, this.bars[index].Size.Height)));
+                if (e.ClipRectangle.Bottom > top || e.ClipRectangle.Y < top + this.bars[index].Size.Height)
+                    this.bars[index].OnPaint(new PaintEventArgs(this._graphics, new Rectangle(0, top, this.Width, this.bars[index].Size.Height)));
                 
                 // Locations are set only here, so bar_InvalidateMe sees positions from the last
                 // paint.
-                this.bars[index].Location = new Point(0, num);
-                num += this.bars[index].Size.Height - 1;
+                this.bars[index].Location = new Point(0, top);
+                top += this.bars[index].Size.Height - 1;
             }
 
             e.Graphics.DrawImage(this._bmp, 0, 0);
