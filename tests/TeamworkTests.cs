@@ -21,7 +21,7 @@ namespace Tests
             LangSelection.LanguageChooser("eng");
             server.Start();
             teamwork.Port = server.Port;
-            teamwork.onPageStatusChanged += delegate (string t, string v) { type = t; value = v; };
+            teamwork.onConnectionStatusChanged += delegate (string t, string v) { type = t; value = v; };
         }
 
         public void Dispose()

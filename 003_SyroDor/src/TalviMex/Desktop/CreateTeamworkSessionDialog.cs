@@ -62,10 +62,10 @@ namespace TalviMex.Desktop
             }
             
 			// teamwork must be assigned before the form loads, or this line throws.
-			this.teamwork.onPageStatusChanged += new OnConnectionStatusChanged(this.teamwork_onPageStatusChanged);
+			this.teamwork.onConnectionStatusChanged += new OnConnectionStatusChanged(this.teamwork_onConnectionStatusChanged);
 		}
 
-		void teamwork_onPageStatusChanged(string type, string value)
+		void teamwork_onConnectionStatusChanged(string type, string value)
 		{
             // Invoke runs ReceiveMessage on the thread that owns the form, so it can touch
             // controls and call Close whatever thread raises the event.
@@ -150,7 +150,7 @@ namespace TalviMex.Desktop
 		{
 			// This handler must match the one added in Load. Otherwise teamwork keeps a reference
 			// to the closed form and would Invoke on it.
-			this.teamwork.onPageStatusChanged -= new OnConnectionStatusChanged(this.teamwork_onPageStatusChanged);
+			this.teamwork.onConnectionStatusChanged -= new OnConnectionStatusChanged(this.teamwork_onConnectionStatusChanged);
         }
 
    }

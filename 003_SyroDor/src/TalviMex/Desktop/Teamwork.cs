@@ -9,13 +9,13 @@ namespace TalviMex.Desktop
     /// <summary>
     /// The client of a teamwork server. OpenConnection sends one line "login|password|sessionId"
     /// ("new" as the ID creates a session); every answer line "type|value" ("sessionid|ID",
-    /// "userlist|login,login", "error|text") raises onPageStatusChanged on a background thread,
-    /// which the dialog marshals to its own thread.
+    /// "userlist|login,login", "error|text") raises onConnectionStatusChanged on a background
+    /// thread, which the dialog marshals to its own thread.
     /// </summary>
     public class Teamwork
     {
         public int Port = 8766;
-        public event OnConnectionStatusChanged onPageStatusChanged;
+        public event OnConnectionStatusChanged onConnectionStatusChanged;
 
         private TcpClient client;
 
@@ -63,7 +63,7 @@ namespace TalviMex.Desktop
 
         private void Raise(string type, string value)
         {
-            OnConnectionStatusChanged handler = onPageStatusChanged;
+            OnConnectionStatusChanged handler = onConnectionStatusChanged;
             if (handler != null)
                 handler(type, value);
         }
