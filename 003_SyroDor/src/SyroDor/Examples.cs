@@ -116,7 +116,7 @@ namespace SyroDor
 
 					if (selectedMetaInfos[i] != -1)
 					{
-						metaInfos[i] = (CanvasInfo)((Hashtable)allMetaInfos[i])[torronex.LangSelection.Languages[selectedMetaInfos[i], 0]];
+						metaInfos[i] = (CanvasInfo)allMetaInfos[i][torronex.LangSelection.Languages[selectedMetaInfos[i], 0]];
 					}
 					else
 					{

@@ -152,12 +152,12 @@ namespace SyroDor
             // The MathControl here is used only off-screen to render example images. The colors
             // and font height set below decide how the preview looks.
             math = new MathControl();
-            ((CommonControl)math).FontHeight = 10;
-            ((CommonControl)math).TextColor = SystemColors.WindowText;
-            ((CommonControl)math).SelectedTextColor = SystemColors.HighlightText;
-            ((CommonControl)math).BackColor = SystemColors.Window;
-            ((CommonControl)math).SelectedBackColor = SystemColors.Highlight;
-            ((CommonControl)math).WarningColor = Color.Red;
+            math.FontHeight = 10;
+            math.TextColor = SystemColors.WindowText;
+            math.SelectedTextColor = SystemColors.HighlightText;
+            math.BackColor = SystemColors.Window;
+            math.SelectedBackColor = SystemColors.Highlight;
+            math.WarningColor = Color.Red;
             // dec is bound to math and is used by the selection handler to compute examples, so
             // both must exist before any list selection changes.
             dec = new Decision(math);
@@ -308,7 +308,7 @@ namespace SyroDor
                     math.IMG = new String2ArrayOfEquImage().Convert(torronex.LangSelection.FunctionName[num] + "(" + examples[num, 0] + ")" + examples[num, 1]);
                 // The image is taken only after math has been updated by Action or IMG, so it
                 // always shows the current example.
-                this.exampleImage.Image = ((CommonControl)math).GetImage();
+                this.exampleImage.Image = math.GetImage();
             }
             catch
             {
