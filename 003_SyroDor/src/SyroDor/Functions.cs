@@ -267,19 +267,19 @@ namespace SyroDor
         /// Метод, событие: 
         /// выбор функции: показывает её описание и пример
         /// </summary>
-        private void listBox1_SelectedIndexChanged(object sender, EventArgs e)
+        private void listBoxFunctions_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // num is left at FunctionVisibility.Length when the loop finds no match. The code
+            // index is left at FunctionVisibility.Length when the loop finds no match. The code
             // after the loop relies on this, so FunctionName must have at least as many entries as
             // FunctionVisibility.
-            int num = 0;
-            for (; num < torronex.LangSelection.FunctionVisibility.Length; ++num)
+            int index = 0;
+            for (; index < torronex.LangSelection.FunctionVisibility.Length; ++index)
             {
-                if (torronex.LangSelection.FunctionName[num] == this.listBoxFunctions.Text)
+                if (torronex.LangSelection.FunctionName[index] == this.listBoxFunctions.Text)
                 {
                     // The name and description are concatenated directly with no separator, so any
                     // spacing must come from the Descriptions entry.
-                    this.textBox1.Text = torronex.LangSelection.FunctionName[num] + torronex.LangSelection.Descriptions[num];
+                    this.textBox1.Text = torronex.LangSelection.FunctionName[index] + torronex.LangSelection.Descriptions[index];
                     break;
                 }
             }
@@ -288,24 +288,24 @@ namespace SyroDor
             try
             {
                 // Rows of examples line up with FunctionName by index, so row i belongs to
-                // FunctionName[i]. When no name matched, num equals FunctionVisibility.Length and
+                // FunctionName[i]. When no name matched, index equals FunctionVisibility.Length and
                 // this indexing throws, which the catch below turns into an empty image. An empty
                 // or null expression is replaced by "#" and written back into the array, so the
                 // replacement persists for later selections.
-                if (examples[num, 0] == "" || examples[num, 0] == null) examples[num, 0] = "#";
+                if (examples[index, 0] == "" || examples[index, 0] == null) examples[index, 0] = "#";
                 // Builds the example as name + "(" + arguments + ")", so the stored arguments must
                 // already be joined with LangSelection.fun, for example "8" fun "2" for a
                 // two-argument call.
-                EquImage[] test = new String2ArrayOfEquImage().Convert(torronex.LangSelection.FunctionName[num] + "(" + examples[num, 0] + ")");
+                EquImage[] expression = new String2ArrayOfEquImage().Convert(torronex.LangSelection.FunctionName[index] + "(" + examples[index, 0] + ")");
                 // The second column picks the rendering mode. "=" computes numerically, and "—"
                 // (an em dash, which must match exactly) computes symbolically. Any other text,
                 // such as "" or "=1", is appended literally and drawn without calculation.
-                if (examples[num, 1] == "=")
-                    math.Action(test, dec.NumericCalculation(test, new ParamWizard(new Parametr[0])), CalculateType.Number);
-                else if (examples[num, 1] == "—")
-                    math.Action(test, dec.SymbolicEI(test, new ParamWizard(new Parametr[0])), CalculateType.Symbol);
+                if (examples[index, 1] == "=")
+                    math.Action(expression, dec.NumericCalculation(expression, new ParamWizard(new Parametr[0])), CalculateType.Number);
+                else if (examples[index, 1] == "—")
+                    math.Action(expression, dec.SymbolicEI(expression, new ParamWizard(new Parametr[0])), CalculateType.Symbol);
                 else
-                    math.IMG = new String2ArrayOfEquImage().Convert(torronex.LangSelection.FunctionName[num] + "(" + examples[num, 0] + ")" + examples[num, 1]);
+                    math.IMG = new String2ArrayOfEquImage().Convert(torronex.LangSelection.FunctionName[index] + "(" + examples[index, 0] + ")" + examples[index, 1]);
                 // The image is taken only after math has been updated by Action or IMG, so it
                 // always shows the current example.
                 this.exampleImage.Image = math.GetImage();
@@ -379,7 +379,7 @@ namespace SyroDor
             this.listBoxFunctions.Name = "listBoxFunctions";
             this.listBoxFunctions.Size = new System.Drawing.Size(169, 108);
             this.listBoxFunctions.TabIndex = 0;
-            this.listBoxFunctions.SelectedIndexChanged += new System.EventHandler(this.listBox1_SelectedIndexChanged);
+            this.listBoxFunctions.SelectedIndexChanged += new System.EventHandler(this.listBoxFunctions_SelectedIndexChanged);
             this.listBoxFunctions.DoubleClick += new System.EventHandler(this.buttonInsert_Click);
             // 
             // listBox2
