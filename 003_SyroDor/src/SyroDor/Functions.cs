@@ -140,8 +140,6 @@ namespace SyroDor
 /* 96 */ { Function.Mat + "(7" + LangSelection.fun + "-1" + LangSelection.fun + "2" + LangSelection.fun + "3" + LangSelection.fun + "1)", "=" },
         };
 
-        #region Refactoring
-
         #region Конструкторы
 
         /// <summary>
@@ -219,7 +217,6 @@ namespace SyroDor
             this.label4.Text = LangSelection.LanguageForm[189];
             this.Text = LangSelection.LanguageForm[74] + " - " + LangSelection.LanguageForm[88];
         }
-        #endregion
         #endregion
 
         #region Функционал формы
