@@ -1642,11 +1642,12 @@ namespace SyroDor
         }
 
         /// <summary>
-        /// Resets the control cursor i and the page counter before every print or preview pass.
+        /// Resets the control cursor printIndex and the page counter before every print or preview
+        /// pass.
         /// </summary>
         private void pd_BeginPrint(object sender, PrintEventArgs e)
         {
-            i = 0;
+            printIndex = 0;
             pageCount = 0;
         }
 
@@ -1673,23 +1674,23 @@ namespace SyroDor
             }
         }
         /// <summary>
-        /// i is the index of the next control to print and persists across PrintPage calls.
-        /// pageCount is the number of pages printed so far.
+        /// printIndex is the index of the next control to print and persists across PrintPage
+        /// calls. pageCount is the number of pages printed so far.
         /// </summary>
-        int i, pageCount;
+        int printIndex, pageCount;
         PrintPreview printPreviewDialog1;
         /// <summary>
-        /// Prints controls from i until the next one would not fit, then asks for another page.
-        /// Smooth graphics is turned off during printing and always restored in finally.
+        /// Prints controls from printIndex until the next one would not fit, then asks for another
+        /// page. Smooth graphics is turned off during printing and always restored in finally.
         /// </summary>
         private void pd_PrintPage(object sender, PrintPageEventArgs e)
         {
-            bool is_low = LangSelection.smoothGraphics;
+            bool wasSmooth = LangSelection.smoothGraphics;
             LangSelection.smoothGraphics = false;
             try
             {
                 // No controls are left, so this call produces no page.
-                if (i >= pages[currentPage].canvasControl1.CanvasControls.Count)
+                if (printIndex >= pages[currentPage].canvasControl1.CanvasControls.Count)
                 {
                     e.Cancel = true;
                     return;
@@ -1698,47 +1699,47 @@ namespace SyroDor
                 e.Graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
                 e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 
-                int temp = i, tempposition = 0, first = i;
-                while (temp < pages[currentPage].canvasControl1.CanvasControls.Count)
+                int index = printIndex, shift = 0, first = printIndex;
+                while (index < pages[currentPage].canvasControl1.CanvasControls.Count)
                 {
-                    SMathDecision.CommonControl ctrl = pages[currentPage].canvasControl1.CanvasControls[temp];
+                    SMathDecision.CommonControl ctrl = pages[currentPage].canvasControl1.CanvasControls[index];
                     // This is the control's Y position relative to the current page. For example,
                     // with a margin height of 1000, a control at Y 2150 on page 2 (pageCount 2)
                     // sits at 150.
-                    int position = pages[currentPage].canvasControl1.CanvasControls[temp].Location.Y - pageCount * e.MarginBounds.Height;
+                    int position = pages[currentPage].canvasControl1.CanvasControls[index].Location.Y - pageCount * e.MarginBounds.Height;
                     // A control that starts above this page is shifted down by its overlap. That
                     // shift then applies to every later control on the page.
-                    if (position < 0 && tempposition == 0)
-                        tempposition = -position;
+                    if (position < 0 && shift == 0)
+                        shift = -position;
                     // A region taller than the page is printed alone on the page where it starts,
                     // cut at the bottom; any other region that does not fit starts the next page.
-                    if ((position + ctrl.Size.Height + tempposition) >= e.MarginBounds.Height &&
-                        !(temp == first && ctrl.Size.Height >= e.MarginBounds.Height && position < e.MarginBounds.Height))
+                    if ((position + ctrl.Size.Height + shift) >= e.MarginBounds.Height &&
+                        !(index == first && ctrl.Size.Height >= e.MarginBounds.Height && position < e.MarginBounds.Height))
                     {
                         e.HasMorePages = true;
                         break;
                     }
                     // Focus is removed while painting so the focus marks are not printed, and it
                     // is restored afterwards.
-                    bool asdf = ctrl.Focused;
-                    if (asdf)
+                    bool focused = ctrl.Focused;
+                    if (focused)
                     {
                         ctrl.Focused = false;
                     }
                     ctrl.OnPaint(new PaintEventArgs(e.Graphics, new Rectangle(ctrl.Location.X + e.MarginBounds.Left,
-                        position + e.MarginBounds.Top + tempposition, e.PageBounds.Width, e.PageBounds.Height)));
+                        position + e.MarginBounds.Top + shift, e.PageBounds.Width, e.PageBounds.Height)));
 
                     if (ctrl.Border)
                         e.Graphics.DrawRectangle(Pens.Black, ctrl.Location.X + e.MarginBounds.Left - 1,
-                            position + e.MarginBounds.Top + tempposition - 1, ctrl.Size.Width - 7,
+                            position + e.MarginBounds.Top + shift - 1, ctrl.Size.Width - 7,
                             ctrl.Size.Height - 7);
 
-                    if (asdf)
+                    if (focused)
                     {
                         ctrl.Focused = true;
                     }
-                    temp++;
-                    i++;
+                    index++;
+                    printIndex++;
                 }
 
                 pageCount++;
@@ -1763,7 +1764,7 @@ namespace SyroDor
             }
             finally
             {
-                LangSelection.smoothGraphics = is_low;
+                LangSelection.smoothGraphics = wasSmooth;
             }
         }
 
