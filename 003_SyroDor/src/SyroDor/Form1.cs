@@ -625,19 +625,19 @@ namespace SyroDor
         private string GenerateSheetName(string[,] nameList)
         {
             string result = "";
-            bool flag = true;
+            bool free = true;
             while (true)
             {
-                flag = true;
+                free = true;
                 currentNumber++;
                 result = LangSelection.LanguageForm[73] + Convert.ToString(currentNumber);
                 for (int i = 0; i < nameList.GetLength(0); i++)
                     if (nameList[i, 0] == result)
                     {
-                        flag = false;
+                        free = false;
                         break;
                     }
-                if (flag)
+                if (free)
                 {
                     break;
                 }
@@ -655,40 +655,40 @@ namespace SyroDor
         /// </summary>
         private void CanvasAdd(object sender, EventArgs e)
         {
-            canv[] temp;
-            bool[] tedited;
+            canv[] oldPages;
+            bool[] oldEdited;
             string[,] names;
             if (pages == null) 
             {
-                temp = new canv[] { };
-                tedited = new bool[] { };
+                oldPages = new canv[] { };
+                oldEdited = new bool[] { };
                 names = new string[0, 2];
             }
             else
             {
-                temp = new canv[pages.Length];
-                tedited = new bool[pages.Length];
+                oldPages = new canv[pages.Length];
+                oldEdited = new bool[pages.Length];
                 names = new string[pages.Length, 2];
             }
 
             // The old menu items are removed here and rebuilt below, so each item's number matches
             // its new position.
-            for (int i = 0; i < temp.Length; i++)
+            for (int i = 0; i < oldPages.Length; i++)
             {
-                tedited[i] = edited[i];
+                oldEdited[i] = edited[i];
                 names[i, 0] = pages[i].canvasControl1.title[0];
                 names[i, 1] = pages[i].canvasControl1.title[1];
-                temp[i] = pages[i];
+                oldPages[i] = pages[i];
                 листыToolStripMenuItem.DropDownItems.Remove(menuPage[i]);
             }
 
-            edited = new bool[temp.Length + 1];
-            pages = new canv[temp.Length + 1];
-            menuPage = new ToolStripMenuItem[temp.Length + 1];
-            for (int i = 0; i < temp.Length; i++)
+            edited = new bool[oldPages.Length + 1];
+            pages = new canv[oldPages.Length + 1];
+            menuPage = new ToolStripMenuItem[oldPages.Length + 1];
+            for (int i = 0; i < oldPages.Length; i++)
             {
-                pages[i] = temp[i];
-                edited[i] = tedited[i];
+                pages[i] = oldPages[i];
+                edited[i] = oldEdited[i];
                 pages[i].canvasControl1.title[0] = names[i, 0];
                 pages[i].canvasControl1.title[1] = names[i, 1];
                 menuPage[i] = new ToolStripMenuItem();
@@ -701,11 +701,11 @@ namespace SyroDor
             string newName = GenerateSheetName(names);
 
             // Добавляем новый лист
-            menuPage[temp.Length] = new ToolStripMenuItem();
-            menuPage[temp.Length].Text = Convert.ToString(temp.Length + 1) + " " + newName;
-            menuPage[temp.Length].Click += new EventHandler(mi_Click);
-            menuPage[temp.Length].Checked = true;
-            currentPage = temp.Length;
+            menuPage[oldPages.Length] = new ToolStripMenuItem();
+            menuPage[oldPages.Length].Text = Convert.ToString(oldPages.Length + 1) + " " + newName;
+            menuPage[oldPages.Length].Click += new EventHandler(mi_Click);
+            menuPage[oldPages.Length].Checked = true;
+            currentPage = oldPages.Length;
             листыToolStripMenuItem.DropDownItems.Add(menuPage[currentPage]);
             edited[currentPage] = false;
             pages[currentPage] = new canv();
@@ -866,12 +866,12 @@ namespace SyroDor
         private void evalTimer_Tick(object sender, EventArgs e)
         {
             if (pages == null || currentPage == -1 || currentPage >= pages.Length) return;
-            TimeSpan dif_time = DateTime.Now - pages[currentPage].canvasControl1.evalStart;
+            TimeSpan elapsed = DateTime.Now - pages[currentPage].canvasControl1.evalStart;
 
             toolStripStatusLabel1.Text = LangSelection.LanguageForm[183] + ": " +
-                  (dif_time.Hours == 0 ? "" : dif_time.Hours + " " + LangSelection.LanguageForm[184] + " ") +
-                  (dif_time.Minutes == 0 ? "" : dif_time.Minutes + " " + LangSelection.LanguageForm[185] + " ") +
-                  Convert.ToString(dif_time.Seconds + dif_time.Milliseconds / 1000d) + " " + LangSelection.LanguageForm[186];
+                  (elapsed.Hours == 0 ? "" : elapsed.Hours + " " + LangSelection.LanguageForm[184] + " ") +
+                  (elapsed.Minutes == 0 ? "" : elapsed.Minutes + " " + LangSelection.LanguageForm[185] + " ") +
+                  Convert.ToString(elapsed.Seconds + elapsed.Milliseconds / 1000d) + " " + LangSelection.LanguageForm[186];
         }
 
 
@@ -880,9 +880,9 @@ namespace SyroDor
         /// </summary>
         private void mi_Click(object sender, EventArgs e)
         {
-            ToolStripMenuItem sen = (ToolStripMenuItem)sender;
+            ToolStripMenuItem item = (ToolStripMenuItem)sender;
             for (int i = 0; i < menuPage.Length; i++)
-                if (menuPage[i] == sen)
+                if (menuPage[i] == item)
                 {
                     menuPage[i].Checked = true;
                     currentPage = i;
@@ -921,10 +921,10 @@ namespace SyroDor
             {
                 for (int i = 0; i < Math.Min(recentFiles.Count, 10); i++)
                 {
-                    RecentToolStripItem toclick = new RecentToolStripItem(recentFiles[i].FullName);
-                    toclick.Click += new EventHandler(recentItem_Click);
-                    toclick.ToolTipText = recentFiles[i].FullName;
-                    recentPagesQueue.DropDownItems.Add(toclick);
+                    RecentToolStripItem item = new RecentToolStripItem(recentFiles[i].FullName);
+                    item.Click += new EventHandler(recentItem_Click);
+                    item.ToolTipText = recentFiles[i].FullName;
+                    recentPagesQueue.DropDownItems.Add(item);
                 }
                 recentPagesQueue.DropDownItems.Add(mirSep);
                 recentPagesQueue.DropDownItems.Add(mirClear);
@@ -1055,17 +1055,17 @@ namespace SyroDor
         /// </summary>
         private void OpenHelp(string fileName)
         {
-            bool flag = false;
+            bool opened = false;
             if (fileName.ToLower().EndsWith(".xmcd"))//Если файл в формате xmcd
             {
-                flag = pages[currentPage].canvasControl1.OpenXMCD(fileName);
+                opened = pages[currentPage].canvasControl1.OpenXMCD(fileName);
             }
             else
             {
-                flag = pages[currentPage].canvasControl1.OpenXML(fileName, true);
+                opened = pages[currentPage].canvasControl1.OpenXML(fileName, true);
             }
 
-            if (flag)
+            if (opened)
             {
                 RecentAdd(fileName);
                 // The title becomes the last path segment, and title[1] keeps the full path for a
@@ -1082,14 +1082,14 @@ namespace SyroDor
 
         private void ShowOpenFileDialog(object sender, EventArgs e)
         {
-            OpenFileDialog l = new OpenFileDialog();
+            OpenFileDialog dialog = new OpenFileDialog();
             // The dialog offers every supported type first, then each type on its own, then all
             // files.
-            l.Filter = "All supported (*.sm;*xmcd)|*.sm;*xmcd|SMath Studio files (*.sm)|*.sm|Mathcad files (*.xmcd)|*.xmcd|All files|*.*";
-            if (l.ShowDialog() == DialogResult.OK)
+            dialog.Filter = "All supported (*.sm;*xmcd)|*.sm;*xmcd|SMath Studio files (*.sm)|*.sm|Mathcad files (*.xmcd)|*.xmcd|All files|*.*";
+            if (dialog.ShowDialog() == DialogResult.OK)
             {
                 Cursor.Current = Cursors.WaitCursor;
-                string page = l.FileName;
+                string page = dialog.FileName;
                 try
                 {
                     CanvasAdd(null, null);
@@ -1105,17 +1105,17 @@ namespace SyroDor
         /// </summary>
         private bool SaveHelp(string fileName)
         {
-            bool flag = false;
+            bool saved = false;
             if (fileName.ToLower().EndsWith(".sm"))//Если файл в формате XML
             {
-                flag = pages[currentPage].canvasControl1.SaveToXML(fileName, true);
+                saved = pages[currentPage].canvasControl1.SaveToXML(fileName, true);
             }
             else if (fileName.ToLower().EndsWith(".xmcd"))//Если файл в формате xmcd
             {
-                flag = pages[currentPage].canvasControl1.SaveToXMCD(fileName);
+                saved = pages[currentPage].canvasControl1.SaveToXMCD(fileName);
             }
 
-            if (flag == true)
+            if (saved == true)
             {
                 string[] name = fileName.Split(System.IO.Path.DirectorySeparatorChar);
                 pages[currentPage].canvasControl1.title[0] = name[name.Length - 1];
@@ -1161,36 +1161,36 @@ namespace SyroDor
         /// </summary>
         public bool ShowSaveFileDialog()
         {
-            SaveFileDialog l = new SaveFileDialog();
-            l.Filter = "SMath Studio files (*.sm)|*.sm|Mathcad files (*.xmcd)|*.xmcd|HTML files (*.htm)|*.htm";
-            int pt = pages[currentPage].canvasControl1.title[0].LastIndexOf('.');
-            if (pt == -1)
-                l.FileName = pages[currentPage].canvasControl1.title[0];
+            SaveFileDialog dialog = new SaveFileDialog();
+            dialog.Filter = "SMath Studio files (*.sm)|*.sm|Mathcad files (*.xmcd)|*.xmcd|HTML files (*.htm)|*.htm";
+            int dot = pages[currentPage].canvasControl1.title[0].LastIndexOf('.');
+            if (dot == -1)
+                dialog.FileName = pages[currentPage].canvasControl1.title[0];
             else
-                l.FileName = pages[currentPage].canvasControl1.title[0].Substring(0, pt);
+                dialog.FileName = pages[currentPage].canvasControl1.title[0].Substring(0, dot);
 
-            if (l.ShowDialog() == DialogResult.OK)
+            if (dialog.ShowDialog() == DialogResult.OK)
             {
-                bool flag = false;
-                if (l.FileName.ToLower().EndsWith(".sm") || l.FileName.ToLower().EndsWith(".xmcd"))
+                bool saved = false;
+                if (dialog.FileName.ToLower().EndsWith(".sm") || dialog.FileName.ToLower().EndsWith(".xmcd"))
                 {
-                    flag = SaveHelp(l.FileName);
-                    if (flag)
-                        RecentAdd(l.FileName);
+                    saved = SaveHelp(dialog.FileName);
+                    if (saved)
+                        RecentAdd(dialog.FileName);
                 }
-                else if (l.FileName.ToLower().EndsWith(".htm"))
+                else if (dialog.FileName.ToLower().EndsWith(".htm"))
                 {
-                    pages[currentPage].canvasControl1.ExportHTML(l.FileName);
-                    flag = !pages[currentPage].canvasControl1.Edited;
+                    pages[currentPage].canvasControl1.ExportHTML(dialog.FileName);
+                    saved = !pages[currentPage].canvasControl1.Edited;
                 }
-                return flag;
+                return saved;
             }
             else return false;
         }
         private void ShowAboutDialog(object sender, EventArgs e)
         {
-            About l = new About();
-            l.ShowDialog();
+            About dialog = new About();
+            dialog.ShowDialog();
         }
 
         /// <summary>
@@ -1220,27 +1220,27 @@ namespace SyroDor
         {
             int language = LangSelection.lang_ISO;
             int type = LangSelection.Type_ISO;
-            Settings l = new Settings();
-            if (l.ShowDialog() == DialogResult.OK)
+            Settings dialog = new Settings();
+            if (dialog.ShowDialog() == DialogResult.OK)
             {
-                LangSelection.num_ISO = (int)l.numericUpDown1.Value;
-                LangSelection.fontsize_ISO = (int)l.numericUpDown3.Value;
-                LangSelection.ansType_ISO = (AnswerType)l.comboBox1.SelectedIndex;
-                LangSelection.fraction_ISO = (FractionType)l.comboBox2.SelectedIndex;
-                LangSelection.sysset_ISO = (SysSettings)l.comboBox3.SelectedIndex;
-                LangSelection.corner_ISO = (CornerType)l.comboBox4.SelectedIndex;
-                LangSelection.Type_ISO = l.comboBox11.SelectedIndex;
-                LangSelection.integral_ISO = (int)l.numericUpDown2.Value;
-                LangSelection.rootA_ISO = (int)l.numericUpDown4.Value;
-                LangSelection.rootB_ISO = (int)l.numericUpDown5.Value;
-                LangSelection.clr[0] = ClrHelper(l.comboBox5.SelectedIndex, 0);
-                LangSelection.clr[1] = ClrHelper(l.comboBox6.SelectedIndex, 1);
-                LangSelection.clr[2] = ClrHelper(l.comboBox7.SelectedIndex, 2);
-                LangSelection.clr[3] = ClrHelper(l.comboBox8.SelectedIndex, 3);
-                clrIndex[0] = l.comboBox5.SelectedIndex;
-                clrIndex[1] = l.comboBox6.SelectedIndex;
-                clrIndex[2] = l.comboBox7.SelectedIndex;
-                clrIndex[3] = l.comboBox8.SelectedIndex;
+                LangSelection.num_ISO = (int)dialog.numericUpDown1.Value;
+                LangSelection.fontsize_ISO = (int)dialog.numericUpDown3.Value;
+                LangSelection.ansType_ISO = (AnswerType)dialog.comboBox1.SelectedIndex;
+                LangSelection.fraction_ISO = (FractionType)dialog.comboBox2.SelectedIndex;
+                LangSelection.sysset_ISO = (SysSettings)dialog.comboBox3.SelectedIndex;
+                LangSelection.corner_ISO = (CornerType)dialog.comboBox4.SelectedIndex;
+                LangSelection.Type_ISO = dialog.comboBox11.SelectedIndex;
+                LangSelection.integral_ISO = (int)dialog.numericUpDown2.Value;
+                LangSelection.rootA_ISO = (int)dialog.numericUpDown4.Value;
+                LangSelection.rootB_ISO = (int)dialog.numericUpDown5.Value;
+                LangSelection.clr[0] = ClrHelper(dialog.comboBox5.SelectedIndex, 0);
+                LangSelection.clr[1] = ClrHelper(dialog.comboBox6.SelectedIndex, 1);
+                LangSelection.clr[2] = ClrHelper(dialog.comboBox7.SelectedIndex, 2);
+                LangSelection.clr[3] = ClrHelper(dialog.comboBox8.SelectedIndex, 3);
+                clrIndex[0] = dialog.comboBox5.SelectedIndex;
+                clrIndex[1] = dialog.comboBox6.SelectedIndex;
+                clrIndex[2] = dialog.comboBox7.SelectedIndex;
+                clrIndex[3] = dialog.comboBox8.SelectedIndex;
 
                 // The function names change before the sheets are evaluated in them.
                 if (language != torronex.LangSelection.lang_ISO || type != torronex.LangSelection.Type_ISO)
@@ -1254,7 +1254,7 @@ namespace SyroDor
                 if (language != torronex.LangSelection.lang_ISO)
                     LangSel();
             }
-            l.Dispose();
+            dialog.Dispose();
         }
 
         public void SetColor(Color color, int inc)
@@ -1508,33 +1508,33 @@ namespace SyroDor
                 }
                 if (dr == System.Windows.Forms.DialogResult.No)
                 { //Не сохраняя удалить
-                    canv[] temp = new canv[pages.Length];
-                    for (int i = 0; i < temp.Length; i++)
+                    canv[] oldPages = new canv[pages.Length];
+                    for (int i = 0; i < oldPages.Length; i++)
                     {
-                        temp[i] = pages[i];
+                        oldPages[i] = pages[i];
                         листыToolStripMenuItem.DropDownItems.Remove(menuPage[i]);
                     }
 
-                    pages = new canv[temp.Length - 1];
-                    menuPage = new ToolStripMenuItem[temp.Length - 1];
-                    int z = 0;
-                    for (int i = 0; i < temp.Length; i++)
+                    pages = new canv[oldPages.Length - 1];
+                    menuPage = new ToolStripMenuItem[oldPages.Length - 1];
+                    int kept = 0;
+                    for (int i = 0; i < oldPages.Length; i++)
                     {
                         if (i != currentPage)
                         {
-                            pages[z] = temp[i];
-                            menuPage[z] = new ToolStripMenuItem();
-                            menuPage[z].Text = Convert.ToString(z + 1) + " " + pages[z].canvasControl1.title[0] + 
-                                ((pages[z].canvasControl1.Edited) ? "*" : "");
-                            menuPage[z].Click += new EventHandler(mi_Click);
-                            листыToolStripMenuItem.DropDownItems.Add(menuPage[z]);
-                            z++;
+                            pages[kept] = oldPages[i];
+                            menuPage[kept] = new ToolStripMenuItem();
+                            menuPage[kept].Text = Convert.ToString(kept + 1) + " " + pages[kept].canvasControl1.title[0] + 
+                                ((pages[kept].canvasControl1.Edited) ? "*" : "");
+                            menuPage[kept].Click += new EventHandler(mi_Click);
+                            листыToolStripMenuItem.DropDownItems.Add(menuPage[kept]);
+                            kept++;
                         }
                     }
                     // After a removal the first remaining sheet becomes current, whichever sheet
                     // was removed.
                     currentPage = 0;
-                    if (z > 0)
+                    if (kept > 0)
                     {
                         menuPage[currentPage].Checked = true;
                         pages[currentPage].BringToFront();
@@ -1554,16 +1554,16 @@ namespace SyroDor
 
         private void ShowMathBookDialog(object sender, EventArgs e)
         {
-            book l = new book();
-            l.Show();
+            book dialog = new book();
+            dialog.Show();
 
         }
 
         private void ShowInsertFunctionDialog(object sender, EventArgs e)
         {
-            Functions l = new Functions();
-            if (l.ShowDialog() == DialogResult.OK)
-                Insert(l.GetFunction);
+            Functions dialog = new Functions();
+            if (dialog.ShowDialog() == DialogResult.OK)
+                Insert(dialog.GetFunction);
         }
         /// <summary>
         /// Saves the chosen update mode even when the dialog is cancelled. OK closes the main
@@ -1653,11 +1653,11 @@ namespace SyroDor
 
         private void pageSetupToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            PageSetupDialog l = new PageSetupDialog();
-            l.AllowPrinter = true;
-            l.EnableMetric = true;
-            l.Document = pd;
-            l.ShowDialog();
+            PageSetupDialog dialog = new PageSetupDialog();
+            dialog.AllowPrinter = true;
+            dialog.EnableMetric = true;
+            dialog.Document = pd;
+            dialog.ShowDialog();
         }
 
         /// <summary>
@@ -1776,14 +1776,14 @@ namespace SyroDor
         {
             if (pages != null && pages.Length > 0 && currentPage < pages.Length)
             {
-                PrintDialog l = new PrintDialog();
-                l.PrinterSettings = pd.PrinterSettings;
-                l.Document = pd;
-                l.UseEXDialog = true;
-                if (l.ShowDialog() == DialogResult.OK)
+                PrintDialog dialog = new PrintDialog();
+                dialog.PrinterSettings = pd.PrinterSettings;
+                dialog.Document = pd;
+                dialog.UseEXDialog = true;
+                if (dialog.ShowDialog() == DialogResult.OK)
                 {
-                    l.PrinterSettings.DefaultPageSettings.Margins = pd.DefaultPageSettings.Margins;
-                    pd.PrinterSettings = l.PrinterSettings;
+                    dialog.PrinterSettings.DefaultPageSettings.Margins = pd.DefaultPageSettings.Margins;
+                    pd.PrinterSettings = dialog.PrinterSettings;
                     // A preview shown before leaves its own controller on the document.
                     pd.PrintController = new StandardPrintController();
                     pd.Print();
@@ -1805,9 +1805,9 @@ namespace SyroDor
 
         private void propertiesToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            FileProperties l = new FileProperties();
-            l.currentFile = pages[currentPage].canvasControl1;
-            if (l.ShowDialog() == DialogResult.OK)
+            FileProperties dialog = new FileProperties();
+            dialog.currentFile = pages[currentPage].canvasControl1;
+            if (dialog.ShowDialog() == DialogResult.OK)
             {
             }
         }
@@ -1817,12 +1817,12 @@ namespace SyroDor
         /// </summary>
         private void examplesToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            Examples l = new Examples();
-            if (l.ShowDialog() == DialogResult.OK && l.FileToOpen != string.Empty)
+            Examples dialog = new Examples();
+            if (dialog.ShowDialog() == DialogResult.OK && dialog.FileToOpen != string.Empty)
             {
                 CanvasAdd(null, null);
                 canv example = pages[currentPage];
-                OpenHelp(l.FileToOpen);
+                OpenHelp(dialog.FileToOpen);
                 example.canvasControl1.title[1] = "";
             }
         }
