@@ -260,10 +260,8 @@ namespace SyroDor
             currentWidth = wind[14];
             currentHeight = wind[15];
             typeUpdatesOnStart = wind[16];
-            Point temple = new Point(currentLeft, currentTop);
-            Location = temple;
-            Size temp = new Size(currentWidth, currentHeight);
-            Size = temp;
+            Location = new Point(currentLeft, currentTop);
+            Size = new Size(currentWidth, currentHeight);
             WindowState = (FormWindowState)wind[11];
 
             // On Mac the update check is switched off and checkUpdateDialog stays null.
@@ -816,8 +814,7 @@ namespace SyroDor
         {
             if (this.InvokeRequired)
             {
-                DoChangeControlsStatus d = new DoChangeControlsStatus(ChangeControlsStatus);
-                Invoke(d, cut, copy, paste, delete, undo, redo, edit, needVar, needSel, needNoSel, eval, inDate, evalState, selLang, ctrlsSel);
+                Invoke(new DoChangeControlsStatus(ChangeControlsStatus), cut, copy, paste, delete, undo, redo, edit, needVar, needSel, needNoSel, eval, inDate, evalState, selLang, ctrlsSel);
             }
             else
             {
