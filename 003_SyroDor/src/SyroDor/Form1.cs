@@ -24,12 +24,12 @@ namespace SyroDor
         private CheckUpdate checkUpdateDialog;
         private System.Windows.Forms.Timer updateTimer;
 
-        private ToolStripMenuItem mir, mirClear, mih;
-        private ToolStripSeparator mirSep;
+        private ToolStripMenuItem noRecentMenuItem, clearRecentMenuItem, noSheetsMenuItem;
+        private ToolStripSeparator recentSeparator;
         private ToolStripMenuItem[] menuPage;
         private System.Windows.Forms.DialogResult dr;
 
-        private int[] waTab;
+        private int[] barStates;
         private Collection<RecentPage> recentFiles;
 
         /// <summary>
@@ -43,16 +43,16 @@ namespace SyroDor
             PrintInit();
             Application.EnableVisualStyles();
 
-            mih = new ToolStripMenuItem();
-            mih.Enabled = false;
+            noSheetsMenuItem = new ToolStripMenuItem();
+            noSheetsMenuItem.Enabled = false;
 
-            mir = new ToolStripMenuItem();
-            mir.Enabled = false;
+            noRecentMenuItem = new ToolStripMenuItem();
+            noRecentMenuItem.Enabled = false;
 
-            mirSep = new ToolStripSeparator();
+            recentSeparator = new ToolStripSeparator();
 
-            mirClear = new ToolStripMenuItem();
-            mirClear.Click += new EventHandler(mirClear_Click);
+            clearRecentMenuItem = new ToolStripMenuItem();
+            clearRecentMenuItem.Click += new EventHandler(clearRecentMenuItem_Click);
 
             load = true;
             del = false;
@@ -62,7 +62,7 @@ namespace SyroDor
 							   SystemColors.Highlight};
             settingsFileName = "settings.inf";
             clrIndex = new int[] { 0, 0, 0, 0 };
-            waTab = new int[] { 1, 1, 1, 1, 1, 1, 2, 2 };
+            barStates = new int[] { 1, 1, 1, 1, 1, 1, 2, 2 };
             recentFiles = new Collection<RecentPage>();
             currentNumber = 0;
 
@@ -102,7 +102,7 @@ namespace SyroDor
             // fraction, 3 system settings, 4-7 colour indices, 8 corner, 10 style (-1 means take
             // it from the language), 11 window state, 12-15 top, left, width, height, 16
             // update-check mode.
-            int[] wind = { 1, 3, 0, 0, 0, 0, 0, 0, 0, 0, -1, 0, Top, Left, Width, Height, 1 };
+            int[] settings = { 1, 3, 0, 0, 0, 0, 0, 0, 0, 0, -1, 0, Top, Left, Width, Height, 1 };
             string lang = "eng";
             try
             {
@@ -126,13 +126,13 @@ namespace SyroDor
                         if (textlines[i].StartsWith("Num") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
                             LangSelection.num_ISO = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("AnsType") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
-                            wind[1] = Convert.ToInt32(textlines[i].Split('=')[1]);
+                            settings[1] = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("Fraction") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
-                            wind[2] = Convert.ToInt32(textlines[i].Split('=')[1]);
+                            settings[2] = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("Sysset") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
-                            wind[3] = Convert.ToInt32(textlines[i].Split('=')[1]);
+                            settings[3] = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("Corner") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
-                            wind[8] = Convert.ToInt32(textlines[i].Split('=')[1]);
+                            settings[8] = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("Integral") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
                             LangSelection.integral_ISO = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("RootsA"))
@@ -144,13 +144,13 @@ namespace SyroDor
                         else if (textlines[i].StartsWith("ScrollWidth") && !wait && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
                             LangSelection.ScrollBarWidth = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("TextClr") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
-                            clrIndex[0] = wind[4] = Convert.ToInt32(textlines[i].Split('=')[1]);
+                            clrIndex[0] = settings[4] = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("SelTextClr") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
-                            clrIndex[1] = wind[5] = Convert.ToInt32(textlines[i].Split('=')[1]);
+                            clrIndex[1] = settings[5] = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("BgClr") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
-                            clrIndex[2] = wind[6] = Convert.ToInt32(textlines[i].Split('=')[1]);
+                            clrIndex[2] = settings[6] = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("SelClr") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
-                            clrIndex[3] = wind[7] = Convert.ToInt32(textlines[i].Split('=')[1]);
+                            clrIndex[3] = settings[7] = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("Grid"))
                             сеткаToolStripMenuItem.Checked = Convert.ToBoolean(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("UpdateOnStart"))
@@ -159,10 +159,10 @@ namespace SyroDor
                             // accepted: True becomes 1 and False becomes 0.
                             if (Int32.TryParse(textlines[i].Split('=')[1], out typeUpdatesOnStart))
                             {
-                                wind[16] = typeUpdatesOnStart;
+                                settings[16] = typeUpdatesOnStart;
                             }
                             else
-                                wind[16] = Convert.ToInt32(Convert.ToBoolean(textlines[i].Split('=')[1]));
+                                settings[16] = Convert.ToInt32(Convert.ToBoolean(textlines[i].Split('=')[1]));
                         }
                         else if (textlines[i].StartsWith("EnhancedGraphics"))
                             LangSelection.smoothGraphics = Convert.ToBoolean(textlines[i].Split('=')[1]);
@@ -175,9 +175,9 @@ namespace SyroDor
                         else if (textlines[i].StartsWith("Language"))
                             lang = textlines[i].Split('=')[1];
                         else if (textlines[i].StartsWith("Style") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
-                            wind[10] = Convert.ToInt32(textlines[i].Split('=')[1]);
+                            settings[10] = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("ShowMathbar"))
-                            wind[0] = Convert.ToInt32(Convert.ToBoolean(textlines[i].Split('=')[1]));
+                            settings[0] = Convert.ToInt32(Convert.ToBoolean(textlines[i].Split('=')[1]));
                         else if (textlines[i].StartsWith("Recent"))
                         {
                             // Recent paths are joined with '|' by SaveSettings, so a path is read
@@ -188,22 +188,22 @@ namespace SyroDor
                         }
                         else if (textlines[i].StartsWith("Panel"))
                         {
-                            // "Panel3=2" sets waTab[3] = 2. The index must fall inside the
-                            // eight-entry waTab array. 1 means expanded and 2 means collapsed, as
-                            // SaveSettings writes them.
+                            // "Panel3=2" sets barStates[3] = 2. The index must fall inside the
+                            // eight-entry barStates array. 1 means expanded and 2 means collapsed,
+                            // as SaveSettings writes them.
                             panel = textlines[i].Replace("Panel", "").Split('=');
-                            waTab[Convert.ToInt32(panel[0])] = Convert.ToInt32(panel[1]);
+                            barStates[Convert.ToInt32(panel[0])] = Convert.ToInt32(panel[1]);
                         }
                         else if (textlines[i].StartsWith("WindowState") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
-                            wind[11] = Convert.ToInt32(textlines[i].Split('=')[1]);
+                            settings[11] = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("Top") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
-                            wind[12] = Convert.ToInt32(textlines[i].Split('=')[1]);
+                            settings[12] = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("Left") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
-                            wind[13] = Convert.ToInt32(textlines[i].Split('=')[1]);
+                            settings[13] = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("Width") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
-                            wind[14] = Convert.ToInt32(textlines[i].Split('=')[1]);
+                            settings[14] = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("Height") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
-                            wind[15] = Convert.ToInt32(textlines[i].Split('=')[1]);
+                            settings[15] = Convert.ToInt32(textlines[i].Split('=')[1]);
                     }
                 }
                 else
@@ -212,16 +212,16 @@ namespace SyroDor
             catch
             {
                 // Reached when the settings file is missing, unreadable or malformed. Only the
-                // language is changed; the values already parsed into wind are kept.
+                // language is changed; the values already parsed into settings are kept.
                 lang = System.Globalization.CultureInfo.CurrentCulture.ThreeLetterISOLanguageName;
             }
 
             LangSelection.LanguageChooser(lang);
             // When the file gives no Style, the style comes from the chosen language, so
             // LanguageChooser must run first.
-            if (wind[10] == -1)
-                wind[10] = LangSelection.Type_ISO;
-            switch (wind[10])
+            if (settings[10] == -1)
+                settings[10] = LangSelection.Type_ISO;
+            switch (settings[10])
             {
                 case 0:
                     LangSelection.FunctionsChooser("e");
@@ -234,14 +234,14 @@ namespace SyroDor
 
             // Enum casts do not check range, so a stored value outside an enum passes through as a
             // raw number.
-            LangSelection.ansType_ISO = (AnswerType)wind[1];
-            LangSelection.fraction_ISO = (FractionType)wind[2];
-            LangSelection.sysset_ISO = (SysSettings)wind[3];
-            LangSelection.clr[0] = ClrHelper(wind[4], 0);
-            LangSelection.clr[1] = ClrHelper(wind[5], 1);
-            LangSelection.clr[2] = ClrHelper(wind[6], 2);
-            LangSelection.clr[3] = ClrHelper(wind[7], 3);
-            LangSelection.corner_ISO = (CornerType)wind[8];
+            LangSelection.ansType_ISO = (AnswerType)settings[1];
+            LangSelection.fraction_ISO = (FractionType)settings[2];
+            LangSelection.sysset_ISO = (SysSettings)settings[3];
+            LangSelection.clr[0] = ClrHelper(settings[4], 0);
+            LangSelection.clr[1] = ClrHelper(settings[5], 1);
+            LangSelection.clr[2] = ClrHelper(settings[6], 2);
+            LangSelection.clr[3] = ClrHelper(settings[7], 3);
+            LangSelection.corner_ISO = (CornerType)settings[8];
             RecentRefresh();
             // A blank sheet is always created first, because OpenHelp loads into the current
             // sheet. If loading fails, OpenHelp closes that sheet again.
@@ -255,14 +255,14 @@ namespace SyroDor
             load = false;
             // The saved bounds are applied after the sheet exists. Move and Resize then keep
             // tracking them, but only in the Normal state.
-            currentTop = wind[12];
-            currentLeft = wind[13];
-            currentWidth = wind[14];
-            currentHeight = wind[15];
-            typeUpdatesOnStart = wind[16];
+            currentTop = settings[12];
+            currentLeft = settings[13];
+            currentWidth = settings[14];
+            currentHeight = settings[15];
+            typeUpdatesOnStart = settings[16];
             Location = new Point(currentLeft, currentTop);
             Size = new Size(currentWidth, currentHeight);
-            WindowState = (FormWindowState)wind[11];
+            WindowState = (FormWindowState)settings[11];
 
             // On Mac the update check is switched off and checkUpdateDialog stays null.
             // updateTimer_Tick relies on typeUpdatesOnStart being 0 there.
@@ -289,7 +289,7 @@ namespace SyroDor
             CreateMathToolbar();
             // The toolbar container starts hidden, and toolStripButton11_Click toggles it. Calling
             // it once therefore shows it.
-            if (wind[0] == 1)
+            if (settings[0] == 1)
                 toolStripButton11_Click(null, null);
             LangSel();
         }
@@ -332,7 +332,7 @@ namespace SyroDor
             // A second call, after the function style changed, builds the bars anew and keeps
             // which of them are collapsed.
             for (int i = 0; i < mathToolbar1.Bars.Count; i++)
-                waTab[i] = mathToolbar1.Bars[i].Collapsed ? 2 : 1;
+                barStates[i] = mathToolbar1.Bars[i].Collapsed ? 2 : 1;
             mathToolbar1.Bars.Clear();
             for (int i = 0; i < bars.Length; i++)
             {
@@ -340,7 +340,7 @@ namespace SyroDor
                 // A row holds six symbols, three short names or two long ones; the buttons of one
                 // bar are equally wide, as the bar's wrapping needs.
                 bar.Size = new Size(138, bar.Size.Height);
-                bar.Collapsed = (waTab[i] == 2);
+                bar.Collapsed = (barStates[i] == 2);
                 int longest = 0;
                 foreach (string action in bars[i])
                     longest = Math.Max(longest, Caption(action).Length);
@@ -387,9 +387,9 @@ namespace SyroDor
         private void LangSel()
         {
             Text = LangSelection.FTitle;
-            mih.Text = LangSelection.LanguageForm[72];
-            mir.Text = LangSelection.LanguageForm[192];
-            mirClear.Text = LangSelection.LanguageForm[193];
+            noSheetsMenuItem.Text = LangSelection.LanguageForm[72];
+            noRecentMenuItem.Text = LangSelection.LanguageForm[192];
+            clearRecentMenuItem.Text = LangSelection.LanguageForm[193];
             recentPagesQueue.Text = LangSelection.LanguageForm[194];
             toolStripButton1.Text = LangSelection.LanguageForm[30];
             toolStripButton2.Text = LangSelection.LanguageForm[10];
@@ -912,7 +912,7 @@ namespace SyroDor
             recentPagesQueue.DropDownItems.Clear();
             if (recentFiles.Count == 0)
             {
-                recentPagesQueue.DropDownItems.Add(mir);
+                recentPagesQueue.DropDownItems.Add(noRecentMenuItem);
             }
             else
             {
@@ -923,8 +923,8 @@ namespace SyroDor
                     item.ToolTipText = recentFiles[i].FullName;
                     recentPagesQueue.DropDownItems.Add(item);
                 }
-                recentPagesQueue.DropDownItems.Add(mirSep);
-                recentPagesQueue.DropDownItems.Add(mirClear);
+                recentPagesQueue.DropDownItems.Add(recentSeparator);
+                recentPagesQueue.DropDownItems.Add(clearRecentMenuItem);
             }
         }
         /// <summary>
@@ -933,7 +933,7 @@ namespace SyroDor
         /// </summary>
         private bool RecentAdd(string fileName)
         {
-            if (recentPagesQueue.DropDownItems.Contains(mir))
+            if (recentPagesQueue.DropDownItems.Contains(noRecentMenuItem))
                 recentPagesQueue.DropDownItems.Clear();
             for (int i = 0; i < recentFiles.Count; i++)
                 if (recentFiles[i].FullName == fileName)
@@ -979,7 +979,7 @@ namespace SyroDor
             }
         }
 
-        private void mirClear_Click(object sender, EventArgs e)
+        private void clearRecentMenuItem_Click(object sender, EventArgs e)
         {
             recentFiles.Clear();
             RecentRefresh();
@@ -991,7 +991,7 @@ namespace SyroDor
         {
             if (pages.Length == 0)
             {
-                листыToolStripMenuItem.DropDownItems.Add(mih);
+                листыToolStripMenuItem.DropDownItems.Add(noSheetsMenuItem);
 
                 
                 toolStripButton3.Enabled = false;
@@ -1029,7 +1029,7 @@ namespace SyroDor
             }
             else
             {
-                листыToolStripMenuItem.DropDownItems.Remove(mih);
+                листыToolStripMenuItem.DropDownItems.Remove(noSheetsMenuItem);
 
                 
                 toolStripButton3.Enabled = true;
