@@ -1752,7 +1752,7 @@ namespace SyroDor
 
                 if (printPreviewDialog1 != null)
                 {
-                    printPreviewDialog1.pageCount.Maximum = pageCount;
+                    printPreviewDialog1.pageNumber.Maximum = pageCount;
                 }
             }
             catch

@@ -35,11 +35,11 @@ namespace SyroDor
             this.label2 = new System.Windows.Forms.Label();
             this.label1 = new System.Windows.Forms.Label();
             this.comboBox1 = new System.Windows.Forms.ComboBox();
-            this.pageCount = new System.Windows.Forms.NumericUpDown();
+            this.pageNumber = new System.Windows.Forms.NumericUpDown();
             this.printButton = new System.Windows.Forms.Button();
             this.tableLayoutPanel1.SuspendLayout();
             this.panel1.SuspendLayout();
-            ((System.ComponentModel.ISupportInitialize)(this.pageCount)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.pageNumber)).BeginInit();
             this.SuspendLayout();
             // 
             // printPreviewControl1
@@ -72,7 +72,7 @@ namespace SyroDor
             this.panel1.Controls.Add(this.label2);
             this.panel1.Controls.Add(this.label1);
             this.panel1.Controls.Add(this.comboBox1);
-            this.panel1.Controls.Add(this.pageCount);
+            this.panel1.Controls.Add(this.pageNumber);
             this.panel1.Controls.Add(this.printButton);
             this.panel1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel1.Location = new System.Drawing.Point(3, 3);
@@ -115,28 +115,28 @@ namespace SyroDor
             this.comboBox1.TabIndex = 2;
             this.comboBox1.SelectedIndexChanged += new System.EventHandler(this.comboBox1_SelectedIndexChanged);
             // 
-            // pageCount
+            // pageNumber
             // 
-            this.pageCount.Location = new System.Drawing.Point(335, 6);
-            this.pageCount.Maximum = new decimal(new int[] {
+            this.pageNumber.Location = new System.Drawing.Point(335, 6);
+            this.pageNumber.Maximum = new decimal(new int[] {
             1,
             0,
             0,
             0});
-            this.pageCount.Minimum = new decimal(new int[] {
+            this.pageNumber.Minimum = new decimal(new int[] {
             1,
             0,
             0,
             0});
-            this.pageCount.Name = "pageCount";
-            this.pageCount.Size = new System.Drawing.Size(84, 20);
-            this.pageCount.TabIndex = 1;
-            this.pageCount.Value = new decimal(new int[] {
+            this.pageNumber.Name = "pageNumber";
+            this.pageNumber.Size = new System.Drawing.Size(84, 20);
+            this.pageNumber.TabIndex = 1;
+            this.pageNumber.Value = new decimal(new int[] {
             1,
             0,
             0,
             0});
-            this.pageCount.ValueChanged += new System.EventHandler(this.pageCount_ValueChanged);
+            this.pageNumber.ValueChanged += new System.EventHandler(this.pageNumber_ValueChanged);
             // 
             // printButton
             // 
@@ -158,7 +158,7 @@ namespace SyroDor
             this.ShowIcon = false;
             this.tableLayoutPanel1.ResumeLayout(false);
             this.panel1.ResumeLayout(false);
-            ((System.ComponentModel.ISupportInitialize)(this.pageCount)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.pageNumber)).EndInit();
             this.ResumeLayout(false);
 
         }
@@ -171,7 +171,7 @@ namespace SyroDor
         private System.Windows.Forms.ComboBox comboBox1;
         private System.Windows.Forms.Label label2;
         private System.Windows.Forms.Label label1;
-        public System.Windows.Forms.NumericUpDown pageCount;
+        public System.Windows.Forms.NumericUpDown pageNumber;
 
 
     }

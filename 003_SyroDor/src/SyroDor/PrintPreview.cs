@@ -47,10 +47,10 @@ namespace SyroDor
             this.DialogResult = DialogResult.OK;
         }
 
-        private void pageCount_ValueChanged(object sender, EventArgs e)
+        private void pageNumber_ValueChanged(object sender, EventArgs e)
         {
             // The spinner counts pages from 1, while StartPage counts from 0.
-            this.printPreviewControl1.StartPage = (int)this.pageCount.Value - 1;
+            this.printPreviewControl1.StartPage = (int)this.pageNumber.Value - 1;
         }
 
         private void comboBox1_SelectedIndexChanged(object sender, EventArgs e)
