@@ -243,12 +243,12 @@ namespace SyroDor
             LangSelection.clr[3] = ClrHelper(settings[7], 3);
             LangSelection.corner_ISO = (CornerType)settings[8];
             RecentRefresh();
-            // A blank sheet is always created first, because OpenHelp loads into the current
-            // sheet. If loading fails, OpenHelp closes that sheet again.
+            // A blank sheet is always created first, because OpenFile loads into the current
+            // sheet. If loading fails, OpenFile closes that sheet again.
             CanvasAdd(null, null);
             if (loadfile != "")
             {
-                OpenHelp(loadfile);
+                OpenFile(loadfile);
                 loadfile = "";
             }
             // Only sheets created while load is true open maximized, which is only the first one.
@@ -970,7 +970,7 @@ namespace SyroDor
             if (File.Exists(page))
             {
                 CanvasAdd(null, null);
-                OpenHelp(page);
+                OpenFile(page);
             }
             else
             {
@@ -1050,7 +1050,7 @@ namespace SyroDor
         /// Files ending in ".xmcd" (any case) load as Mathcad; all other files load as the native
         /// XML format. On failure the sheet created for the file is closed again.
         /// </summary>
-        private void OpenHelp(string fileName)
+        private void OpenFile(string fileName)
         {
             bool opened = false;
             if (fileName.ToLower().EndsWith(".xmcd"))//Если файл в формате xmcd
@@ -1090,7 +1090,7 @@ namespace SyroDor
                 try
                 {
                     CanvasAdd(null, null);
-                    OpenHelp(page);
+                    OpenFile(page);
                 }
                 catch { }
                 Cursor.Current = Cursors.Default;
@@ -1100,7 +1100,7 @@ namespace SyroDor
         /// Writes according to the extension, ".sm" or ".xmcd". Any other extension writes nothing
         /// and returns false. Returns true only when the sheet is left unedited afterwards.
         /// </summary>
-        private bool SaveHelp(string fileName)
+        private bool SaveFile(string fileName)
         {
             bool saved = false;
             if (fileName.ToLower().EndsWith(".sm"))//Если файл в формате XML
@@ -1130,14 +1130,14 @@ namespace SyroDor
         /// Saves to the current path when the sheet has an existing file, and otherwise asks for a
         /// location.
         /// </summary>
-        private void SaveOnStart(object sender, EventArgs e)
+        private void Save(object sender, EventArgs e)
         {
             if (pages != null && pages.Length > 0 && currentPage < pages.Length)
             {
-                SaveOnStart();
+                Save();
             }
         }
-        public void Save(object sender, EventArgs e)
+        public void SaveAs(object sender, EventArgs e)
         {
             try
             {
@@ -1145,10 +1145,10 @@ namespace SyroDor
             }
             catch { }
         }
-        private bool SaveOnStart()
+        private bool Save()
         {
             if (File.Exists(pages[currentPage].canvasControl1.title[1]))
-                return SaveHelp(pages[currentPage].canvasControl1.title[1]);
+                return SaveFile(pages[currentPage].canvasControl1.title[1]);
             return ShowSaveFileDialog();
         }
         /// <summary>
@@ -1171,7 +1171,7 @@ namespace SyroDor
                 bool saved = false;
                 if (dialog.FileName.ToLower().EndsWith(".sm") || dialog.FileName.ToLower().EndsWith(".xmcd"))
                 {
-                    saved = SaveHelp(dialog.FileName);
+                    saved = SaveFile(dialog.FileName);
                     if (saved)
                         RecentAdd(dialog.FileName);
                 }
@@ -1289,7 +1289,7 @@ namespace SyroDor
 
         private void toolStripButton3_Click(object sender, EventArgs e)
         {
-            SaveOnStart(null, null);
+            Save(null, null);
         }
 
         private void toolStripButton4_Click(object sender, EventArgs e)
@@ -1498,7 +1498,7 @@ namespace SyroDor
                 // unedited one.
                 if (dr == System.Windows.Forms.DialogResult.Yes)
                 {//Сохранить и удалить
-                    if (SaveOnStart())
+                    if (Save())
                         dr = System.Windows.Forms.DialogResult.No;
                     else
                         dr = System.Windows.Forms.DialogResult.Cancel;
@@ -1599,7 +1599,7 @@ namespace SyroDor
             for (int i = 0; i < files.Length; i++)
             {
                 CanvasAdd(null, null);
-                OpenHelp(files[i]);
+                OpenFile(files[i]);
             }
         }
 
@@ -1819,7 +1819,7 @@ namespace SyroDor
             {
                 CanvasAdd(null, null);
                 canv example = pages[currentPage];
-                OpenHelp(dialog.FileToOpen);
+                OpenFile(dialog.FileToOpen);
                 example.canvasControl1.title[1] = "";
             }
         }
@@ -2434,14 +2434,14 @@ namespace SyroDor
             this.сохранитьToolStripMenuItem.Name = "сохранитьToolStripMenuItem";
             this.сохранитьToolStripMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.S)));
             this.сохранитьToolStripMenuItem.Size = new System.Drawing.Size(113, 22);
-            this.сохранитьToolStripMenuItem.Click += new System.EventHandler(this.SaveOnStart);
+            this.сохранитьToolStripMenuItem.Click += new System.EventHandler(this.Save);
             // 
             // сохранитьКакToolStripMenuItem
             // 
             this.сохранитьКакToolStripMenuItem.Image = global::SyroDor.Properties.Resources.filesaveas;
             this.сохранитьКакToolStripMenuItem.Name = "сохранитьКакToolStripMenuItem";
             this.сохранитьКакToolStripMenuItem.Size = new System.Drawing.Size(113, 22);
-            this.сохранитьКакToolStripMenuItem.Click += new System.EventHandler(this.Save);
+            this.сохранитьКакToolStripMenuItem.Click += new System.EventHandler(this.SaveAs);
             // 
             // printToolStripMenuItem1
             // 
