@@ -692,7 +692,7 @@ namespace SyroDor
                 menuPage[i] = new ToolStripMenuItem();
                 menuPage[i].Text = Convert.ToString(i + 1) + " " + pages[i].canvasControl1.title[0] + 
                     ((pages[i].canvasControl1.Edited) ? "*" : "");
-                menuPage[i].Click += new EventHandler(mi_Click);
+                menuPage[i].Click += new EventHandler(menuPage_Click);
                 листыToolStripMenuItem.DropDownItems.Add(menuPage[i]);
             }
 
@@ -701,7 +701,7 @@ namespace SyroDor
             // Добавляем новый лист
             menuPage[oldPages.Length] = new ToolStripMenuItem();
             menuPage[oldPages.Length].Text = Convert.ToString(oldPages.Length + 1) + " " + newName;
-            menuPage[oldPages.Length].Click += new EventHandler(mi_Click);
+            menuPage[oldPages.Length].Click += new EventHandler(menuPage_Click);
             menuPage[oldPages.Length].Checked = true;
             currentPage = oldPages.Length;
             листыToolStripMenuItem.DropDownItems.Add(menuPage[currentPage]);
@@ -875,7 +875,7 @@ namespace SyroDor
         /// <summary>
         /// Brings the chosen sheet to the front and makes its menu item the only checked one.
         /// </summary>
-        private void mi_Click(object sender, EventArgs e)
+        private void menuPage_Click(object sender, EventArgs e)
         {
             ToolStripMenuItem item = (ToolStripMenuItem)sender;
             for (int i = 0; i < menuPage.Length; i++)
@@ -1523,7 +1523,7 @@ namespace SyroDor
                             menuPage[kept] = new ToolStripMenuItem();
                             menuPage[kept].Text = Convert.ToString(kept + 1) + " " + pages[kept].canvasControl1.title[0] + 
                                 ((pages[kept].canvasControl1.Edited) ? "*" : "");
-                            menuPage[kept].Click += new EventHandler(mi_Click);
+                            menuPage[kept].Click += new EventHandler(menuPage_Click);
                             листыToolStripMenuItem.DropDownItems.Add(menuPage[kept]);
                             kept++;
                         }
