@@ -727,8 +727,9 @@ namespace SyroDor
             pages[currentPage].Show();
             
 
-            // Adviser turns the sheet-dependent commands on now that at least one sheet exists.
-            Adviser();
+            // UpdateSheetCommands turns the sheet-dependent commands on now that at least one
+            // sheet exists.
+            UpdateSheetCommands();
 
         }
 
@@ -887,7 +888,7 @@ namespace SyroDor
                 }
                 else
                     menuPage[i].Checked = false;
-            Adviser();
+            UpdateSheetCommands();
         }
 
         /// <summary>
@@ -987,7 +988,7 @@ namespace SyroDor
 
 
         // Хелперы для меню и кнопки
-        private void Adviser()
+        private void UpdateSheetCommands()
         {
             if (pages.Length == 0)
             {
@@ -1536,7 +1537,7 @@ namespace SyroDor
                         menuPage[currentPage].Checked = true;
                         pages[currentPage].BringToFront();
                     }
-                    Adviser();
+                    UpdateSheetCommands();
                 }
             }
             // The result tells canv_Closing whether the window may close.
