@@ -24,12 +24,12 @@ namespace SyroDor
         private CheckUpdate checkUpdateDialog;
         private System.Windows.Forms.Timer updateTimer;
 
-        private ToolStripMenuItem mir, mirClear, mih;
-        private ToolStripSeparator mirSep;
+        private ToolStripMenuItem noRecentMenuItem, clearRecentMenuItem, noSheetsMenuItem;
+        private ToolStripSeparator recentSeparator;
         private ToolStripMenuItem[] menuPage;
         private System.Windows.Forms.DialogResult dr;
 
-        private int[] waTab;
+        private int[] barStates;
         private Collection<RecentPage> recentFiles;
 
         /// <summary>
@@ -43,16 +43,16 @@ namespace SyroDor
             PrintInit();
             Application.EnableVisualStyles();
 
-            mih = new ToolStripMenuItem();
-            mih.Enabled = false;
+            noSheetsMenuItem = new ToolStripMenuItem();
+            noSheetsMenuItem.Enabled = false;
 
-            mir = new ToolStripMenuItem();
-            mir.Enabled = false;
+            noRecentMenuItem = new ToolStripMenuItem();
+            noRecentMenuItem.Enabled = false;
 
-            mirSep = new ToolStripSeparator();
+            recentSeparator = new ToolStripSeparator();
 
-            mirClear = new ToolStripMenuItem();
-            mirClear.Click += new EventHandler(mirClear_Click);
+            clearRecentMenuItem = new ToolStripMenuItem();
+            clearRecentMenuItem.Click += new EventHandler(clearRecentMenuItem_Click);
 
             load = true;
             del = false;
@@ -62,7 +62,7 @@ namespace SyroDor
 							   SystemColors.Highlight};
             settingsFileName = "settings.inf";
             clrIndex = new int[] { 0, 0, 0, 0 };
-            waTab = new int[] { 1, 1, 1, 1, 1, 1, 2, 2 };
+            barStates = new int[] { 1, 1, 1, 1, 1, 1, 2, 2 };
             recentFiles = new Collection<RecentPage>();
             currentNumber = 0;
 
@@ -102,7 +102,7 @@ namespace SyroDor
             // fraction, 3 system settings, 4-7 colour indices, 8 corner, 10 style (-1 means take
             // it from the language), 11 window state, 12-15 top, left, width, height, 16
             // update-check mode.
-            int[] wind = { 1, 3, 0, 0, 0, 0, 0, 0, 0, 0, -1, 0, Top, Left, Width, Height, 1 };
+            int[] settings = { 1, 3, 0, 0, 0, 0, 0, 0, 0, 0, -1, 0, Top, Left, Width, Height, 1 };
             string lang = "eng";
             try
             {
@@ -126,13 +126,13 @@ namespace SyroDor
                         if (textlines[i].StartsWith("Num") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
                             LangSelection.num_ISO = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("AnsType") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
-                            wind[1] = Convert.ToInt32(textlines[i].Split('=')[1]);
+                            settings[1] = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("Fraction") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
-                            wind[2] = Convert.ToInt32(textlines[i].Split('=')[1]);
+                            settings[2] = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("Sysset") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
-                            wind[3] = Convert.ToInt32(textlines[i].Split('=')[1]);
+                            settings[3] = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("Corner") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
-                            wind[8] = Convert.ToInt32(textlines[i].Split('=')[1]);
+                            settings[8] = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("Integral") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
                             LangSelection.integral_ISO = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("RootsA"))
@@ -144,13 +144,13 @@ namespace SyroDor
                         else if (textlines[i].StartsWith("ScrollWidth") && !wait && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
                             LangSelection.ScrollBarWidth = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("TextClr") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
-                            clrIndex[0] = wind[4] = Convert.ToInt32(textlines[i].Split('=')[1]);
+                            clrIndex[0] = settings[4] = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("SelTextClr") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
-                            clrIndex[1] = wind[5] = Convert.ToInt32(textlines[i].Split('=')[1]);
+                            clrIndex[1] = settings[5] = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("BgClr") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
-                            clrIndex[2] = wind[6] = Convert.ToInt32(textlines[i].Split('=')[1]);
+                            clrIndex[2] = settings[6] = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("SelClr") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
-                            clrIndex[3] = wind[7] = Convert.ToInt32(textlines[i].Split('=')[1]);
+                            clrIndex[3] = settings[7] = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("Grid"))
                             сеткаToolStripMenuItem.Checked = Convert.ToBoolean(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("UpdateOnStart"))
@@ -159,10 +159,10 @@ namespace SyroDor
                             // accepted: True becomes 1 and False becomes 0.
                             if (Int32.TryParse(textlines[i].Split('=')[1], out typeUpdatesOnStart))
                             {
-                                wind[16] = typeUpdatesOnStart;
+                                settings[16] = typeUpdatesOnStart;
                             }
                             else
-                                wind[16] = Convert.ToInt32(Convert.ToBoolean(textlines[i].Split('=')[1]));
+                                settings[16] = Convert.ToInt32(Convert.ToBoolean(textlines[i].Split('=')[1]));
                         }
                         else if (textlines[i].StartsWith("EnhancedGraphics"))
                             LangSelection.smoothGraphics = Convert.ToBoolean(textlines[i].Split('=')[1]);
@@ -175,9 +175,9 @@ namespace SyroDor
                         else if (textlines[i].StartsWith("Language"))
                             lang = textlines[i].Split('=')[1];
                         else if (textlines[i].StartsWith("Style") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
-                            wind[10] = Convert.ToInt32(textlines[i].Split('=')[1]);
+                            settings[10] = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("ShowMathbar"))
-                            wind[0] = Convert.ToInt32(Convert.ToBoolean(textlines[i].Split('=')[1]));
+                            settings[0] = Convert.ToInt32(Convert.ToBoolean(textlines[i].Split('=')[1]));
                         else if (textlines[i].StartsWith("Recent"))
                         {
                             // Recent paths are joined with '|' by SaveSettings, so a path is read
@@ -188,22 +188,22 @@ namespace SyroDor
                         }
                         else if (textlines[i].StartsWith("Panel"))
                         {
-                            // "Panel3=2" sets waTab[3] = 2. The index must fall inside the
-                            // eight-entry waTab array. 1 means expanded and 2 means collapsed, as
-                            // SaveSettings writes them.
+                            // "Panel3=2" sets barStates[3] = 2. The index must fall inside the
+                            // eight-entry barStates array. 1 means expanded and 2 means collapsed,
+                            // as SaveSettings writes them.
                             panel = textlines[i].Replace("Panel", "").Split('=');
-                            waTab[Convert.ToInt32(panel[0])] = Convert.ToInt32(panel[1]);
+                            barStates[Convert.ToInt32(panel[0])] = Convert.ToInt32(panel[1]);
                         }
                         else if (textlines[i].StartsWith("WindowState") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
-                            wind[11] = Convert.ToInt32(textlines[i].Split('=')[1]);
+                            settings[11] = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("Top") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
-                            wind[12] = Convert.ToInt32(textlines[i].Split('=')[1]);
+                            settings[12] = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("Left") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
-                            wind[13] = Convert.ToInt32(textlines[i].Split('=')[1]);
+                            settings[13] = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("Width") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
-                            wind[14] = Convert.ToInt32(textlines[i].Split('=')[1]);
+                            settings[14] = Convert.ToInt32(textlines[i].Split('=')[1]);
                         else if (textlines[i].StartsWith("Height") && Convert.ToInt32(textlines[i].Split('=')[1]) >= 0)
-                            wind[15] = Convert.ToInt32(textlines[i].Split('=')[1]);
+                            settings[15] = Convert.ToInt32(textlines[i].Split('=')[1]);
                     }
                 }
                 else
@@ -212,16 +212,16 @@ namespace SyroDor
             catch
             {
                 // Reached when the settings file is missing, unreadable or malformed. Only the
-                // language is changed; the values already parsed into wind are kept.
+                // language is changed; the values already parsed into settings are kept.
                 lang = System.Globalization.CultureInfo.CurrentCulture.ThreeLetterISOLanguageName;
             }
 
             LangSelection.LanguageChooser(lang);
             // When the file gives no Style, the style comes from the chosen language, so
             // LanguageChooser must run first.
-            if (wind[10] == -1)
-                wind[10] = LangSelection.Type_ISO;
-            switch (wind[10])
+            if (settings[10] == -1)
+                settings[10] = LangSelection.Type_ISO;
+            switch (settings[10])
             {
                 case 0:
                     LangSelection.FunctionsChooser("e");
@@ -234,37 +234,35 @@ namespace SyroDor
 
             // Enum casts do not check range, so a stored value outside an enum passes through as a
             // raw number.
-            LangSelection.ansType_ISO = (AnswerType)wind[1];
-            LangSelection.fraction_ISO = (FractionType)wind[2];
-            LangSelection.sysset_ISO = (SysSettings)wind[3];
-            LangSelection.clr[0] = ClrHelper(wind[4], 0);
-            LangSelection.clr[1] = ClrHelper(wind[5], 1);
-            LangSelection.clr[2] = ClrHelper(wind[6], 2);
-            LangSelection.clr[3] = ClrHelper(wind[7], 3);
-            LangSelection.corner_ISO = (CornerType)wind[8];
+            LangSelection.ansType_ISO = (AnswerType)settings[1];
+            LangSelection.fraction_ISO = (FractionType)settings[2];
+            LangSelection.sysset_ISO = (SysSettings)settings[3];
+            LangSelection.clr[0] = ClrHelper(settings[4], 0);
+            LangSelection.clr[1] = ClrHelper(settings[5], 1);
+            LangSelection.clr[2] = ClrHelper(settings[6], 2);
+            LangSelection.clr[3] = ClrHelper(settings[7], 3);
+            LangSelection.corner_ISO = (CornerType)settings[8];
             RecentRefresh();
-            // A blank sheet is always created first, because OpenHelp loads into the current
-            // sheet. If loading fails, OpenHelp closes that sheet again.
+            // A blank sheet is always created first, because OpenFile loads into the current
+            // sheet. If loading fails, OpenFile closes that sheet again.
             CanvasAdd(null, null);
             if (loadfile != "")
             {
-                OpenHelp(loadfile);
+                OpenFile(loadfile);
                 loadfile = "";
             }
             // Only sheets created while load is true open maximized, which is only the first one.
             load = false;
             // The saved bounds are applied after the sheet exists. Move and Resize then keep
             // tracking them, but only in the Normal state.
-            currentTop = wind[12];
-            currentLeft = wind[13];
-            currentWidth = wind[14];
-            currentHeight = wind[15];
-            typeUpdatesOnStart = wind[16];
-            Point temple = new Point(currentLeft, currentTop);
-            Location = temple;
-            Size temp = new Size(currentWidth, currentHeight);
-            Size = temp;
-            WindowState = (FormWindowState)wind[11];
+            currentTop = settings[12];
+            currentLeft = settings[13];
+            currentWidth = settings[14];
+            currentHeight = settings[15];
+            typeUpdatesOnStart = settings[16];
+            Location = new Point(currentLeft, currentTop);
+            Size = new Size(currentWidth, currentHeight);
+            WindowState = (FormWindowState)settings[11];
 
             // On Mac the update check is switched off and checkUpdateDialog stays null.
             // updateTimer_Tick relies on typeUpdatesOnStart being 0 there.
@@ -291,7 +289,7 @@ namespace SyroDor
             CreateMathToolbar();
             // The toolbar container starts hidden, and toolStripButton11_Click toggles it. Calling
             // it once therefore shows it.
-            if (wind[0] == 1)
+            if (settings[0] == 1)
                 toolStripButton11_Click(null, null);
             LangSel();
         }
@@ -334,7 +332,7 @@ namespace SyroDor
             // A second call, after the function style changed, builds the bars anew and keeps
             // which of them are collapsed.
             for (int i = 0; i < mathToolbar1.Bars.Count; i++)
-                waTab[i] = mathToolbar1.Bars[i].Collapsed ? 2 : 1;
+                barStates[i] = mathToolbar1.Bars[i].Collapsed ? 2 : 1;
             mathToolbar1.Bars.Clear();
             for (int i = 0; i < bars.Length; i++)
             {
@@ -342,7 +340,7 @@ namespace SyroDor
                 // A row holds six symbols, three short names or two long ones; the buttons of one
                 // bar are equally wide, as the bar's wrapping needs.
                 bar.Size = new Size(138, bar.Size.Height);
-                bar.Collapsed = (waTab[i] == 2);
+                bar.Collapsed = (barStates[i] == 2);
                 int longest = 0;
                 foreach (string action in bars[i])
                     longest = Math.Max(longest, Caption(action).Length);
@@ -389,9 +387,9 @@ namespace SyroDor
         private void LangSel()
         {
             Text = LangSelection.FTitle;
-            mih.Text = LangSelection.LanguageForm[72];
-            mir.Text = LangSelection.LanguageForm[192];
-            mirClear.Text = LangSelection.LanguageForm[193];
+            noSheetsMenuItem.Text = LangSelection.LanguageForm[72];
+            noRecentMenuItem.Text = LangSelection.LanguageForm[192];
+            clearRecentMenuItem.Text = LangSelection.LanguageForm[193];
             recentPagesQueue.Text = LangSelection.LanguageForm[194];
             toolStripButton1.Text = LangSelection.LanguageForm[30];
             toolStripButton2.Text = LangSelection.LanguageForm[10];
@@ -625,19 +623,19 @@ namespace SyroDor
         private string GenerateSheetName(string[,] nameList)
         {
             string result = "";
-            bool flag = true;
+            bool free = true;
             while (true)
             {
-                flag = true;
+                free = true;
                 currentNumber++;
                 result = LangSelection.LanguageForm[73] + Convert.ToString(currentNumber);
                 for (int i = 0; i < nameList.GetLength(0); i++)
                     if (nameList[i, 0] == result)
                     {
-                        flag = false;
+                        free = false;
                         break;
                     }
-                if (flag)
+                if (free)
                 {
                     break;
                 }
@@ -655,57 +653,57 @@ namespace SyroDor
         /// </summary>
         private void CanvasAdd(object sender, EventArgs e)
         {
-            canv[] temp;
-            bool[] tedited;
+            canv[] oldPages;
+            bool[] oldEdited;
             string[,] names;
             if (pages == null) 
             {
-                temp = new canv[] { };
-                tedited = new bool[] { };
+                oldPages = new canv[] { };
+                oldEdited = new bool[] { };
                 names = new string[0, 2];
             }
             else
             {
-                temp = new canv[pages.Length];
-                tedited = new bool[pages.Length];
+                oldPages = new canv[pages.Length];
+                oldEdited = new bool[pages.Length];
                 names = new string[pages.Length, 2];
             }
 
             // The old menu items are removed here and rebuilt below, so each item's number matches
             // its new position.
-            for (int i = 0; i < temp.Length; i++)
+            for (int i = 0; i < oldPages.Length; i++)
             {
-                tedited[i] = edited[i];
+                oldEdited[i] = edited[i];
                 names[i, 0] = pages[i].canvasControl1.title[0];
                 names[i, 1] = pages[i].canvasControl1.title[1];
-                temp[i] = pages[i];
+                oldPages[i] = pages[i];
                 листыToolStripMenuItem.DropDownItems.Remove(menuPage[i]);
             }
 
-            edited = new bool[temp.Length + 1];
-            pages = new canv[temp.Length + 1];
-            menuPage = new ToolStripMenuItem[temp.Length + 1];
-            for (int i = 0; i < temp.Length; i++)
+            edited = new bool[oldPages.Length + 1];
+            pages = new canv[oldPages.Length + 1];
+            menuPage = new ToolStripMenuItem[oldPages.Length + 1];
+            for (int i = 0; i < oldPages.Length; i++)
             {
-                pages[i] = temp[i];
-                edited[i] = tedited[i];
+                pages[i] = oldPages[i];
+                edited[i] = oldEdited[i];
                 pages[i].canvasControl1.title[0] = names[i, 0];
                 pages[i].canvasControl1.title[1] = names[i, 1];
                 menuPage[i] = new ToolStripMenuItem();
                 menuPage[i].Text = Convert.ToString(i + 1) + " " + pages[i].canvasControl1.title[0] + 
                     ((pages[i].canvasControl1.Edited) ? "*" : "");
-                menuPage[i].Click += new EventHandler(mi_Click);
+                menuPage[i].Click += new EventHandler(menuPage_Click);
                 листыToolStripMenuItem.DropDownItems.Add(menuPage[i]);
             }
 
             string newName = GenerateSheetName(names);
 
             // Добавляем новый лист
-            menuPage[temp.Length] = new ToolStripMenuItem();
-            menuPage[temp.Length].Text = Convert.ToString(temp.Length + 1) + " " + newName;
-            menuPage[temp.Length].Click += new EventHandler(mi_Click);
-            menuPage[temp.Length].Checked = true;
-            currentPage = temp.Length;
+            menuPage[oldPages.Length] = new ToolStripMenuItem();
+            menuPage[oldPages.Length].Text = Convert.ToString(oldPages.Length + 1) + " " + newName;
+            menuPage[oldPages.Length].Click += new EventHandler(menuPage_Click);
+            menuPage[oldPages.Length].Checked = true;
+            currentPage = oldPages.Length;
             листыToolStripMenuItem.DropDownItems.Add(menuPage[currentPage]);
             edited[currentPage] = false;
             pages[currentPage] = new canv();
@@ -729,8 +727,9 @@ namespace SyroDor
             pages[currentPage].Show();
             
 
-            // Adviser turns the sheet-dependent commands on now that at least one sheet exists.
-            Adviser();
+            // UpdateSheetCommands turns the sheet-dependent commands on now that at least one
+            // sheet exists.
+            UpdateSheetCommands();
 
         }
 
@@ -816,8 +815,7 @@ namespace SyroDor
         {
             if (this.InvokeRequired)
             {
-                DoChangeControlsStatus d = new DoChangeControlsStatus(ChangeControlsStatus);
-                Invoke(d, cut, copy, paste, delete, undo, redo, edit, needVar, needSel, needNoSel, eval, inDate, evalState, selLang, ctrlsSel);
+                Invoke(new DoChangeControlsStatus(ChangeControlsStatus), cut, copy, paste, delete, undo, redo, edit, needVar, needSel, needNoSel, eval, inDate, evalState, selLang, ctrlsSel);
             }
             else
             {
@@ -866,23 +864,23 @@ namespace SyroDor
         private void evalTimer_Tick(object sender, EventArgs e)
         {
             if (pages == null || currentPage == -1 || currentPage >= pages.Length) return;
-            TimeSpan dif_time = DateTime.Now - pages[currentPage].canvasControl1.evalStart;
+            TimeSpan elapsed = DateTime.Now - pages[currentPage].canvasControl1.evalStart;
 
             toolStripStatusLabel1.Text = LangSelection.LanguageForm[183] + ": " +
-                  (dif_time.Hours == 0 ? "" : dif_time.Hours + " " + LangSelection.LanguageForm[184] + " ") +
-                  (dif_time.Minutes == 0 ? "" : dif_time.Minutes + " " + LangSelection.LanguageForm[185] + " ") +
-                  Convert.ToString(dif_time.Seconds + dif_time.Milliseconds / 1000d) + " " + LangSelection.LanguageForm[186];
+                  (elapsed.Hours == 0 ? "" : elapsed.Hours + " " + LangSelection.LanguageForm[184] + " ") +
+                  (elapsed.Minutes == 0 ? "" : elapsed.Minutes + " " + LangSelection.LanguageForm[185] + " ") +
+                  Convert.ToString(elapsed.Seconds + elapsed.Milliseconds / 1000d) + " " + LangSelection.LanguageForm[186];
         }
 
 
         /// <summary>
         /// Brings the chosen sheet to the front and makes its menu item the only checked one.
         /// </summary>
-        private void mi_Click(object sender, EventArgs e)
+        private void menuPage_Click(object sender, EventArgs e)
         {
-            ToolStripMenuItem sen = (ToolStripMenuItem)sender;
+            ToolStripMenuItem item = (ToolStripMenuItem)sender;
             for (int i = 0; i < menuPage.Length; i++)
-                if (menuPage[i] == sen)
+                if (menuPage[i] == item)
                 {
                     menuPage[i].Checked = true;
                     currentPage = i;
@@ -890,7 +888,7 @@ namespace SyroDor
                 }
                 else
                     menuPage[i].Checked = false;
-            Adviser();
+            UpdateSheetCommands();
         }
 
         /// <summary>
@@ -915,19 +913,19 @@ namespace SyroDor
             recentPagesQueue.DropDownItems.Clear();
             if (recentFiles.Count == 0)
             {
-                recentPagesQueue.DropDownItems.Add(mir);
+                recentPagesQueue.DropDownItems.Add(noRecentMenuItem);
             }
             else
             {
                 for (int i = 0; i < Math.Min(recentFiles.Count, 10); i++)
                 {
-                    RecentToolStripItem toclick = new RecentToolStripItem(recentFiles[i].FullName);
-                    toclick.Click += new EventHandler(recentItem_Click);
-                    toclick.ToolTipText = recentFiles[i].FullName;
-                    recentPagesQueue.DropDownItems.Add(toclick);
+                    RecentToolStripItem item = new RecentToolStripItem(recentFiles[i].FullName);
+                    item.Click += new EventHandler(recentItem_Click);
+                    item.ToolTipText = recentFiles[i].FullName;
+                    recentPagesQueue.DropDownItems.Add(item);
                 }
-                recentPagesQueue.DropDownItems.Add(mirSep);
-                recentPagesQueue.DropDownItems.Add(mirClear);
+                recentPagesQueue.DropDownItems.Add(recentSeparator);
+                recentPagesQueue.DropDownItems.Add(clearRecentMenuItem);
             }
         }
         /// <summary>
@@ -936,7 +934,7 @@ namespace SyroDor
         /// </summary>
         private bool RecentAdd(string fileName)
         {
-            if (recentPagesQueue.DropDownItems.Contains(mir))
+            if (recentPagesQueue.DropDownItems.Contains(noRecentMenuItem))
                 recentPagesQueue.DropDownItems.Clear();
             for (int i = 0; i < recentFiles.Count; i++)
                 if (recentFiles[i].FullName == fileName)
@@ -973,7 +971,7 @@ namespace SyroDor
             if (File.Exists(page))
             {
                 CanvasAdd(null, null);
-                OpenHelp(page);
+                OpenFile(page);
             }
             else
             {
@@ -982,7 +980,7 @@ namespace SyroDor
             }
         }
 
-        private void mirClear_Click(object sender, EventArgs e)
+        private void clearRecentMenuItem_Click(object sender, EventArgs e)
         {
             recentFiles.Clear();
             RecentRefresh();
@@ -990,11 +988,11 @@ namespace SyroDor
 
 
         // Хелперы для меню и кнопки
-        private void Adviser()
+        private void UpdateSheetCommands()
         {
             if (pages.Length == 0)
             {
-                листыToolStripMenuItem.DropDownItems.Add(mih);
+                листыToolStripMenuItem.DropDownItems.Add(noSheetsMenuItem);
 
                 
                 toolStripButton3.Enabled = false;
@@ -1032,7 +1030,7 @@ namespace SyroDor
             }
             else
             {
-                листыToolStripMenuItem.DropDownItems.Remove(mih);
+                листыToolStripMenuItem.DropDownItems.Remove(noSheetsMenuItem);
 
                 
                 toolStripButton3.Enabled = true;
@@ -1053,19 +1051,19 @@ namespace SyroDor
         /// Files ending in ".xmcd" (any case) load as Mathcad; all other files load as the native
         /// XML format. On failure the sheet created for the file is closed again.
         /// </summary>
-        private void OpenHelp(string fileName)
+        private void OpenFile(string fileName)
         {
-            bool flag = false;
+            bool opened = false;
             if (fileName.ToLower().EndsWith(".xmcd"))//Если файл в формате xmcd
             {
-                flag = pages[currentPage].canvasControl1.OpenXMCD(fileName);
+                opened = pages[currentPage].canvasControl1.OpenXMCD(fileName);
             }
             else
             {
-                flag = pages[currentPage].canvasControl1.OpenXML(fileName, true);
+                opened = pages[currentPage].canvasControl1.OpenXML(fileName, true);
             }
 
-            if (flag)
+            if (opened)
             {
                 RecentAdd(fileName);
                 // The title becomes the last path segment, and title[1] keeps the full path for a
@@ -1082,18 +1080,18 @@ namespace SyroDor
 
         private void ShowOpenFileDialog(object sender, EventArgs e)
         {
-            OpenFileDialog l = new OpenFileDialog();
+            OpenFileDialog dialog = new OpenFileDialog();
             // The dialog offers every supported type first, then each type on its own, then all
             // files.
-            l.Filter = "All supported (*.sm;*xmcd)|*.sm;*xmcd|SMath Studio files (*.sm)|*.sm|Mathcad files (*.xmcd)|*.xmcd|All files|*.*";
-            if (l.ShowDialog() == DialogResult.OK)
+            dialog.Filter = "All supported (*.sm;*xmcd)|*.sm;*xmcd|SMath Studio files (*.sm)|*.sm|Mathcad files (*.xmcd)|*.xmcd|All files|*.*";
+            if (dialog.ShowDialog() == DialogResult.OK)
             {
                 Cursor.Current = Cursors.WaitCursor;
-                string page = l.FileName;
+                string page = dialog.FileName;
                 try
                 {
                     CanvasAdd(null, null);
-                    OpenHelp(page);
+                    OpenFile(page);
                 }
                 catch { }
                 Cursor.Current = Cursors.Default;
@@ -1103,19 +1101,19 @@ namespace SyroDor
         /// Writes according to the extension, ".sm" or ".xmcd". Any other extension writes nothing
         /// and returns false. Returns true only when the sheet is left unedited afterwards.
         /// </summary>
-        private bool SaveHelp(string fileName)
+        private bool SaveFile(string fileName)
         {
-            bool flag = false;
+            bool saved = false;
             if (fileName.ToLower().EndsWith(".sm"))//Если файл в формате XML
             {
-                flag = pages[currentPage].canvasControl1.SaveToXML(fileName, true);
+                saved = pages[currentPage].canvasControl1.SaveToXML(fileName, true);
             }
             else if (fileName.ToLower().EndsWith(".xmcd"))//Если файл в формате xmcd
             {
-                flag = pages[currentPage].canvasControl1.SaveToXMCD(fileName);
+                saved = pages[currentPage].canvasControl1.SaveToXMCD(fileName);
             }
 
-            if (flag == true)
+            if (saved == true)
             {
                 string[] name = fileName.Split(System.IO.Path.DirectorySeparatorChar);
                 pages[currentPage].canvasControl1.title[0] = name[name.Length - 1];
@@ -1133,14 +1131,14 @@ namespace SyroDor
         /// Saves to the current path when the sheet has an existing file, and otherwise asks for a
         /// location.
         /// </summary>
-        private void SaveOnStart(object sender, EventArgs e)
+        private void Save(object sender, EventArgs e)
         {
             if (pages != null && pages.Length > 0 && currentPage < pages.Length)
             {
-                SaveOnStart();
+                Save();
             }
         }
-        public void Save(object sender, EventArgs e)
+        public void SaveAs(object sender, EventArgs e)
         {
             try
             {
@@ -1148,10 +1146,10 @@ namespace SyroDor
             }
             catch { }
         }
-        private bool SaveOnStart()
+        private bool Save()
         {
             if (File.Exists(pages[currentPage].canvasControl1.title[1]))
-                return SaveHelp(pages[currentPage].canvasControl1.title[1]);
+                return SaveFile(pages[currentPage].canvasControl1.title[1]);
             return ShowSaveFileDialog();
         }
         /// <summary>
@@ -1161,36 +1159,36 @@ namespace SyroDor
         /// </summary>
         public bool ShowSaveFileDialog()
         {
-            SaveFileDialog l = new SaveFileDialog();
-            l.Filter = "SMath Studio files (*.sm)|*.sm|Mathcad files (*.xmcd)|*.xmcd|HTML files (*.htm)|*.htm";
-            int pt = pages[currentPage].canvasControl1.title[0].LastIndexOf('.');
-            if (pt == -1)
-                l.FileName = pages[currentPage].canvasControl1.title[0];
+            SaveFileDialog dialog = new SaveFileDialog();
+            dialog.Filter = "SMath Studio files (*.sm)|*.sm|Mathcad files (*.xmcd)|*.xmcd|HTML files (*.htm)|*.htm";
+            int dot = pages[currentPage].canvasControl1.title[0].LastIndexOf('.');
+            if (dot == -1)
+                dialog.FileName = pages[currentPage].canvasControl1.title[0];
             else
-                l.FileName = pages[currentPage].canvasControl1.title[0].Substring(0, pt);
+                dialog.FileName = pages[currentPage].canvasControl1.title[0].Substring(0, dot);
 
-            if (l.ShowDialog() == DialogResult.OK)
+            if (dialog.ShowDialog() == DialogResult.OK)
             {
-                bool flag = false;
-                if (l.FileName.ToLower().EndsWith(".sm") || l.FileName.ToLower().EndsWith(".xmcd"))
+                bool saved = false;
+                if (dialog.FileName.ToLower().EndsWith(".sm") || dialog.FileName.ToLower().EndsWith(".xmcd"))
                 {
-                    flag = SaveHelp(l.FileName);
-                    if (flag)
-                        RecentAdd(l.FileName);
+                    saved = SaveFile(dialog.FileName);
+                    if (saved)
+                        RecentAdd(dialog.FileName);
                 }
-                else if (l.FileName.ToLower().EndsWith(".htm"))
+                else if (dialog.FileName.ToLower().EndsWith(".htm"))
                 {
-                    pages[currentPage].canvasControl1.ExportHTML(l.FileName);
-                    flag = !pages[currentPage].canvasControl1.Edited;
+                    pages[currentPage].canvasControl1.ExportHTML(dialog.FileName);
+                    saved = !pages[currentPage].canvasControl1.Edited;
                 }
-                return flag;
+                return saved;
             }
             else return false;
         }
         private void ShowAboutDialog(object sender, EventArgs e)
         {
-            About l = new About();
-            l.ShowDialog();
+            About dialog = new About();
+            dialog.ShowDialog();
         }
 
         /// <summary>
@@ -1220,27 +1218,27 @@ namespace SyroDor
         {
             int language = LangSelection.lang_ISO;
             int type = LangSelection.Type_ISO;
-            Settings l = new Settings();
-            if (l.ShowDialog() == DialogResult.OK)
+            Settings dialog = new Settings();
+            if (dialog.ShowDialog() == DialogResult.OK)
             {
-                LangSelection.num_ISO = (int)l.numericUpDown1.Value;
-                LangSelection.fontsize_ISO = (int)l.numericUpDown3.Value;
-                LangSelection.ansType_ISO = (AnswerType)l.comboBox1.SelectedIndex;
-                LangSelection.fraction_ISO = (FractionType)l.comboBox2.SelectedIndex;
-                LangSelection.sysset_ISO = (SysSettings)l.comboBox3.SelectedIndex;
-                LangSelection.corner_ISO = (CornerType)l.comboBox4.SelectedIndex;
-                LangSelection.Type_ISO = l.comboBox11.SelectedIndex;
-                LangSelection.integral_ISO = (int)l.numericUpDown2.Value;
-                LangSelection.rootA_ISO = (int)l.numericUpDown4.Value;
-                LangSelection.rootB_ISO = (int)l.numericUpDown5.Value;
-                LangSelection.clr[0] = ClrHelper(l.comboBox5.SelectedIndex, 0);
-                LangSelection.clr[1] = ClrHelper(l.comboBox6.SelectedIndex, 1);
-                LangSelection.clr[2] = ClrHelper(l.comboBox7.SelectedIndex, 2);
-                LangSelection.clr[3] = ClrHelper(l.comboBox8.SelectedIndex, 3);
-                clrIndex[0] = l.comboBox5.SelectedIndex;
-                clrIndex[1] = l.comboBox6.SelectedIndex;
-                clrIndex[2] = l.comboBox7.SelectedIndex;
-                clrIndex[3] = l.comboBox8.SelectedIndex;
+                LangSelection.num_ISO = (int)dialog.numericUpDown1.Value;
+                LangSelection.fontsize_ISO = (int)dialog.numericUpDown3.Value;
+                LangSelection.ansType_ISO = (AnswerType)dialog.comboBox1.SelectedIndex;
+                LangSelection.fraction_ISO = (FractionType)dialog.comboBox2.SelectedIndex;
+                LangSelection.sysset_ISO = (SysSettings)dialog.comboBox3.SelectedIndex;
+                LangSelection.corner_ISO = (CornerType)dialog.comboBox4.SelectedIndex;
+                LangSelection.Type_ISO = dialog.comboBox11.SelectedIndex;
+                LangSelection.integral_ISO = (int)dialog.numericUpDown2.Value;
+                LangSelection.rootA_ISO = (int)dialog.numericUpDown4.Value;
+                LangSelection.rootB_ISO = (int)dialog.numericUpDown5.Value;
+                LangSelection.clr[0] = ClrHelper(dialog.comboBox5.SelectedIndex, 0);
+                LangSelection.clr[1] = ClrHelper(dialog.comboBox6.SelectedIndex, 1);
+                LangSelection.clr[2] = ClrHelper(dialog.comboBox7.SelectedIndex, 2);
+                LangSelection.clr[3] = ClrHelper(dialog.comboBox8.SelectedIndex, 3);
+                clrIndex[0] = dialog.comboBox5.SelectedIndex;
+                clrIndex[1] = dialog.comboBox6.SelectedIndex;
+                clrIndex[2] = dialog.comboBox7.SelectedIndex;
+                clrIndex[3] = dialog.comboBox8.SelectedIndex;
 
                 // The function names change before the sheets are evaluated in them.
                 if (language != torronex.LangSelection.lang_ISO || type != torronex.LangSelection.Type_ISO)
@@ -1254,7 +1252,7 @@ namespace SyroDor
                 if (language != torronex.LangSelection.lang_ISO)
                     LangSel();
             }
-            l.Dispose();
+            dialog.Dispose();
         }
 
         public void SetColor(Color color, int inc)
@@ -1292,7 +1290,7 @@ namespace SyroDor
 
         private void toolStripButton3_Click(object sender, EventArgs e)
         {
-            SaveOnStart(null, null);
+            Save(null, null);
         }
 
         private void toolStripButton4_Click(object sender, EventArgs e)
@@ -1501,45 +1499,45 @@ namespace SyroDor
                 // unedited one.
                 if (dr == System.Windows.Forms.DialogResult.Yes)
                 {//Сохранить и удалить
-                    if (SaveOnStart())
+                    if (Save())
                         dr = System.Windows.Forms.DialogResult.No;
                     else
                         dr = System.Windows.Forms.DialogResult.Cancel;
                 }
                 if (dr == System.Windows.Forms.DialogResult.No)
                 { //Не сохраняя удалить
-                    canv[] temp = new canv[pages.Length];
-                    for (int i = 0; i < temp.Length; i++)
+                    canv[] oldPages = new canv[pages.Length];
+                    for (int i = 0; i < oldPages.Length; i++)
                     {
-                        temp[i] = pages[i];
+                        oldPages[i] = pages[i];
                         листыToolStripMenuItem.DropDownItems.Remove(menuPage[i]);
                     }
 
-                    pages = new canv[temp.Length - 1];
-                    menuPage = new ToolStripMenuItem[temp.Length - 1];
-                    int z = 0;
-                    for (int i = 0; i < temp.Length; i++)
+                    pages = new canv[oldPages.Length - 1];
+                    menuPage = new ToolStripMenuItem[oldPages.Length - 1];
+                    int kept = 0;
+                    for (int i = 0; i < oldPages.Length; i++)
                     {
                         if (i != currentPage)
                         {
-                            pages[z] = temp[i];
-                            menuPage[z] = new ToolStripMenuItem();
-                            menuPage[z].Text = Convert.ToString(z + 1) + " " + pages[z].canvasControl1.title[0] + 
-                                ((pages[z].canvasControl1.Edited) ? "*" : "");
-                            menuPage[z].Click += new EventHandler(mi_Click);
-                            листыToolStripMenuItem.DropDownItems.Add(menuPage[z]);
-                            z++;
+                            pages[kept] = oldPages[i];
+                            menuPage[kept] = new ToolStripMenuItem();
+                            menuPage[kept].Text = Convert.ToString(kept + 1) + " " + pages[kept].canvasControl1.title[0] + 
+                                ((pages[kept].canvasControl1.Edited) ? "*" : "");
+                            menuPage[kept].Click += new EventHandler(menuPage_Click);
+                            листыToolStripMenuItem.DropDownItems.Add(menuPage[kept]);
+                            kept++;
                         }
                     }
                     // After a removal the first remaining sheet becomes current, whichever sheet
                     // was removed.
                     currentPage = 0;
-                    if (z > 0)
+                    if (kept > 0)
                     {
                         menuPage[currentPage].Checked = true;
                         pages[currentPage].BringToFront();
                     }
-                    Adviser();
+                    UpdateSheetCommands();
                 }
             }
             // The result tells canv_Closing whether the window may close.
@@ -1554,16 +1552,16 @@ namespace SyroDor
 
         private void ShowMathBookDialog(object sender, EventArgs e)
         {
-            book l = new book();
-            l.Show();
+            book dialog = new book();
+            dialog.Show();
 
         }
 
         private void ShowInsertFunctionDialog(object sender, EventArgs e)
         {
-            Functions l = new Functions();
-            if (l.ShowDialog() == DialogResult.OK)
-                Insert(l.GetFunction);
+            Functions dialog = new Functions();
+            if (dialog.ShowDialog() == DialogResult.OK)
+                Insert(dialog.GetFunction);
         }
         /// <summary>
         /// Saves the chosen update mode even when the dialog is cancelled. OK closes the main
@@ -1602,7 +1600,7 @@ namespace SyroDor
             for (int i = 0; i < files.Length; i++)
             {
                 CanvasAdd(null, null);
-                OpenHelp(files[i]);
+                OpenFile(files[i]);
             }
         }
 
@@ -1642,21 +1640,22 @@ namespace SyroDor
         }
 
         /// <summary>
-        /// Resets the control cursor i and the page counter before every print or preview pass.
+        /// Resets the control cursor printIndex and the page counter before every print or preview
+        /// pass.
         /// </summary>
         private void pd_BeginPrint(object sender, PrintEventArgs e)
         {
-            i = 0;
+            printIndex = 0;
             pageCount = 0;
         }
 
         private void pageSetupToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            PageSetupDialog l = new PageSetupDialog();
-            l.AllowPrinter = true;
-            l.EnableMetric = true;
-            l.Document = pd;
-            l.ShowDialog();
+            PageSetupDialog dialog = new PageSetupDialog();
+            dialog.AllowPrinter = true;
+            dialog.EnableMetric = true;
+            dialog.Document = pd;
+            dialog.ShowDialog();
         }
 
         /// <summary>
@@ -1673,23 +1672,23 @@ namespace SyroDor
             }
         }
         /// <summary>
-        /// i is the index of the next control to print and persists across PrintPage calls.
-        /// pageCount is the number of pages printed so far.
+        /// printIndex is the index of the next control to print and persists across PrintPage
+        /// calls. pageCount is the number of pages printed so far.
         /// </summary>
-        int i, pageCount;
+        int printIndex, pageCount;
         PrintPreview printPreviewDialog1;
         /// <summary>
-        /// Prints controls from i until the next one would not fit, then asks for another page.
-        /// Smooth graphics is turned off during printing and always restored in finally.
+        /// Prints controls from printIndex until the next one would not fit, then asks for another
+        /// page. Smooth graphics is turned off during printing and always restored in finally.
         /// </summary>
         private void pd_PrintPage(object sender, PrintPageEventArgs e)
         {
-            bool is_low = LangSelection.smoothGraphics;
+            bool wasSmooth = LangSelection.smoothGraphics;
             LangSelection.smoothGraphics = false;
             try
             {
                 // No controls are left, so this call produces no page.
-                if (i >= pages[currentPage].canvasControl1.CanvasControls.Count)
+                if (printIndex >= pages[currentPage].canvasControl1.CanvasControls.Count)
                 {
                     e.Cancel = true;
                     return;
@@ -1698,47 +1697,47 @@ namespace SyroDor
                 e.Graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
                 e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 
-                int temp = i, tempposition = 0, first = i;
-                while (temp < pages[currentPage].canvasControl1.CanvasControls.Count)
+                int index = printIndex, shift = 0, first = printIndex;
+                while (index < pages[currentPage].canvasControl1.CanvasControls.Count)
                 {
-                    SMathDecision.CommonControl ctrl = pages[currentPage].canvasControl1.CanvasControls[temp];
+                    SMathDecision.CommonControl ctrl = pages[currentPage].canvasControl1.CanvasControls[index];
                     // This is the control's Y position relative to the current page. For example,
                     // with a margin height of 1000, a control at Y 2150 on page 2 (pageCount 2)
                     // sits at 150.
-                    int position = pages[currentPage].canvasControl1.CanvasControls[temp].Location.Y - pageCount * e.MarginBounds.Height;
+                    int position = pages[currentPage].canvasControl1.CanvasControls[index].Location.Y - pageCount * e.MarginBounds.Height;
                     // A control that starts above this page is shifted down by its overlap. That
                     // shift then applies to every later control on the page.
-                    if (position < 0 && tempposition == 0)
-                        tempposition = -position;
+                    if (position < 0 && shift == 0)
+                        shift = -position;
                     // A region taller than the page is printed alone on the page where it starts,
                     // cut at the bottom; any other region that does not fit starts the next page.
-                    if ((position + ctrl.Size.Height + tempposition) >= e.MarginBounds.Height &&
-                        !(temp == first && ctrl.Size.Height >= e.MarginBounds.Height && position < e.MarginBounds.Height))
+                    if ((position + ctrl.Size.Height + shift) >= e.MarginBounds.Height &&
+                        !(index == first && ctrl.Size.Height >= e.MarginBounds.Height && position < e.MarginBounds.Height))
                     {
                         e.HasMorePages = true;
                         break;
                     }
                     // Focus is removed while painting so the focus marks are not printed, and it
                     // is restored afterwards.
-                    bool asdf = ctrl.Focused;
-                    if (asdf)
+                    bool focused = ctrl.Focused;
+                    if (focused)
                     {
                         ctrl.Focused = false;
                     }
                     ctrl.OnPaint(new PaintEventArgs(e.Graphics, new Rectangle(ctrl.Location.X + e.MarginBounds.Left,
-                        position + e.MarginBounds.Top + tempposition, e.PageBounds.Width, e.PageBounds.Height)));
+                        position + e.MarginBounds.Top + shift, e.PageBounds.Width, e.PageBounds.Height)));
 
                     if (ctrl.Border)
                         e.Graphics.DrawRectangle(Pens.Black, ctrl.Location.X + e.MarginBounds.Left - 1,
-                            position + e.MarginBounds.Top + tempposition - 1, ctrl.Size.Width - 7,
+                            position + e.MarginBounds.Top + shift - 1, ctrl.Size.Width - 7,
                             ctrl.Size.Height - 7);
 
-                    if (asdf)
+                    if (focused)
                     {
                         ctrl.Focused = true;
                     }
-                    temp++;
-                    i++;
+                    index++;
+                    printIndex++;
                 }
 
                 pageCount++;
@@ -1754,7 +1753,7 @@ namespace SyroDor
 
                 if (printPreviewDialog1 != null)
                 {
-                    printPreviewDialog1.pageCount.Maximum = pageCount;
+                    printPreviewDialog1.pageNumber.Maximum = pageCount;
                 }
             }
             catch
@@ -1763,7 +1762,7 @@ namespace SyroDor
             }
             finally
             {
-                LangSelection.smoothGraphics = is_low;
+                LangSelection.smoothGraphics = wasSmooth;
             }
         }
 
@@ -1775,14 +1774,14 @@ namespace SyroDor
         {
             if (pages != null && pages.Length > 0 && currentPage < pages.Length)
             {
-                PrintDialog l = new PrintDialog();
-                l.PrinterSettings = pd.PrinterSettings;
-                l.Document = pd;
-                l.UseEXDialog = true;
-                if (l.ShowDialog() == DialogResult.OK)
+                PrintDialog dialog = new PrintDialog();
+                dialog.PrinterSettings = pd.PrinterSettings;
+                dialog.Document = pd;
+                dialog.UseEXDialog = true;
+                if (dialog.ShowDialog() == DialogResult.OK)
                 {
-                    l.PrinterSettings.DefaultPageSettings.Margins = pd.DefaultPageSettings.Margins;
-                    pd.PrinterSettings = l.PrinterSettings;
+                    dialog.PrinterSettings.DefaultPageSettings.Margins = pd.DefaultPageSettings.Margins;
+                    pd.PrinterSettings = dialog.PrinterSettings;
                     // A preview shown before leaves its own controller on the document.
                     pd.PrintController = new StandardPrintController();
                     pd.Print();
@@ -1804,9 +1803,9 @@ namespace SyroDor
 
         private void propertiesToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            FileProperties l = new FileProperties();
-            l.currentFile = pages[currentPage].canvasControl1;
-            if (l.ShowDialog() == DialogResult.OK)
+            FileProperties dialog = new FileProperties();
+            dialog.currentFile = pages[currentPage].canvasControl1;
+            if (dialog.ShowDialog() == DialogResult.OK)
             {
             }
         }
@@ -1816,12 +1815,12 @@ namespace SyroDor
         /// </summary>
         private void examplesToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            Examples l = new Examples();
-            if (l.ShowDialog() == DialogResult.OK && l.FileToOpen != string.Empty)
+            Examples dialog = new Examples();
+            if (dialog.ShowDialog() == DialogResult.OK && dialog.FileToOpen != string.Empty)
             {
                 CanvasAdd(null, null);
                 canv example = pages[currentPage];
-                OpenHelp(l.FileToOpen);
+                OpenFile(dialog.FileToOpen);
                 example.canvasControl1.title[1] = "";
             }
         }
@@ -2436,14 +2435,14 @@ namespace SyroDor
             this.сохранитьToolStripMenuItem.Name = "сохранитьToolStripMenuItem";
             this.сохранитьToolStripMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.S)));
             this.сохранитьToolStripMenuItem.Size = new System.Drawing.Size(113, 22);
-            this.сохранитьToolStripMenuItem.Click += new System.EventHandler(this.SaveOnStart);
+            this.сохранитьToolStripMenuItem.Click += new System.EventHandler(this.Save);
             // 
             // сохранитьКакToolStripMenuItem
             // 
             this.сохранитьКакToolStripMenuItem.Image = global::SyroDor.Properties.Resources.filesaveas;
             this.сохранитьКакToolStripMenuItem.Name = "сохранитьКакToolStripMenuItem";
             this.сохранитьКакToolStripMenuItem.Size = new System.Drawing.Size(113, 22);
-            this.сохранитьКакToolStripMenuItem.Click += new System.EventHandler(this.Save);
+            this.сохранитьКакToolStripMenuItem.Click += new System.EventHandler(this.SaveAs);
             // 
             // printToolStripMenuItem1
             // 
