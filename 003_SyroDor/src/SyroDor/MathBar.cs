@@ -444,9 +444,9 @@ namespace SyroDor
         public void OnPaint(PaintEventArgs e)
         {
             // A pressed button draws its content 1 pixel down and right to look sunken.
-            int offsetMaybe = 0;
+            int pressedOffset = 0;
             if (clicked)
-                offsetMaybe = 1;
+                pressedOffset = 1;
             // if mouse over then fill with light color
             if (hovered)
                 e.Graphics.FillRectangle(SystemBrushes.ControlLight,
@@ -455,17 +455,17 @@ namespace SyroDor
             // if this has an image
             if (image != null)
                 // draw centered inside the button
-                e.Graphics.DrawImage(image, offsetMaybe + e.ClipRectangle.X +
+                e.Graphics.DrawImage(image, pressedOffset + e.ClipRectangle.X +
                     (Size.Width - image.Width) / 2,
-                    offsetMaybe + e.ClipRectangle.Y + (Size.Height - image.Height) / 2);
+                    pressedOffset + e.ClipRectangle.Y + (Size.Height - image.Height) / 2);
             // else if this has a text, draw the text
             else if (text != null)
             {
                 // get text length in pixels
                 SizeF textLength = e.Graphics.MeasureString(text, font);
                 e.Graphics.DrawString(text, font, Brushes.Black,
-                    offsetMaybe + e.ClipRectangle.X + (Size.Width - (int)textLength.Width) / 2,
-                    offsetMaybe + e.ClipRectangle.Y + (Size.Height - (int)textLength.Height) / 2);
+                    pressedOffset + e.ClipRectangle.X + (Size.Width - (int)textLength.Width) / 2,
+                    pressedOffset + e.ClipRectangle.Y + (Size.Height - (int)textLength.Height) / 2);
             } // if
 
             if (hovered || clicked)
